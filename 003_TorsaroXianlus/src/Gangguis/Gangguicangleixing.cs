@@ -1,0 +1,12 @@
+namespace Torsaro.Xianlus.Gangguis
+{
+	/// <summary>
+	/// The member names carry the two rail lengths this program handles.
+	/// </summary>
+	public enum Gangguicangleixing
+	{
+		Cang125,
+		
+		Cang250
+	}
+}

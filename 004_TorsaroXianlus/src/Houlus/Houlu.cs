@@ -1,0 +1,33 @@
+using Xianlu.En;
+using Wpfs;
+using Wpfs.Cs;
+using Torsaro.Xianlus.Wendus;
+
+namespace Torsaro.Xianlus.Houlus
+{
+	/// <summary>
+	/// Holds only data and requirement objects; they are not serialized here.
+	/// </summary>
+	class Houlu :Suxing
+	{
+		public Houluziliao Ziliao
+		{
+			get
+			{
+				return zl;
+			}
+		}
+
+		public Houluyaoqiu Yaoqiu
+		{
+			get
+			{
+				return yq;
+			}
+		}
+
+		internal Houluziliao zl = new Houluziliao();
+
+		internal Houluyaoqiu yq = new Houluyaoqiu();
+	}
+}

@@ -1,0 +1,63 @@
+using Cyjyh;
+using Ion.Files;
+using System;
+using System.Collections.ObjectModel;
+namespace Torsaro.Xianlus.Quxians {
+    class Huanhexuanqusuju {
+        Huanhexuanquhang[ ] zu;
+        double h=50.0;
+        ObservableCollection<Huanhexuanquhang> hangji=new ObservableCollection<Huanhexuanquhang>( );
+
+        internal Huanhexuanqusuju( ) {
+            int biao=31;
+            zu=new Huanhexuanquhang[biao];
+            for( int i = 0; i<biao; i++ ) {
+                double yy = i*10;
+                // Row 0 has yy = 0, so its ratio is h/0, which is infinity (NaN if h is 0); row 3
+                // gives Math.Round(50/30, 2) = 1.67.
+                double bi = Math.Round( h/yy,2 );
+                zu[i]=new Huanhexuanquhang( yy,"",bi );
+                hangji.Add( zu[i] );
+            }
+        }
+        public double H {
+            get => h;
+            set {
+                // Values outside 0–125, off the 5 step, or equal to h are ignored. Ratios already
+                // built are not recomputed.
+                if( value!=h&&value<=125&&value>=0&&value%5==0 ) {
+                    h=value;
+                }
+            }
+        }
+        public ObservableCollection<Huanhexuanquhang> Hangji => hangji;
+        /// <summary>
+        /// 一般情况下，初始导入表
+        /// </summary>
+        internal void Jiayiban( ) {
+            // The same collection is cleared and refilled rather than replaced, so views bound to
+            // Hangji see the change.
+            hangji.Clear( );
+            foreach( var hang in zu ) {
+                if( hang.Qingkuang=="一般情况" ) {
+                    hangji.Add( hang );
+                }
+            }
+        }
+
+        internal void Jiakuennan( ) {
+            hangji.Clear( );
+            foreach( var hang in zu ) {
+                if( hang.Qingkuang=="困难情况" ) {
+                    hangji.Add( hang );
+                }
+            }
+        }
+        internal void Jiaquanbu( ) {
+            hangji.Clear( );
+            foreach( var hang in zu ) {
+                hangji.Add( hang );
+            }
+        }
+    }
+}
