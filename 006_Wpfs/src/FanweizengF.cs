@@ -103,12 +103,12 @@ namespace Wpfs
         }
 
         /// <summary>
-        /// Reads two Int32 values, so the read does not mirror the float layout used by Xulie.
+        /// Reads the two floats Xulie writes.
         /// </summary>
         public void Fanxulie(Reader r)
         {
-            xiao = r.ReadInt32();
-            da = r.ReadInt32();
+            xiao = r.ReadSingle();
+            da = r.ReadSingle();
         }
     }
 }

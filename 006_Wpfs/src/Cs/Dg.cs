@@ -6,11 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Data;
 using Wpfs.Cs;
-using Wpfs.Yestos;
 using System.Reflection;
-using Wpfs.Cs.Pzos;
-using static Wpfs.Lurus;
-using static Wpfs.Oss;
 using Wpfs.Huanyuans;
 
 namespace Wpfs.Cs
