@@ -5,6 +5,6 @@ namespace Torsaro.Xianlus
         /// <summary>
         /// static readonly rather than const, so callers read the value at run time.
         /// </summary>
-        public static readonly int MaxSpeed = 400;
+        public static readonly int Zuidasudu = 400;
     }
 }

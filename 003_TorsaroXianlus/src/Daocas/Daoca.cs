@@ -6,7 +6,7 @@ using Wpfs.Huanyuans;
 
 namespace Torsaro.Xianlus.Daocas
 {
-    public class Daoca : Wpfs.Suxinggengxin, IPersistable
+    public class Daoca : Wpfs.Suxinggengxin, IXuliehua
     {
         /// <summary>
         /// Each index array pairs position by position with the ten-entry value arrays below that

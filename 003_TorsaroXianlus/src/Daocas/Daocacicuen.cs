@@ -1,12 +1,10 @@
 using Lys.Jiekou;
-using Lys.Ziyuans;
 using Lys.Xuliehuas;
 using System.Windows;
 using System.Windows.Controls;
 
 namespace Torsaro.Xianlus.Daocas
 {
-    using Lys.Bizhis.Cunkus;
     using System.Windows;
     using Torsaro.Xianlus.Xunjians;
 
@@ -135,7 +133,7 @@ namespace Torsaro.Xianlus.Daocas
         /// <summary>
         /// 辙叉角
         /// </summary>
-        public double SwitchAngle
+        public double Zecajiao
         {
             get
             {
@@ -227,7 +225,7 @@ namespace Torsaro.Xianlus.Daocas
         /// <summary>
         /// 被挑选出来使用的道岔，应在每个子窗口中赋值
         /// </summary>
-        public static object Selection
+        public static object Xuanze
         {
             get
             {

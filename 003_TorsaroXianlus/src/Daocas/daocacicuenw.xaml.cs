@@ -61,11 +61,11 @@ namespace Torsaro.Xianlus.Daocas
 			System.Windows.Data.Binding bd = new System.Windows.Data.Binding ();
 			bd.Path = new System.Windows.PropertyPath ("Zecajiao");
 			if (jiaoming.SelectedIndex == 0)
-				bd.Converter = new Wpfs.AngleConverter ();
+				bd.Converter = new Wpfs.Jiaoduzuanhua ();
 			else if (jiaoming.SelectedIndex == 1)
 				bd.Converter = new Wpfs.Doublezuanhua5 ();
 			else
-				bd.Converter = new Wpfs.ArcConverter ();
+				bd.Converter = new Wpfs.Huzuanhua ();
 			((DataGridTextColumn)biao.Columns [3]).Binding = bd;
 		}
 	}

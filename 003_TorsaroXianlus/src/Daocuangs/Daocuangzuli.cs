@@ -62,7 +62,7 @@ namespace Torsaro.Xianlus.Daocuangs
 
         /// <summary>
         /// Opens the picker in mode 1, which shows only the turnout table. The picked value lands
-        /// in SelectedItem.
+        /// in Xuanze.
         /// </summary>
         public static Window Caxuan()
         {
@@ -74,7 +74,7 @@ namespace Torsaro.Xianlus.Daocuangs
         /// </summary>
         internal static object selectedItem;
 
-        public static object SelectedItem
+        public static object Xuanze
         {
             get { return Daocuangzuli.selectedItem; }
             set { Daocuangzuli.selectedItem = value; }

@@ -9,8 +9,8 @@ namespace Torsaro.Xianlus.Gangguis
     public class Ganggui
     {
         #region 常量
-        public readonly static int MaxRailLimit = 80;//最大轨温
-        public readonly static int MinRailLimit = -50;//最小轨温
+        public readonly static int Zuidaguiwen = 80;//最大轨温
+        public readonly static int Zuixiaoguiwen = -50;//最小轨温
         public readonly static double Zuixiaogangguicang = 4.5;//最小钢轨厚
         #region 钢轨相关常数
         public readonly static double Pengzangxisu = 0.0118;//钢轨线膨胀系数 a
@@ -25,7 +25,7 @@ namespace Torsaro.Xianlus.Gangguis
         /// Derived from the minimum, so it is always 6 more than Zuixiaoguifeng (0 + 6 = 6).
         /// </summary>
         public readonly static int Zuixiaojueyuanguifeng = Zuixiaoguifeng + 6;
-        public readonly static int MinHeadWidth = 32;
+        public readonly static int Zuixiaoguitoukuan = 32;
         public readonly static double Zuixiaoguizucang = 12.5;//最小轨底厚
         #endregion
         #region 钢轨缩短规类型
@@ -103,7 +103,7 @@ namespace Torsaro.Xianlus.Gangguis
         /// <summary>
         ///获取磁场组
         /// </summary>
-        public static Gangguicicuen[] Wheels
+        public static Gangguicicuen[] Cicuenzu
         {
             get
             {
@@ -317,11 +317,11 @@ namespace Torsaro.Xianlus.Gangguis
         /// <summary>
         /// 获取最大轨温
         /// </summary>
-        public double MaxValue { get { return Math.Round(zuigao, 1); } }
+        public double Zuigaoguiwen { get { return Math.Round(zuigao, 1); } }
         /// <summary>
         /// 获取最低轨温
         /// </summary>
-        public double MinValue { get { return Math.Round(zuidi, 1); } }
+        public double Zuidiguiwen { get { return Math.Round(zuidi, 1); } }
         /// <summary>
         /// 获取中间轨温
         /// </summary>
@@ -340,7 +340,7 @@ namespace Torsaro.Xianlus.Gangguis
         /// <summary>
         /// 获取或设置该区域
         /// </summary>
-        public static object Selection { get { return selection; } set {selection= value ; } }
+        public static object Xuanze { get { return selection; } set {selection= value ; } }
         #region IGetcuangti 成员
 
         public object Getcuangti()

@@ -5,8 +5,8 @@ namespace Torsaro.Xianlus.Gangguis
 	/// </summary>
 	public enum Gangguicangleixing
 	{
-		Cang125,
+		Cang250,
 		
-		Cang250
+		Cang125
 	}
 }

@@ -227,7 +227,7 @@ namespace Torsaro.Xianlus.Gangguis
         /// The selection is static, so it is shared by every picker window and by all callers.
         /// </summary>
         internal static object SelectedItem;
-        public static object Selected
+        public static object Xuanze
         {
             get
             {

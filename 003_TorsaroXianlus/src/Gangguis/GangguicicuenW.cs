@@ -40,7 +40,7 @@ namespace Torsaro.Xianlus.Gangguis
                 {
                     // Relies on the grid rows matching the order of Ganggui.Wheels, which the XAML
                     // binds as ItemsSource.
-                    Gangguicicuen.SelectedItem = Ganggui.Wheels[biao.SelectedIndex];
+                    Gangguicicuen.SelectedItem = Ganggui.Cicuenzu[biao.SelectedIndex];
                     this.DialogResult = true;
                 }
                 else

@@ -23,8 +23,8 @@ namespace Torsaro.Xianlus.Gangguis
             if ( isxuanze )
             {
                 Suoduangui.selectedValue = null;
-                // Both grids feed one handler, which indexes Ganggui.Regions by the row position
-                // in whichever grid fired the event.
+                // Both grids feed one handler, which takes the row picked in whichever grid fired
+                // the event.
                 biao.SelectionChanged += new SelectionChangedEventHandler( biao_SelectionChanged );
                 biao1.SelectionChanged += new SelectionChangedEventHandler( biao_SelectionChanged );
             }
@@ -46,7 +46,7 @@ namespace Torsaro.Xianlus.Gangguis
             // kept.
             if ( dg.SelectedIndex < 0 )
                 return;
-            Suoduangui.selectedValue = Ganggui.Regions[ dg.SelectedIndex ];
+            Suoduangui.selectedValue = dg.SelectedItem;
         }
         private bool isxuanze;
     }

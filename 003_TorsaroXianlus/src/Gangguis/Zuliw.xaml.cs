@@ -67,7 +67,7 @@ namespace Torsaro.Xianlus.Gangguis
                 }
                 else if (yangsi == 1)
                 {
-                    Daocuangzuli.SelectedItem = zuli;
+                    Daocuangzuli.Xuanze = zuli;
                 }
             }
             else
@@ -75,7 +75,7 @@ namespace Torsaro.Xianlus.Gangguis
                 // An empty or non-numeric cell clears both static results, whichever mode is
                 // active.
                 Jietouzuli.Xuanze = null;
-                Daocuangzuli.SelectedItem = null;
+                Daocuangzuli.Xuanze = null;
             }
         }
     }

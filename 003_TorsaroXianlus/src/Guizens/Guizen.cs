@@ -12,7 +12,7 @@ namespace Torsaro.Xianlus.Guizens
         #region 尖轨断面
         /// <summary>
         /// Rows run in ascending order of the first value. The last row has int.MinValue in the
-        /// final three columns to mark figures it lacks. GetSpacing trims that row for one switch
+        /// final three columns to mark figures it lacks. Getjianjuzu trims that row for one switch
         /// type.
         /// </summary>
         private readonly static Guizenjianju[] jianju50_12_5 = new Guizenjianju[] { 
@@ -58,7 +58,7 @@ namespace Torsaro.Xianlus.Guizens
         /// <summary>
         /// 获取无缝线路用防爬器轨道巡检规断面
         /// </summary>
-        public static Wufenguizenjianju[] MinuteSpacings { get { return wufenjianjuzu; } }
+        public static Wufenguizenjianju[] Wufenjianjuzu { get { return wufenjianjuzu; } }
 
         /// <summary>
         /// Guizenjianju rows are added to this list, so they are used here as Wufenguizenjianju.
@@ -93,7 +93,7 @@ namespace Torsaro.Xianlus.Guizens
         /// <param name="cangduleixing">仓度类型</param>
         /// <param name="guizenleixing">规顺类型</param>
         /// <returns></returns>
-        public static Guizenjianju[] GetSpacing(string gangguileixing,Gangguicangleixing cangduleixing,int guizenleixing)
+        public static Guizenjianju[] Getjianjuzu(string gangguileixing,Gangguicangleixing cangduleixing,int guizenleixing)
         {
             if (gangguileixing != null)
                 try
@@ -108,7 +108,7 @@ namespace Torsaro.Xianlus.Guizens
                         // number, including 0 and negatives, selects the 43 tables.
                         if (dangwei >= 50)//50kg及以上
                         {
-                            if (cangduleixing == Gangguicangleixing.无螺栓孔)
+                            if (cangduleixing == Gangguicangleixing.Cang125)
                             {
                                 // Type 1 gets a copy without the last row, which holds the
                                 // int.MinValue placeholders. Every other type gets the shared
@@ -140,7 +140,7 @@ namespace Torsaro.Xianlus.Guizens
                         }
                         else
                         {
-                            if (cangduleixing == Gangguicangleixing.无螺栓孔)
+                            if (cangduleixing == Gangguicangleixing.Cang125)
                             {
                                 if (guizenleixing == 1)
                                 {

@@ -22,7 +22,7 @@ namespace Torsaro.Xianlus.Guizens
 		
 		/// <summary>
 		/// Arguments come in c, b, a order, not a, b, c; table rows must follow this order or
-		/// ParamA and ParamC swap.
+		/// A and C swap.
 		/// </summary>
 		internal Guizenjianju (int meiqianmigensu, int meijiegensu, int c, int b, int a, int c1, int b1, int a1) : base (meiqianmigensu, a1)
 		{
@@ -40,31 +40,31 @@ namespace Torsaro.Xianlus.Guizens
 			}
 		}
 		
-		public int ParamA {
+		public int A {
 			get {
 				return this.a;
 			}
 		}
 		
-		public int ParamB {
+		public int B {
 			get {
 				return this.b;
 			}
 		}
 		
-		public int ParamC {
+		public int C {
 			get {
 				return this.c;
 			}
 		}
 		
-		public int ParamB1 {
+		public int B1 {
 			get {
 				return this.b1;
 			}
 		}
 		
-		public int ParamC1 {
+		public int C1 {
 			get {
 				return this.c1;
 			}

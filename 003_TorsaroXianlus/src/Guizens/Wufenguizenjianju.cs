@@ -27,7 +27,7 @@ namespace Torsaro.Xianlus.Guizens
 			}
 		}
 		
-		public int ParamA1 {
+		public int A1 {
 			get {
 				return this.a1;
 			}

@@ -7,21 +7,21 @@ namespace Torsaro.Xianlus.Quxians
     /// <summary>
     /// 曲线要素
     /// </summary>
-    public class Quxian : Suxinggengxin, IPersistable
+    public class Quxian : Suxinggengxin, IXuliehua
     {
         /// <summary>
-        /// The limits below are the bounds the property setters check; MaxRadius is also the top
+        /// The limits below are the bounds the property setters check; ZuidaR is also the top
         /// radius band in the offset lookup table.
         /// </summary>
         public static readonly int MinNumber = 0;
         /// <summary>
         /// 最大曲线半径
         /// </summary>
-        public static readonly int MaxRadius = 25000;
-        public static readonly int MinRadius = 100;
-        public static readonly int MinTransitionLength = 20;
-        public static readonly int MinFrictionFactor = 2;
-        public static readonly int MaxFrictionFactor = 500;
+        public static readonly int ZuidaR = 25000;
+        public static readonly int ZuixiaoR = 100;
+        public static readonly int ZuixiaoYL = 20;
+        public static readonly int ZuixiaoFc = 2;
+        public static readonly int ZuidaFc = 500;
 
         public Quxian() { }
 
@@ -39,13 +39,13 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 半径/m
         /// </summary>
-        protected double radius=1000;
-        protected double height;
+        protected double r=1000;
+        protected double h;
         /// <summary>
         /// 缓和曲线长
         /// </summary>
-        protected double entryLength;
-        protected double exitLength;
+        protected double l1;
+        protected double l2;
         /// <summary>
         /// 实际超高顺坡率
         /// </summary>
@@ -57,8 +57,8 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 直曲线长m
         /// </summary>
-        protected double length = MinTransitionLength;
-        protected double transitionLength = MinTransitionLength;
+        protected double l = ZuixiaoYL;
+        protected double yl = ZuixiaoYL;
         #endregion
         /// <summary>
         /// 线路
@@ -99,99 +99,99 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 半径/m
         /// </summary>
-        public double Radius
+        public double R
         {
-            get { return radius; }
+            get { return r; }
             set
             {
                 Huanyuan.Bugengxin();
-                // Radii outside MinRadius to MaxRadius, 100 to 25000, are ignored silently, with
+                // Radii outside ZuixiaoR to ZuidaR, 100 to 25000, are ignored silently, with
                 // the old value kept.
-                if (radius != value && value >= MinRadius && value <= MaxRadius)
+                if (r != value && value >= ZuixiaoR && value <= ZuidaR)
                 {
-                    Huanyuan.Gengxin(value, radius);
-                    radius = value;
-                    Ongengxin("Radius");
+                    Huanyuan.Gengxin(value, r);
+                    r = value;
+                    Ongengxin("R");
                 }
             }
         }
-        public double Height
+        public double H
         {
-            get { return height; }
+            get { return h; }
             set
             {
                 Huanyuan.Bugengxin();
                 // Values over 150 are rejected.
-                if (height != value && value >= 0 && value <= 150)
+                if (h != value && value >= 0 && value <= 150)
                 {
-                    Huanyuan.Gengxin(value, height);
-                    height = value;
-                    Ongengxin("Height");
+                    Huanyuan.Gengxin(value, h);
+                    h = value;
+                    Ongengxin("H");
                 }
             }
         }
         /// <summary>
         /// 直曲线长
         /// </summary>
-        public double Length
+        public double L
         {
-            get { return length; }
+            get { return l; }
             set
             {
                 Huanyuan.Bugengxin();
-                // Must be at least MinTransitionLength (20); smaller values are dropped.
-                if (value != length && value >= MinTransitionLength)
+                // Must be at least ZuixiaoYL (20); smaller values are dropped.
+                if (value != l && value >= ZuixiaoYL)
                 {
-                    Huanyuan.Gengxin(value, length);
-                    length = value;
-                    Ongengxin("Length");
+                    Huanyuan.Gengxin(value, l);
+                    l = value;
+                    Ongengxin("L");
                 }
             }
         }
-        public double TransitionLength
+        public double YL
         {
-            get { return transitionLength; }
+            get { return yl; }
             set
             {
                 Huanyuan.Bugengxin();
-                if (transitionLength != value && value >= MinTransitionLength)
+                if (yl != value && value >= ZuixiaoYL)
                 {
-                    Huanyuan.Gengxin(value, transitionLength);
-                    transitionLength = value;
-                    Ongengxin("TransitionLength");
+                    Huanyuan.Gengxin(value, yl);
+                    yl = value;
+                    Ongengxin("YL");
                 }
             }
         }
         /// <summary>
         /// 缓和曲线长
         /// </summary>
-        public double EntryLength
+        public double L1
         {
-            get { return entryLength; }
+            get { return l1; }
             set
             {
                 Huanyuan.Bugengxin();
                 // Only whole multiples of 10 are accepted: 40 is kept, 45 is dropped. Zero is
-                // allowed, unlike TransitionLength.
-                if (entryLength != value && value >= 0 && value%10==0)
+                // allowed, unlike YL.
+                if (l1 != value && value >= 0 && value%10==0)
                 {
-                    Huanyuan.Gengxin(value, entryLength);
-                    entryLength = value;
-                    Ongengxin("EntryLength");
+                    Huanyuan.Gengxin(value, l1);
+                    l1 = value;
+                    Ongengxin("L1");
                 }
             }
         }
-        public double ExitLength
+        public double L2
         {
-            get { return exitLength; }
+            get { return l2; }
             set
             {
                 Huanyuan.Bugengxin();
-                if (exitLength != value && value >= 0&&value%10==0)
+                if (l2 != value && value >= 0&&value%10==0)
                 {
-                    Huanyuan.Gengxin(value, exitLength);
-                    exitLength = value;
-                    Ongengxin("ExitLength");
+                    Huanyuan.Gengxin(value, l2);
+                    l2 = value;
+                    Ongengxin("L2");
                 }
             }
         }
@@ -239,14 +239,14 @@ namespace Torsaro.Xianlus.Quxians
         {
             w.Write(xian);
             w.Write(bianhao);
-            w.Write(radius);
-            w.Write(height);
+            w.Write(r);
+            w.Write(h);
             w.Write(offset);
-            w.Write(length);
-            w.Write(transitionLength);
+            w.Write(l);
+            w.Write(yl);
             w.Write(superElevation);
-            w.Write(entryLength);
-            w.Write(exitLength);
+            w.Write(l1);
+            w.Write(l2);
         }
         public virtual void Fanxulie(Reader r)
         {
@@ -254,14 +254,14 @@ namespace Torsaro.Xianlus.Quxians
             // apply to stored data.
             xian = r.ReadString();
             bianhao = r.ReadInt32();
-            radius = r.ReadDouble();
-            height = r.ReadDouble();
+            this.r = r.ReadDouble();
+            h = r.ReadDouble();
             offset = r.ReadDouble();
-            length = r.ReadDouble();
-            transitionLength = r.ReadDouble();
+            l = r.ReadDouble();
+            yl = r.ReadDouble();
             superElevation = r.ReadDouble();
-            entryLength = r.ReadDouble();
-            exitLength = r.ReadDouble();
+            l1 = r.ReadDouble();
+            l2 = r.ReadDouble();
         } 
         #endregion
     }

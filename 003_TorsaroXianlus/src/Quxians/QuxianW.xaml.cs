@@ -4,19 +4,12 @@ using System.Windows.Controls;
 using Wpfs;
 using Wpfs.Huanyuans;
 
-using Lys.Bizhis;
 using Lys.Jiekou;
-using Lys.Xitong;
 using Lys.Xuliehuas;
 
-using Lys.Biaoshis.Ziduans;
-using Lys.Dictionaries;
-using Lys.Biaoshis;
 
 
 
-using Torsaro.Lins.Luxians;
-using Torsaro.Xianxingsuanfas;
 
 namespace Torsaro.Xianlus.Quxians
 {
@@ -27,22 +20,22 @@ namespace Torsaro.Xianlus.Quxians
     /// </summary>
     public class Quxiancansu : Quxian
     {
-        protected double tangentToSpiral;
-        protected double spiralToCurve;
-        protected double curveToSpiral;
-        protected double spiralToTangent;
-        protected double tangentToCurve;
-        protected double curveToTangent;
-        protected double spiralParameter;
+        protected double zh;
+        protected double hy;
+        protected double yh;
+        protected double hz;
+        protected double zy;
+        protected double yz;
+        protected double a;
         protected int zuanxiang;
-        protected double midPosition;
+        protected double qz;
 
-        protected double tangent1;
-        protected double tangent2;
-        protected double shift1;
-        protected double shift2;
-        protected double mid1;
-        protected double mid2;
+        protected double t1;
+        protected double t2;
+        protected double p1;
+        protected double p2;
+        protected double m1;
+        protected double m2;
         protected double bulge1;
         protected double bulge2;
 
@@ -65,7 +58,7 @@ namespace Torsaro.Xianlus.Quxians
         /// Added as (qisibianhao - 1) when the mid position is derived, so numbering that starts at
         /// 1 adds no offset.
         /// </summary>
-        protected int startNumber = 1;
+        protected int qisibianhao = 1;
 
         public Quxiancansu()
         {
@@ -75,9 +68,9 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 起 始 编 号
         /// </summary>
-        public int StartNumber
+        public int Qisibianhao
         {
-            get { return startNumber; }
+            get { return qisibianhao; }
             set
             {
                 // Huanyuan.Bugengxin() runs on every assignment, even one the guard below rejects
@@ -85,11 +78,11 @@ namespace Torsaro.Xianlus.Quxians
                 Huanyuan.Bugengxin();
                 // Both int.MinValue and an unchanged value are ignored, so neither records an undo
                 // step nor raises a notice.
-                if (value > int.MinValue && startNumber != value)
+                if (value > int.MinValue && qisibianhao != value)
                 {
-                    Huanyuan.Gengxin(value, startNumber);
-                    startNumber = value;
-                    this.Ongengxin("StartNumber");
+                    Huanyuan.Gengxin(value, qisibianhao);
+                    qisibianhao = value;
+                    this.Ongengxin("Qisibianhao");
                 }
             }
         }
@@ -117,21 +110,21 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 直 缓 点
         /// </summary>
-        public double TangentToSpiral
+        public double ZH
         {
             // Rounded to 6 decimals only on read; the stored field keeps full precision and that
             // full value is what gets serialized.
-            get { return Math.Round(tangentToSpiral, 6); }
+            get { return Math.Round(zh, 6); }
             set
             {
                 Huanyuan.Bugengxin();
                 // Only double.MinValue and an unchanged value are rejected; NaN always differs
                 // from itself, so it is always accepted and notified.
-                if (tangentToSpiral != value && value > double.MinValue)
+                if (zh != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, tangentToSpiral);
-                    tangentToSpiral = value;
-                    this.Ongengxin("TangentToSpiral");
+                    Huanyuan.Gengxin(value, zh);
+                    zh = value;
+                    this.Ongengxin("ZH");
                 }
             }
         }
@@ -139,28 +132,28 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 直 缓 点 增 位
         /// </summary>
-        public double TangentToSpiralStation
+        public double ZHzw
         {
-            // Converts mileage to a point number: (tangentToSpiral - zongxinliceng) * 1000 /
+            // Converts mileage to a point number: (zh - zongxinliceng) * 1000 /
             // jiange + midPosition. With an offset of -0.025, jiange 10 and midPosition 20, this
             // gives -2.5 + 20 = 17.5.
-            get { return Math.Round((tangentToSpiral - zongxinliceng) * 1000 / jiange + midPosition, 3); }
+            get { return Math.Round((zh - zongxinliceng) * 1000 / jiange + qz, 3); }
         }
 
         /// <summary>
         /// 缓 圆 点
         /// </summary>
-        public double SpiralToCurve
+        public double HY
         {
-            get { return Math.Round(spiralToCurve, 6); }
+            get { return Math.Round(hy, 6); }
             set
             {
                 Huanyuan.Bugengxin();
-                if (spiralToCurve != value && value > double.MinValue)
+                if (hy != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, spiralToCurve);
-                    spiralToCurve = value;
-                    this.Ongengxin("SpiralToCurve");
+                    Huanyuan.Gengxin(value, hy);
+                    hy = value;
+                    this.Ongengxin("HY");
                 }
             }
         }
@@ -168,27 +161,27 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 缓 圆 点 增 位
         /// </summary>
-        public double SpiralToCurveStation
+        public double HYzw
         {
-            // Uses the same mileage-to-point mapping as TangentToSpiralStation; the centre mileage
+            // Uses the same mileage-to-point mapping as ZHzw; the centre mileage
             // maps exactly onto midPosition.
-            get { return Math.Round((spiralToCurve - zongxinliceng) * 1000 / jiange + midPosition, 3); }
+            get { return Math.Round((hy - zongxinliceng) * 1000 / jiange + qz, 3); }
         }
 
         /// <summary>
         /// 圆 缓 点
         /// </summary>
-        public double CurveToSpiral
+        public double YH
         {
-            get { return Math.Round(curveToSpiral, 6); }
+            get { return Math.Round(yh, 6); }
             set
             {
                 Huanyuan.Bugengxin();
-                if (curveToSpiral != value && value > double.MinValue)
+                if (yh != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, curveToSpiral);
-                    curveToSpiral = value;
-                    this.Ongengxin("CurveToSpiral");
+                    Huanyuan.Gengxin(value, yh);
+                    yh = value;
+                    this.Ongengxin("YH");
                 }
             }
         }
@@ -196,25 +189,25 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 圆 缓 点 增 位
         /// </summary>
-        public double CurveToSpiralStation
+        public double YHzw
         {
-            get { return Math.Round((curveToSpiral - zongxinliceng) * 1000 / jiange + midPosition, 3); }
+            get { return Math.Round((yh - zongxinliceng) * 1000 / jiange + qz, 3); }
         }
 
         /// <summary>
         /// 缓 直 点 
         /// </summary>
-        public double SpiralToTangent
+        public double HZ
         {
-            get { return Math.Round(spiralToTangent, 6); }
+            get { return Math.Round(hz, 6); }
             set
             {
                 Huanyuan.Bugengxin();
-                if (spiralToTangent != value && value > double.MinValue)
+                if (hz != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, spiralToTangent);
-                    spiralToTangent = value;
-                    this.Ongengxin("SpiralToTangent");
+                    Huanyuan.Gengxin(value, hz);
+                    hz = value;
+                    this.Ongengxin("HZ");
                 }
             }
         }
@@ -222,25 +215,25 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 缓 直 点 增 位
         /// </summary>
-        public double SpiralToTangentStation
+        public double HZzw
         {
-            get { return Math.Round((spiralToTangent - zongxinliceng) * 1000 / jiange + midPosition, 3); }
+            get { return Math.Round((hz - zongxinliceng) * 1000 / jiange + qz, 3); }
         }
 
         /// <summary>
         /// 直 圆 点
         /// </summary>
-        public double TangentToCurve
+        public double ZY
         {
-            get { return Math.Round(tangentToCurve, 6); }
+            get { return Math.Round(zy, 6); }
             set
             {
                 Huanyuan.Bugengxin();
-                if (tangentToCurve != value && value > double.MinValue)
+                if (zy != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, tangentToCurve);
-                    tangentToCurve = value;
-                    this.Ongengxin("TangentToCurve");
+                    Huanyuan.Gengxin(value, zy);
+                    zy = value;
+                    this.Ongengxin("ZY");
                 }
             }
         }
@@ -248,25 +241,25 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 直 圆 点 增 位
         /// </summary>
-        public double TangentToCurveStation
+        public double ZYzw
         {
-            get { return Math.Round((tangentToCurve - zongxinliceng) * 1000 / jiange + midPosition, 3); }
+            get { return Math.Round((zy - zongxinliceng) * 1000 / jiange + qz, 3); }
         }
 
         /// <summary>
         /// 圆 直 点
         /// </summary>
-        public double CurveToTangent
+        public double YZ
         {
-            get { return Math.Round(curveToTangent, 6); }
+            get { return Math.Round(yz, 6); }
             set
             {
                 Huanyuan.Bugengxin();
-                if (curveToTangent != value && value > double.MinValue)
+                if (yz != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, curveToTangent);
-                    curveToTangent = value;
-                    this.Ongengxin("CurveToTangent");
+                    Huanyuan.Gengxin(value, yz);
+                    yz = value;
+                    this.Ongengxin("YZ");
                 }
             }
         }
@@ -274,27 +267,25 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 圆 直 点 增 位
         /// </summary>
-        public double CurveToTangentStation
+        public double YZzw
         {
-            get { return Math.Round((curveToTangent - zongxinliceng) * 1000 / jiange + midPosition, 3); }
+            get { return Math.Round((yz - zongxinliceng) * 1000 / jiange + qz, 3); }
         }
 
         /// <summary>
         /// 缓 和 曲 线 参 数
         /// </summary>
-        public double SpiralParameter
+        public double A
         {
-            get { return spiralParameter; }
+            get { return a; }
             set
             {
                 Huanyuan.Bugengxin();
-                // This guard tests the stored field, not the incoming value, so any value that
-                // differs from the current one is accepted.
-                if (spiralParameter != value && spiralParameter > double.MinValue)
+                if (a != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, spiralParameter);
-                    spiralParameter = value;
-                    this.Ongengxin("SpiralParameter");
+                    Huanyuan.Gengxin(value, a);
+                    a = value;
+                    this.Ongengxin("A");
                 }
             }
         }
@@ -330,17 +321,17 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 曲 中 点
         /// </summary>
-        public double MidPosition
+        public double QZ
         {
-            get { return midPosition; }
+            get { return qz; }
             set
             {
                 Huanyuan.Bugengxin();
-                if (midPosition != value && value > double.MinValue)
+                if (qz != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, midPosition);
-                    midPosition = value;
-                    this.Ongengxin("MidPosition");
+                    Huanyuan.Gengxin(value, qz);
+                    qz = value;
+                    this.Ongengxin("QZ");
                 }
             }
         }
@@ -348,17 +339,17 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 切 线 长 T1
         /// </summary>
-        public double Tangent1
+        public double T1
         {
-            get { return tangent1; }
+            get { return t1; }
             set
             {
                 Huanyuan.Bugengxin();
-                if (tangent1 != value && value > double.MinValue)
+                if (t1 != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, tangent1);
-                    tangent1 = value;
-                    this.Ongengxin("Tangent1");
+                    Huanyuan.Gengxin(value, t1);
+                    t1 = value;
+                    this.Ongengxin("T1");
                 }
             }
         }
@@ -366,77 +357,77 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 切 线 长 T2
         /// </summary>
-        public double Tangent2
+        public double T2
         {
-            get { return tangent2; }
+            get { return t2; }
             set
             {
                 Huanyuan.Bugengxin();
-                if (tangent2 != value && value > double.MinValue)
+                if (t2 != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, tangent2);
-                    tangent2 = value;
-                    this.Ongengxin("Tangent2");
+                    Huanyuan.Gengxin(value, t2);
+                    t2 = value;
+                    this.Ongengxin("T2");
                 }
             }
         }
 
-        public double Shift1
+        public double P1
         {
-            get { return shift1; }
+            get { return p1; }
             set
             {
                 Huanyuan.Bugengxin();
-                if (shift1 != value && value > double.MinValue)
+                if (p1 != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, shift1);
-                    shift1 = value;
-                    this.Ongengxin("Shift1");
+                    Huanyuan.Gengxin(value, p1);
+                    p1 = value;
+                    this.Ongengxin("P1");
                 }
             }
         }
 
-        public double Shift2
+        public double P2
         {
-            get { return shift2; }
+            get { return p2; }
             set
             {
                 Huanyuan.Bugengxin();
-                if (shift2 != value && value > double.MinValue)
+                if (p2 != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, shift2);
-                    shift2 = value;
-                    this.Ongengxin("Shift2");
+                    Huanyuan.Gengxin(value, p2);
+                    p2 = value;
+                    this.Ongengxin("P2");
                 }
             }
         }
 
-        public double Mid1
+        public double M1
         {
-            get { return mid1; }
+            get { return m1; }
             set
             {
                 Huanyuan.Bugengxin();
-                if (mid1 != value && value > double.MinValue)
+                if (m1 != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, mid1);
-                    mid1 = value;
-                    this.Ongengxin("Mid1");
+                    Huanyuan.Gengxin(value, m1);
+                    m1 = value;
+                    this.Ongengxin("M1");
                 }
             }
         }
 
-        public double Mid2
+        public double M2
         {
-            get { return mid2; }
+            get { return m2; }
             set
             {
                 Huanyuan.Bugengxin();
-                if (mid2 != value && value > double.MinValue)
+                if (m2 != value && value > double.MinValue)
                 {
-                    Huanyuan.Gengxin(value, mid2);
-                    mid2 = value;
-                    this.Ongengxin("Mid2");
+                    Huanyuan.Gengxin(value, m2);
+                    m2 = value;
+                    this.Ongengxin("M2");
                 }
             }
         }
@@ -565,24 +556,24 @@ namespace Torsaro.Xianlus.Quxians
         /// </summary>
         public void CalculatePositions(double daoleiji, double silianghe, int qisibianhao)
         {
-            double l1_500 = entryLength / 2000.0;
-            double l2_500 = exitLength / 2000.0;
+            double l1_500 = l1 / 2000.0;
+            double l2_500 = l2 / 2000.0;
             // Divides by silianghe, so a zero value gives an infinite or NaN mid position.
-            midPosition = daoleiji / silianghe + qisibianhao - 1;
+            qz = daoleiji / silianghe + qisibianhao - 1;
             // Half-width of the curve in kilometres: silianghe 100, jiange 10 and zengsi 50 give
             // 1000 / 100000 = 0.01.
             double d = silianghe * jiange / (zengsi * 2 * 1000);
-            tangentToCurve = zongxinliceng - d;
-            curveToTangent = zongxinliceng + d;
+            zy = zongxinliceng - d;
+            yz = zongxinliceng + d;
             // Each spiral straddles its curve end point, so the tangent-to-spiral point sits half
-            // the spiral length before tangentToCurve.
-            tangentToSpiral = tangentToCurve - l1_500;
-            spiralToCurve = tangentToCurve + l1_500;
-            curveToSpiral = curveToTangent - l2_500;
-            spiralToTangent = curveToTangent + l2_500;
+            // the spiral length before zy.
+            zh = zy - l1_500;
+            hy = zy + l1_500;
+            yh = yz - l2_500;
+            hz = yz + l2_500;
             // Circular length in metres, which is the span between the curve ends minus one half
             // of each spiral.
-            transitionLength = (curveToTangent - tangentToCurve - (l1_500 + l2_500)) * 1000;
+            yl = (yz - zy - (l1_500 + l2_500)) * 1000;
         }
 
         /// <summary>
@@ -590,22 +581,22 @@ namespace Torsaro.Xianlus.Quxians
         /// </summary>
         public void CalculateLinePositions(double daoleiji, double silianghe, int qisibianhao)
         {
-            double l1_500 = entryLength / 2000.0;
-            double l2_500 = exitLength / 2000.0;
-            MidPosition = daoleiji / silianghe + qisibianhao - 1;
+            double l1_500 = l1 / 2000.0;
+            double l2_500 = l2 / 2000.0;
+            QZ = daoleiji / silianghe + qisibianhao - 1;
             double d = silianghe * jiange / (zengsi * 2 * 1000);
-            TangentToCurve = zongxinliceng - d;
-            CurveToTangent = zongxinliceng + d;
+            ZY = zongxinliceng - d;
+            YZ = zongxinliceng + d;
             // Reads the fields just written through the setters; if a setter rejected its value,
             // the old field value is used.
-            TangentToSpiral = tangentToCurve - l1_500;
-            SpiralToCurve = tangentToCurve + l1_500;
-            CurveToSpiral = curveToTangent - l2_500;
-            SpiralToTangent = curveToTangent + l2_500;
-            TransitionLength = (curveToTangent - tangentToCurve - (l1_500 + l2_500)) * 1000;
+            ZH = zy - l1_500;
+            HY = zy + l1_500;
+            YH = yz - l2_500;
+            HZ = yz + l2_500;
+            YL = (yz - zy - (l1_500 + l2_500)) * 1000;
             // Full length in metres from the tangent-to-spiral point to the spiral-to-tangent
             // point.
-            Length = (spiralToTangent - tangentToSpiral) * 1000;
+            L = (hz - zh) * 1000;
         }
 
         /// <summary>
@@ -614,29 +605,29 @@ namespace Torsaro.Xianlus.Quxians
         /// </summary>
         protected void NotifySpiralPositions()
         {
-            Ongengxin("MidPosition");
-            Ongengxin("TangentToCurve");
-            Ongengxin("TangentToSpiral");
-            Ongengxin("SpiralToCurve");
-            Ongengxin("CurveToSpiral");
-            Ongengxin("SpiralToTangent");
-            Ongengxin("CurveToTangent");
-            Ongengxin("TransitionLength");
-            Ongengxin("Length");
+            Ongengxin("QZ");
+            Ongengxin("ZY");
+            Ongengxin("ZH");
+            Ongengxin("HY");
+            Ongengxin("YH");
+            Ongengxin("HZ");
+            Ongengxin("YZ");
+            Ongengxin("YL");
+            Ongengxin("L");
         }
 
         /// <summary>
         /// Notifies the derived station properties, which have no setters and so never notify by
         /// themselves.
         /// </summary>
-        protected void Xiansizuangwei()
+        protected void Xiansiweizi()
         {
-            Ongengxin("TangentToCurveStation");
-            Ongengxin("TangentToSpiralStation");
-            Ongengxin("SpiralToCurveStation");
-            Ongengxin("CurveToSpiralStation");
-            Ongengxin("SpiralToTangentStation");
-            Ongengxin("CurveToTangentStation");
+            Ongengxin("ZYzw");
+            Ongengxin("ZHzw");
+            Ongengxin("HYzw");
+            Ongengxin("YHzw");
+            Ongengxin("HZzw");
+            Ongengxin("YZzw");
         }
 
         /// <summary>
@@ -646,26 +637,26 @@ namespace Torsaro.Xianlus.Quxians
         public override void Xulie(Writer w)
         {
             base.Xulie(w);
-            w.Write(startNumber);
+            w.Write(qisibianhao);
             w.Write(jiange);
-            w.Write(tangentToSpiral);
-            w.Write(spiralToCurve);
-            w.Write(curveToSpiral);
-            w.Write(spiralToTangent);
-            w.Write(tangentToCurve);
-            w.Write(curveToTangent);
-            w.Write(midPosition);
-            w.Write(spiralParameter);
+            w.Write(zh);
+            w.Write(hy);
+            w.Write(yh);
+            w.Write(hz);
+            w.Write(zy);
+            w.Write(yz);
+            w.Write(qz);
+            w.Write(a);
             w.Write(zuanxiang);
-            w.Write(shift1);
-            w.Write(shift2);
-            w.Write(mid1);
-            w.Write(mid2);
+            w.Write(p1);
+            w.Write(p2);
+            w.Write(m1);
+            w.Write(m2);
             w.Write(bulge1);
             w.Write(bulge2);
             w.Write(zengsi);
-            w.Write(tangent1);
-            w.Write(tangent2);
+            w.Write(t1);
+            w.Write(t2);
             w.Write(qidianliceng);
             w.Write(zongxinliceng);
             w.Write(zongdianliceng);
@@ -678,26 +669,26 @@ namespace Torsaro.Xianlus.Quxians
         public override void Fanxulie(Reader r)
         {
             base.Fanxulie(r);
-            startNumber = r.ReadInt32();
+            qisibianhao = r.ReadInt32();
             jiange = r.ReadDouble();
-            tangentToSpiral = r.ReadDouble();
-            spiralToCurve = r.ReadDouble();
-            curveToSpiral = r.ReadDouble();
-            spiralToTangent = r.ReadDouble();
-            tangentToCurve = r.ReadDouble();
-            curveToTangent = r.ReadDouble();
-            midPosition = r.ReadDouble();
-            spiralParameter = r.ReadDouble();
+            zh = r.ReadDouble();
+            hy = r.ReadDouble();
+            yh = r.ReadDouble();
+            hz = r.ReadDouble();
+            zy = r.ReadDouble();
+            yz = r.ReadDouble();
+            qz = r.ReadDouble();
+            a = r.ReadDouble();
             zuanxiang = r.ReadInt32();
-            shift1 = r.ReadDouble();
-            shift2 = r.ReadDouble();
-            mid1 = r.ReadDouble();
-            mid2 = r.ReadDouble();
+            p1 = r.ReadDouble();
+            p2 = r.ReadDouble();
+            m1 = r.ReadDouble();
+            m2 = r.ReadDouble();
             bulge1 = r.ReadDouble();
             bulge2 = r.ReadDouble();
             zengsi = r.ReadDouble();
-            tangent1 = r.ReadDouble();
-            tangent2 = r.ReadDouble();
+            t1 = r.ReadDouble();
+            t2 = r.ReadDouble();
             qidianliceng = r.ReadDouble();
             zongxinliceng = r.ReadDouble();
             zongdianliceng = r.ReadDouble();

@@ -7,12 +7,12 @@ namespace Torsaro.Xianlus.Quxians
     /// <summary>
     /// 曲线范围
     /// </summary>
-    public class Quxianfanwei : Quxianjisuan, Xulie::IPersistable
+    public class Quxianfanwei : Quxianjisuan, Xulie::IXuliehua
     {
 
         #region 属性
         /// <summary>
-        /// 圆曲线半径适用范围(m)，适用范围满值为[Quxian.MinRadius, Quxian.MaxRadius]
+        /// 圆曲线半径适用范围(m)，适用范围满值为[Quxian.ZuixiaoR, Quxian.ZuidaR]
         /// </summary>
         public FanweiD Banjingfanwei
         {
@@ -26,9 +26,9 @@ namespace Torsaro.Xianlus.Quxians
 
                 Huanyuans.Huanyuan.Gengxin(value, this.banjingfanwei);
                 // Gengxin has already recorded the value before this range check, so a range
-                // outside [MinRadius, MaxRadius] is recorded but never stored and raises no change
+                // outside [ZuixiaoR, ZuidaR] is recorded but never stored and raises no change
                 // notice.
-                if (value.Xiao < Quxian.MinRadius || value.Da > Quxian.MaxRadius) return;
+                if (value.Xiao < Quxian.ZuixiaoR || value.Da > Quxian.ZuidaR) return;
                 this.banjingfanwei = value;
                 this.Ongengxin("Banjingfanwei");
             }
@@ -129,7 +129,7 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 圆曲线半径适用范围(m)
         /// </summary>
-        protected FanweiD banjingfanwei = new FanweiD(Quxian.MinRadius, Quxian.MaxRadius);
+        protected FanweiD banjingfanwei = new FanweiD(Quxian.ZuixiaoR, Quxian.ZuidaR);
         /// <summary>
         /// 缓和曲线Ⅰ适用范围(m)
         /// </summary>

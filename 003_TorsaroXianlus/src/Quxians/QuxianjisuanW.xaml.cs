@@ -3,17 +3,10 @@ using System.Windows;
 using Wpfs;
 using Wpfs.Huanyuans;
 
-using Lys.Bizhis;
 using Lys.Jiekou;
-using Lys.Xitong;
 using Lys.Xuliehuas;
 
-using Lys.Biaoshis.Ziduans;
-using Lys.Dictionaries;
-using Lys.Biaoshis;
 
-using Torsaro.Lins.Luxians;
-using Torsaro.Xianxingsuanfas;
 
 namespace Torsaro.Xianlus.Quxians
 {
@@ -21,9 +14,9 @@ namespace Torsaro.Xianlus.Quxians
     /// Adds a route index and auxiliary line lengths to the curve parameters; these are persisted
     /// after the base fields.
     /// </summary>
-    public class Quxianjisuan : Quxiancansu, IPersistable
+    public class Quxianjisuan : Quxiancansu, IXuliehua
     {
-        protected int routeIndex;
+        protected int xianlusuoyin;
         protected double dian1zixiancang;
         protected double dian2zixiancang;
         protected double zixian1cang;
@@ -37,19 +30,19 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// 线 路 索 引
         /// </summary>
-        public int RouteIndex
+        public int Xianlusuoyin
         {
-            get { return routeIndex; }
+            get { return xianlusuoyin; }
             set
             {
                 Huanyuan.Bugengxin();
                 // Negative indices are rejected, so a value of -1 cannot be stored through this
                 // property.
-                if (value >= 0 && routeIndex != value)
+                if (value >= 0 && xianlusuoyin != value)
                 {
-                    Huanyuan.Gengxin(value, routeIndex);
-                    routeIndex = value;
-                    this.Ongengxin("RouteIndex");
+                    Huanyuan.Gengxin(value, xianlusuoyin);
+                    xianlusuoyin = value;
+                    this.Ongengxin("Xianlusuoyin");
                 }
             }
         }
@@ -135,7 +128,7 @@ namespace Torsaro.Xianlus.Quxians
         public override void Xulie(Writer w)
         {
             base.Xulie(w);
-            w.Write(routeIndex);
+            w.Write(xianlusuoyin);
             w.Write(dian1zixiancang);
             w.Write(dian2zixiancang);
             w.Write(zixian1cang);
@@ -148,7 +141,7 @@ namespace Torsaro.Xianlus.Quxians
         public override void Fanxulie(Reader r)
         {
             base.Fanxulie(r);
-            routeIndex = r.ReadInt32();
+            xianlusuoyin = r.ReadInt32();
             dian1zixiancang = r.ReadDouble();
             dian2zixiancang = r.ReadDouble();
             zixian1cang = r.ReadDouble();

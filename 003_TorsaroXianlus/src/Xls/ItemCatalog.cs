@@ -7,7 +7,7 @@ using Lys.Xuliehuas;
 
 namespace Torsaro.Xianlus.Xls
 {
-    public static class ItemCatalog
+    public static class Xl
     {
         private sealed class Xiangmusili : Lys.Jiekou.IXiangmusili
         {
@@ -103,13 +103,13 @@ namespace Torsaro.Xianlus.Xls
             #endregion 
             #endregion
         }
-        public static Lys.Jiekou.ICatalog Cengxuxiangmu
+        public static Lys.Jiekou.ICengxujixiangmu Cengxuxiangmu
         {
             // Returns a new catalog object on each access; the item array behind it is static and
             // shared.
             get { return new Cengyujixiangmu(); }
         }
-        private class Cengyujixiangmu : Lys.Jiekou.ICatalog
+        private class Cengyujixiangmu : Lys.Jiekou.ICengxujixiangmu
         {
             private readonly static Lys.Jiekou.IXiangmusili[] silizu;
 
@@ -148,27 +148,27 @@ namespace Torsaro.Xianlus.Xls
 
                 silizu = new Lys.Jiekou.IXiangmusili[]{
                            new Xiangmusili("daocacicun","道岔尺寸","  -道岔各部尺寸。","线路\\道岔",
-                               Serializer.ToTypeAssembly(typeof(Torsaro.Xianlus.Daocas.Daocacicuen)),2),                   
+                               Xuliehua.ToTypeAssembly(typeof(Torsaro.Xianlus.Daocas.Daocacicuen)),2),                   
                 //钢轨
 
                     new Xiangmusili("gangguicicun","钢轨尺寸","  -钢轨横截面各部尺寸。","线路\\钢轨",
-                               Serializer.ToTypeAssembly(typeof(Torsaro.Xianlus.Gangguis.Gangguicicuen)),2),
+                               Xuliehua.ToTypeAssembly(typeof(Torsaro.Xianlus.Gangguis.Gangguicicuen)),2),
                     new Xiangmusili("gangguiduanmian","钢轨断面图","  -43,50,60和75公斤钢轨断面图。","线路\\钢轨",
-                               Serializer.ToTypeAssembly(typeof(Torsaro.Xianlus.Gangguis.Gangguiduanmiantu)),3),
+                               Xuliehua.ToTypeAssembly(typeof(Torsaro.Xianlus.Gangguis.Gangguiduanmiantu)),3),
                 //轨枕              
                     new Xiangmusili("guizenjianjucicun","轨枕间距尺寸","  -轨枕间隔距离尺寸。","线路\\轨枕",
-                               Serializer.ToTypeAssembly(typeof(Torsaro.Xianlus.Guizens.Guizenjianju)),2),
+                               Xuliehua.ToTypeAssembly(typeof(Torsaro.Xianlus.Guizens.Guizenjianju)),2),
                 //零配件
                     new Xiangmusili("guijukoujian","轨距扣件","  -钢轨类型及轨距的扣件组合类型。","线路\\零配件",
-                               Serializer.ToTypeAssembly(typeof(Torsaro.Xianlus.Lingpeis.FastenerAssembly)),2),
+                               Xuliehua.ToTypeAssembly(typeof(Torsaro.Xianlus.Lingpeis.FastenerAssembly)),2),
                 //无缝
                     new Xiangmusili("wufengzuli","无缝阻力","  -无缝线路各种类型接头，道床阻力。","线路\\无缝",
-                               Serializer.ToTypeAssembly(typeof(Torsaro.Xianlus.Gangguis.Jietouzuli)),2),
+                               Xuliehua.ToTypeAssembly(typeof(Torsaro.Xianlus.Gangguis.Jietouzuli)),2),
                 //钢轨
                     new Xiangmusili("suoduangui","缩短轨","  -12.5和25标准缩短轨缩短量和实际长度。","线路\\钢轨",
-                               Serializer.ToTypeAssembly(typeof(Torsaro.Xianlus.Gangguis.Suoduangui)),2),
+                               Xuliehua.ToTypeAssembly(typeof(Torsaro.Xianlus.Gangguis.Suoduangui)),2),
                     new Xiangmusili("diquguiwen","地区轨温","  -各地区最高,最低和平均轨温","线路\\钢轨",
-                               Serializer.ToTypeAssembly(typeof(Torsaro.Xianlus.Gangguis.Diquguiwen)),2),
+                               Xuliehua.ToTypeAssembly(typeof(Torsaro.Xianlus.Gangguis.Diquguiwen)),2),
 
 
                 };

@@ -7,7 +7,7 @@ namespace Torsaro.Xianlus.Xunjians
     /// <summary>
     /// 巡检设备系统参数-侧线磁场
     /// </summary>
-    public class Caoxiancicuen : Suxinggengxin, IPersistable
+    public class Caoxiancicuen : Suxinggengxin, IXuliehua
     {
         /// <summary>
         ///默认构造
@@ -23,7 +23,7 @@ namespace Torsaro.Xianlus.Xunjians
         /// <param name="niuqu">扭曲横向磁场大小</param>
         /// <param name="huanheniuqu">换合扭曲横向辐射宽度以上截取横向辐射大小</param>
         /// <param name="guibian">轨边</param>
-        public Caoxiancicuen(FloatRange guiju, float suiping, float gaodi, float fangxiang, float niuqu, float huanheniuqu, float guibian)
+        public Caoxiancicuen(Fanweibaibei guiju, float suiping, float gaodi, float fangxiang, float niuqu, float huanheniuqu, float guibian)
         {
             this.gj = guiju;
             // Each value is stored as hundredths in an int and truncated, not rounded. For
@@ -35,8 +35,8 @@ namespace Torsaro.Xianlus.Xunjians
             this.nz = (int)(huanheniuqu * 100);
             this.gb = (int)(guibian * 100);
         }
-        private FloatRange gj=new FloatRange();
-        private FloatRange jgj;
+        private Fanweibaibei gj=new Fanweibaibei();
+        private Fanweibaibei jgj;
         private int sp;
         private int gd;
         private int fx;
@@ -49,7 +49,7 @@ namespace Torsaro.Xianlus.Xunjians
         /// <summary>
         /// 获取或设置轨距
         /// </summary>
-        public FloatRange Gauge
+        public Fanweibaibei Gauge
         {
             get { return gj; }
             set
@@ -66,7 +66,7 @@ namespace Torsaro.Xianlus.Xunjians
         /// <summary>
         /// 获取或设置减轨距
         /// </summary>
-        public FloatRange Jianguiju
+        public Fanweibaibei Jianguiju
         {
             get { return jgj; }
             set
@@ -184,7 +184,7 @@ namespace Torsaro.Xianlus.Xunjians
         {
             return new Caoxiancicuen()
             {
-                gj = (FloatRange)gj.Get(),
+                gj = (Fanweibaibei)gj.Get(),
                 gd = gd,
                 sp = sp,
                 fx = fx,
@@ -222,7 +222,7 @@ namespace Torsaro.Xianlus.Xunjians
             // new one is created.
             if (!r.ReadBoolean())
             {
-                if (jgj == null) { jgj = new FloatRange(); }
+                if (jgj == null) { jgj = new Fanweibaibei(); }
                 jgj.Fanxulie(r);
             }
             sp = r.ReadInt32();

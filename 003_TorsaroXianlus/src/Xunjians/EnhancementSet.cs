@@ -4,7 +4,7 @@ using Wpfs.Huanyuans;
 
 namespace Torsaro.Xianlus.Xunjians
 {
-    public class EnhancementSet : Suxinggengxin, IPersistable
+    public class EnhancementSet : Suxinggengxin, IXuliehua
     {
         /// <summary>
         /// 构造。
@@ -13,14 +13,14 @@ namespace Torsaro.Xianlus.Xunjians
         {
             // Field initializers run before this body, so yaoqiu already exists here. Assigning
             // the field directly records no undo step.
-            this.wuca = Zengsibiaozuen.Cazao(yaoqiu.Sudu, yaoqiu.Radius, yaoqiu.Xian, yaoqiu.Standard);
+            this.wuca = Zengsibiaozuen.Cazao(yaoqiu.Sudu, yaoqiu.R, yaoqiu.Xian, yaoqiu.Biaozuen);
         }
 
-        CurveGeometry wuca = new CurveGeometry();
+        Zengsiwuca wuca = new Zengsiwuca();
         /// <summary>
         /// <para>误差色子产生的误差数据。</para>
         /// </summary>
-        public CurveGeometry Core
+        public Zengsiwuca Wuca
         {
             get { return wuca; }
             internal set
@@ -30,7 +30,7 @@ namespace Torsaro.Xianlus.Xunjians
                 {
                     Huanyuan.Gengxin(value, wuca);
                     wuca = value;
-                    this.Ongengxin("Core");
+                    this.Ongengxin("Wuca");
                 }
             }
         }
@@ -50,7 +50,7 @@ namespace Torsaro.Xianlus.Xunjians
         internal void RefreshCore()
         {
             // Goes through the Core setter, so the rebuild is recorded for undo and raises "Core".
-            Core = Zengsibiaozuen.Cazao(yaoqiu.Sudu, yaoqiu.Radius, yaoqiu.Xian, yaoqiu.Standard);
+            Wuca = Zengsibiaozuen.Cazao(yaoqiu.Sudu, yaoqiu.R, yaoqiu.Xian, yaoqiu.Biaozuen);
         }
 
         public object Get()
@@ -58,7 +58,7 @@ namespace Torsaro.Xianlus.Xunjians
             // wuca and yaoqiu are copied separately so the clone shares no mutable state with this
             // object.
             EnhancementSet zc = (EnhancementSet)this.MemberwiseClone();
-            zc.wuca = (CurveGeometry)wuca.Get();
+            zc.wuca = (Zengsiwuca)wuca.Get();
             zc.yaoqiu = (SpeedRequirement)yaoqiu.Get();
 
             return zc;
@@ -73,7 +73,9 @@ namespace Torsaro.Xianlus.Xunjians
 
         public void  Fanxulie(Reader r)
         {
- 	        this.wuca.Fanxulie(r);
+             // A fresh object, because wuca may be the shared table row Cazao returned.
+            this.wuca = new Zengsiwuca();
+            this.wuca.Fanxulie(r);
             yaoqiu.Fanxulie(r);
         }
     }

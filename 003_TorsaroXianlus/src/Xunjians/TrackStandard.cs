@@ -7,7 +7,7 @@ using Wpfs.Huanyuans;
 
 namespace Torsaro.Xianlus.Xunjians
 {
-	public class TrackStandard : Suxinggengxin,IPersistable
+	public class TrackStandard : Suxinggengxin,IXuliehua
 	{
 		static readonly ObservableCollection<TrackStandard> daocaqueseng;
 		static readonly ObservableCollection<TrackStandard> xianluqueseng;
@@ -35,20 +35,20 @@ namespace Torsaro.Xianlus.Xunjians
 			daocaqueseng = new ObservableCollection<TrackStandard> ();
 			xianluqueseng = new ObservableCollection<TrackStandard> ();
 			
-			daocaqueseng.Add (new TrackStandard (0, new FloatRange (161, 200), new Caoxiancicuen (new FloatRange (-2, 2), 3, 3, 3, 3, 2, 1), new Caoxiancicuen (new FloatRange (-2, 4), 5, 5, 4, 4, 3, 2), new Caoxiancicuen (new FloatRange (-2, 5), 7, 7, 6, 6, 4, 3)));
-			daocaqueseng.Add (new TrackStandard (0, new FloatRange (121, 160), new Caoxiancicuen (new FloatRange (-2, 3), 4, 4, 4, 4, 2, 1), new Caoxiancicuen (new FloatRange (-2, 4), 5, 5, 5, 6, 3, 2), new Caoxiancicuen (new FloatRange (-4, 6), 8, 8, 8, 8, 4, 3)));
-			daocaqueseng.Add (new TrackStandard (0, new FloatRange (0, 120), new Caoxiancicuen (new FloatRange (-2, 3), 4, 4, 4, 4, 2, 1), new Caoxiancicuen (new FloatRange (-3, 5), 6, 6, 6, 6, 3, 2), new Caoxiancicuen (new FloatRange (-3, 6), 9, 9, 9, 9, 4, 3)));
-			daocaqueseng.Add (new TrackStandard (1, new FloatRange (0, 45), new Caoxiancicuen (new FloatRange (-2, 3), 6, 6, 6, 5, 2, 1), new Caoxiancicuen (new FloatRange (-3, 5), 8, 8, 8, 8, 3, 2), new Caoxiancicuen (new FloatRange (-3, 6), 10, 10, 10, 10, 4, 3)));
+			daocaqueseng.Add (new TrackStandard (0, new Fanweibaibei (161, 200), new Caoxiancicuen (new Fanweibaibei (-2, 2), 3, 3, 3, 3, 2, 1), new Caoxiancicuen (new Fanweibaibei (-2, 4), 5, 5, 4, 4, 3, 2), new Caoxiancicuen (new Fanweibaibei (-2, 5), 7, 7, 6, 6, 4, 3)));
+			daocaqueseng.Add (new TrackStandard (0, new Fanweibaibei (121, 160), new Caoxiancicuen (new Fanweibaibei (-2, 3), 4, 4, 4, 4, 2, 1), new Caoxiancicuen (new Fanweibaibei (-2, 4), 5, 5, 5, 6, 3, 2), new Caoxiancicuen (new Fanweibaibei (-4, 6), 8, 8, 8, 8, 4, 3)));
+			daocaqueseng.Add (new TrackStandard (0, new Fanweibaibei (0, 120), new Caoxiancicuen (new Fanweibaibei (-2, 3), 4, 4, 4, 4, 2, 1), new Caoxiancicuen (new Fanweibaibei (-3, 5), 6, 6, 6, 6, 3, 2), new Caoxiancicuen (new Fanweibaibei (-3, 6), 9, 9, 9, 9, 4, 3)));
+			daocaqueseng.Add (new TrackStandard (1, new Fanweibaibei (0, 45), new Caoxiancicuen (new Fanweibaibei (-2, 3), 6, 6, 6, 5, 2, 1), new Caoxiancicuen (new Fanweibaibei (-3, 5), 8, 8, 8, 8, 3, 2), new Caoxiancicuen (new Fanweibaibei (-3, 6), 10, 10, 10, 10, 4, 3)));
 			
-			xianluqueseng.Add (new TrackStandard (0, new FloatRange (161, 200), new Caoxiancicuen (new FloatRange (-2, 2), 3, 3, 3, 3, 3, 1), new Caoxiancicuen (new FloatRange (-2, 4), 5, 5, 4, 4, 4, 2), new Caoxiancicuen (new FloatRange (-4, 6), 8, 8, 7, 6, 6, 3)));
-			xianluqueseng.Add (new TrackStandard (0, new FloatRange (121, 160), new Caoxiancicuen (new FloatRange (-2, 4), 4, 4, 4, 4, 4, 1), new Caoxiancicuen (new FloatRange (-4, 6), 6, 6, 6, 5, 4, 2), new Caoxiancicuen (new FloatRange (-4, 8), 8, 8, 8, 8, 6, 3)));
-			xianluqueseng.Add (new TrackStandard (0, new FloatRange (0, 120), new Caoxiancicuen (new FloatRange (-2, 6), 4, 4, 4, 4, 4, 1), new Caoxiancicuen (new FloatRange (-4, 7), 6, 6, 6, 6, 5, 2), new Caoxiancicuen (new FloatRange (-4, 9), 10, 10, 10, 9, 7, 3)));
-			xianluqueseng.Add (new TrackStandard (1, new FloatRange (0, 45), new Caoxiancicuen (new FloatRange (-2, 6), 5, 5, 5, 5, 5, 1), new Caoxiancicuen (new FloatRange (-4, 9), 8, 8, 8, 8, 7, 2), new Caoxiancicuen (new FloatRange (-4, 10), 11, 11, 11, 10, 8, 3)));
+			xianluqueseng.Add (new TrackStandard (0, new Fanweibaibei (161, 200), new Caoxiancicuen (new Fanweibaibei (-2, 2), 3, 3, 3, 3, 3, 1), new Caoxiancicuen (new Fanweibaibei (-2, 4), 5, 5, 4, 4, 4, 2), new Caoxiancicuen (new Fanweibaibei (-4, 6), 8, 8, 7, 6, 6, 3)));
+			xianluqueseng.Add (new TrackStandard (0, new Fanweibaibei (121, 160), new Caoxiancicuen (new Fanweibaibei (-2, 4), 4, 4, 4, 4, 4, 1), new Caoxiancicuen (new Fanweibaibei (-4, 6), 6, 6, 6, 5, 4, 2), new Caoxiancicuen (new Fanweibaibei (-4, 8), 8, 8, 8, 8, 6, 3)));
+			xianluqueseng.Add (new TrackStandard (0, new Fanweibaibei (0, 120), new Caoxiancicuen (new Fanweibaibei (-2, 6), 4, 4, 4, 4, 4, 1), new Caoxiancicuen (new Fanweibaibei (-4, 7), 6, 6, 6, 6, 5, 2), new Caoxiancicuen (new Fanweibaibei (-4, 9), 10, 10, 10, 9, 7, 3)));
+			xianluqueseng.Add (new TrackStandard (1, new Fanweibaibei (0, 45), new Caoxiancicuen (new Fanweibaibei (-2, 6), 5, 5, 5, 5, 5, 1), new Caoxiancicuen (new Fanweibaibei (-4, 9), 8, 8, 8, 8, 7, 2), new Caoxiancicuen (new Fanweibaibei (-4, 10), 11, 11, 11, 10, 8, 3)));
 		}
 		
 		private int x;
 		
-		private FloatRange sf = new FloatRange ();
+		private Fanweibaibei sf = new Fanweibaibei ();
 		
 		private Caoxiancicuen zy = new Caoxiancicuen ();
 		
@@ -59,7 +59,7 @@ namespace Torsaro.Xianlus.Xunjians
 		{
 		}
 		
-		public TrackStandard (int xian, FloatRange sudufanwei, Caoxiancicuen zuoye, Caoxiancicuen baoyang, Caoxiancicuen linxiu)
+		public TrackStandard (int xian, Fanweibaibei sudufanwei, Caoxiancicuen zuoye, Caoxiancicuen baoyang, Caoxiancicuen linxiu)
 		{
 			this.x = xian;
 			this.sf = sudufanwei;
@@ -84,7 +84,7 @@ namespace Torsaro.Xianlus.Xunjians
 			}
 		}
 		
-		public FloatRange SpeedRange {
+		public Fanweibaibei SpeedRange {
 			get {
 				return this.sf;
 			}
@@ -115,7 +115,7 @@ namespace Torsaro.Xianlus.Xunjians
 		public TrackStandard Get ()
 		{
 			TrackStandard s = (TrackStandard)this.MemberwiseClone ();
-			s.sf = (FloatRange)this.sf.Get ();
+			s.sf = (Fanweibaibei)this.sf.Get ();
 			s.zy = (Caoxiancicuen)this.zy.Get ();
 			s.by = (Caoxiancicuen)this.by.Get ();
 			s.lx = (Caoxiancicuen)this.lx.Get ();

@@ -22,7 +22,7 @@ namespace Torsaro.Xianlus.Xunjians
     /// <summary>
     /// 缩短轨对距和错牙配合表
     /// </summary>
-    public class CurveGeometry : Suxinggengxin, IPersistable
+    public class Zengsiwuca : Suxinggengxin, IXuliehua
     {
         #region 私有变量
         private double huanhe;
@@ -30,12 +30,12 @@ namespace Torsaro.Xianlus.Xunjians
         private double xianglinca;
         private double daxiaoca;
         #endregion
-        public CurveGeometry() { }
+        public Zengsiwuca() { }
         /// <summary>
         /// Protected so only table rows in derived classes build a filled instance; the public
         /// constructor leaves all four values at zero.
         /// </summary>
-        protected CurveGeometry(double huanhe, double yuanqu, double xianglinca, double daxiaoca)
+        protected Zengsiwuca(double huanhe, double yuanqu, double xianglinca, double daxiaoca)
         {
             this.huanhe = huanhe;
             this.yuanqu = yuanqu;
@@ -73,7 +73,7 @@ namespace Torsaro.Xianlus.Xunjians
         /// <summary>
         /// 圆曲线段缩短轨对距
         /// </summary>
-        public double CircularCurve
+        public double Yuanqu
         {
             get { return yuanqu; }
             set
@@ -83,7 +83,7 @@ namespace Torsaro.Xianlus.Xunjians
                 {
                     Huanyuan.Gengxin(value, yuanqu);
                     yuanqu = value;
-                    Ongengxin("CircularCurve");
+                    Ongengxin("Yuanqu");
                 }
             }
         }
@@ -160,7 +160,7 @@ namespace Torsaro.Xianlus.Xunjians
     /// <summary>
     /// 用于计算查表的参考值
     /// </summary>
-    public class SpeedRequirement : Suxinggengxin, IPersistable
+    public class SpeedRequirement : Suxinggengxin, IXuliehua
     {
         public SpeedRequirement() { }
 
@@ -196,7 +196,7 @@ namespace Torsaro.Xianlus.Xunjians
         /// <summary>
         /// 曲线半径
         /// </summary>
-        public double Radius
+        public double R
         {
             get { return r; }
             set {
@@ -205,7 +205,7 @@ namespace Torsaro.Xianlus.Xunjians
                 {
                     Huanyuan.Gengxin(value, r);
                     r = value;
-                    Ongengxin("Radius");
+                    Ongengxin("R");
                 }
             }
         }
@@ -229,7 +229,7 @@ namespace Torsaro.Xianlus.Xunjians
         /// <summary>
         /// 作业标准码
         /// </summary>
-        public int Standard
+        public int Biaozuen
         {
             get { return biaozuen; }
             set
@@ -239,7 +239,7 @@ namespace Torsaro.Xianlus.Xunjians
                 {
                     Huanyuan.Gengxin(value, biaozuen);
                     biaozuen = value;
-                    Ongengxin("Standard");
+                    Ongengxin("Biaozuen");
                 }
             }
         }
@@ -277,11 +277,11 @@ namespace Torsaro.Xianlus.Xunjians
     /// <summary>
     /// 缩短轨对距和错牙配合表
     /// </summary>
-    public class Zengsibiaozuen : CurveGeometry
+    public class Zengsibiaozuen : Zengsiwuca
     {
         #region 私有变量
-        private ValueRange sudufanwei;
-        private ValueRange banjingfanwei;
+        private Fanwei sudufanwei;
+        private Fanwei banjingfanwei;
         private int xian;
         private int biaozuen = MaintenanceCategory.Inspection; 
         #endregion
@@ -289,7 +289,7 @@ namespace Torsaro.Xianlus.Xunjians
         /// Table rows are internal only; the int arguments are widened to the base class double
         /// fields.
         /// </summary>
-        internal Zengsibiaozuen(ValueRange sudufanwei, ValueRange banjingfanwei, int xian, int biaozuen, int huanhe, int yuanqu, int lianxuca, int daxiaoca)
+        internal Zengsibiaozuen(Fanwei sudufanwei, Fanwei banjingfanwei, int xian, int biaozuen, int huanhe, int yuanqu, int lianxuca, int daxiaoca)
             : base(huanhe, yuanqu, lianxuca, daxiaoca)
         {
             this.xian = xian;
@@ -302,7 +302,7 @@ namespace Torsaro.Xianlus.Xunjians
         /// <summary>
         /// 列车最高控制速度
         /// </summary>
-        public ValueRange SpeedRange
+        public Fanwei SpeedRange
         {
             get { return sudufanwei; }
             set { sudufanwei = value; }
@@ -310,7 +310,7 @@ namespace Torsaro.Xianlus.Xunjians
         /// <summary>
         /// 曲线半径范围
         /// </summary>
-        public ValueRange Banjingfanwei
+        public Fanwei Banjingfanwei
         {
             get { return banjingfanwei; }
             set { banjingfanwei = value; }
@@ -340,7 +340,7 @@ namespace Torsaro.Xianlus.Xunjians
         /// <param name="r">曲线半径</param>
         /// <param name="xian">线路状态</param>
         /// <param name="biaozuen">作业标准码,0作业验收方式,1精查补养,2临时补修</param>
-        public static CurveGeometry Cazao(double sudu, double r, int xian, int biaozuen)
+        public static Zengsiwuca Cazao(double sudu, double r, int xian, int biaozuen)
         {
             // The first matching row in array order wins, so if rows overlap, moving a row changes
             // the result.
@@ -372,49 +372,49 @@ namespace Torsaro.Xianlus.Xunjians
         /// radius 300, Zengdaofa, Inspection gives 5, 10, 10, 15.
         /// </summary>
         private static readonly Zengsibiaozuen[] queseng = new Zengsibiaozuen[] {                    
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (0,250),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,6,12,12,18),             
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (0,250),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,6,12,12,18),
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (0,250),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Jingcangbaoyang,7,14,14,21),           
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (0,250),Xunjians.Xian.Qita,MaintenanceCategory.Jingcangbaoyang,8,16,16,24),
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (0,250),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Linsibuxiu,7,14,14,21),              
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (0,250),Xunjians.Xian.Qita,MaintenanceCategory.Linsibuxiu,8,16,16,24),
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (0,250),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,6,12,12,18),             
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (0,250),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,6,12,12,18),
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (0,250),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Jingcangbaoyang,7,14,14,21),           
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (0,250),Xunjians.Xian.Qita,MaintenanceCategory.Jingcangbaoyang,8,16,16,24),
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (0,250),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Linsibuxiu,7,14,14,21),              
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (0,250),Xunjians.Xian.Qita,MaintenanceCategory.Linsibuxiu,8,16,16,24),
 
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (251,350),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,5,10,10,15),             
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (251,350),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,5,10,10,15),
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (251,350),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Jingcangbaoyang,6,12,12,18),           
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (251,350),Xunjians.Xian.Qita,MaintenanceCategory.Jingcangbaoyang,7,14,14,21),
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (251,350),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Linsibuxiu,6,12,12,18),              
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (251,350),Xunjians.Xian.Qita,MaintenanceCategory.Linsibuxiu,7,14,14,21),                
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (251,350),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,5,10,10,15),             
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (251,350),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,5,10,10,15),
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (251,350),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Jingcangbaoyang,6,12,12,18),           
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (251,350),Xunjians.Xian.Qita,MaintenanceCategory.Jingcangbaoyang,7,14,14,21),
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (251,350),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Linsibuxiu,6,12,12,18),              
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (251,350),Xunjians.Xian.Qita,MaintenanceCategory.Linsibuxiu,7,14,14,21),                
 
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (351,450),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,4,8,8,12),             
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (351,450),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,4,8,8,12),
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (351,450),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Jingcangbaoyang,5,10,10,15),           
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (351,450),Xunjians.Xian.Qita,MaintenanceCategory.Jingcangbaoyang,6,12,12,18),
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (351,450),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Linsibuxiu,5,10,10,15),              
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (351,450),Xunjians.Xian.Qita,MaintenanceCategory.Linsibuxiu,6,12,12,18),
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (351,450),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,4,8,8,12),             
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (351,450),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,4,8,8,12),
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (351,450),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Jingcangbaoyang,5,10,10,15),           
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (351,450),Xunjians.Xian.Qita,MaintenanceCategory.Jingcangbaoyang,6,12,12,18),
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (351,450),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Linsibuxiu,5,10,10,15),              
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (351,450),Xunjians.Xian.Qita,MaintenanceCategory.Linsibuxiu,6,12,12,18),
 
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (451,800),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,3,6,6,9),             
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (451,800),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,3,6,6,9),
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (451,800),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Jingcangbaoyang,4,8,8,12),           
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (451,800),Xunjians.Xian.Qita,MaintenanceCategory.Jingcangbaoyang,5,10,10,15),
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (451,800),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Linsibuxiu,4,8,8,12),              
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (451,800),Xunjians.Xian.Qita,MaintenanceCategory.Linsibuxiu,5,10,10,15),
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (451,800),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,3,6,6,9),             
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (451,800),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,3,6,6,9),
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (451,800),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Jingcangbaoyang,4,8,8,12),           
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (451,800),Xunjians.Xian.Qita,MaintenanceCategory.Jingcangbaoyang,5,10,10,15),
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (451,800),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Linsibuxiu,4,8,8,12),              
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (451,800),Xunjians.Xian.Qita,MaintenanceCategory.Linsibuxiu,5,10,10,15),
 
-                new Zengsibiaozuen(new ValueRange (0,120),new ValueRange (801,Quxian.MaxRadius),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,3,6,6,9),             
-                new Zengsibiaozuen(new ValueRange (0,120),new ValueRange (801,Quxian.MaxRadius),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,3,6,6,9),
-                new Zengsibiaozuen(new ValueRange (121,200),new ValueRange (801,Quxian.MaxRadius),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,2,4,4,6),             
-                new Zengsibiaozuen(new ValueRange (121,200),new ValueRange (801,Quxian.MaxRadius),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,2,4,4,6),
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (801,Quxian.MaxRadius),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Jingcangbaoyang,3,6,6,9),           
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (801,Quxian.MaxRadius),Xunjians.Xian.Qita,MaintenanceCategory.Jingcangbaoyang,4,8,8,12),
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (801,Quxian.MaxRadius),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Linsibuxiu,3,6,6,9),              
-                new Zengsibiaozuen(new ValueRange (0,200),new ValueRange (801,Quxian.MaxRadius),Xunjians.Xian.Qita,MaintenanceCategory.Linsibuxiu,4,8,8,12),
+                new Zengsibiaozuen(new Fanwei (0,120),new Fanwei (801,Quxian.ZuidaR),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,3,6,6,9),             
+                new Zengsibiaozuen(new Fanwei (0,120),new Fanwei (801,Quxian.ZuidaR),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,3,6,6,9),
+                new Zengsibiaozuen(new Fanwei (121,200),new Fanwei (801,Quxian.ZuidaR),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,2,4,4,6),             
+                new Zengsibiaozuen(new Fanwei (121,200),new Fanwei (801,Quxian.ZuidaR),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,2,4,4,6),
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (801,Quxian.ZuidaR),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Jingcangbaoyang,3,6,6,9),           
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (801,Quxian.ZuidaR),Xunjians.Xian.Qita,MaintenanceCategory.Jingcangbaoyang,4,8,8,12),
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (801,Quxian.ZuidaR),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Linsibuxiu,3,6,6,9),              
+                new Zengsibiaozuen(new Fanwei (0,200),new Fanwei (801,Quxian.ZuidaR),Xunjians.Xian.Qita,MaintenanceCategory.Linsibuxiu,4,8,8,12),
 
-                new Zengsibiaozuen(new ValueRange (201,250),new ValueRange (0,Quxian.MaxRadius),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,2,3,4,5),             
-                new Zengsibiaozuen(new ValueRange (201,250),new ValueRange (0,Quxian.MaxRadius),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,2,3,4,5),
-                new Zengsibiaozuen(new ValueRange (201,250),new ValueRange (0,Quxian.MaxRadius),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Jingcangbaoyang,3,4,5,6),           
-                new Zengsibiaozuen(new ValueRange (201,250),new ValueRange (0,Quxian.MaxRadius),Xunjians.Xian.Qita,MaintenanceCategory.Jingcangbaoyang,3,4,5,6),
-                new Zengsibiaozuen(new ValueRange (201,250),new ValueRange (0,Quxian.MaxRadius),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Linsibuxiu,5,6,7,8),             
-                new Zengsibiaozuen(new ValueRange (201,250),new ValueRange (0,Quxian.MaxRadius),Xunjians.Xian.Qita,MaintenanceCategory.Linsibuxiu,5,6,7,8)                         
+                new Zengsibiaozuen(new Fanwei (201,250),new Fanwei (0,Quxian.ZuidaR),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Inspection,2,3,4,5),             
+                new Zengsibiaozuen(new Fanwei (201,250),new Fanwei (0,Quxian.ZuidaR),Xunjians.Xian.Qita,MaintenanceCategory.Inspection,2,3,4,5),
+                new Zengsibiaozuen(new Fanwei (201,250),new Fanwei (0,Quxian.ZuidaR),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Jingcangbaoyang,3,4,5,6),           
+                new Zengsibiaozuen(new Fanwei (201,250),new Fanwei (0,Quxian.ZuidaR),Xunjians.Xian.Qita,MaintenanceCategory.Jingcangbaoyang,3,4,5,6),
+                new Zengsibiaozuen(new Fanwei (201,250),new Fanwei (0,Quxian.ZuidaR),Xunjians.Xian.Zengdaofa,MaintenanceCategory.Linsibuxiu,5,6,7,8),             
+                new Zengsibiaozuen(new Fanwei (201,250),new Fanwei (0,Quxian.ZuidaR),Xunjians.Xian.Qita,MaintenanceCategory.Linsibuxiu,5,6,7,8)                         
             
             };
         #endregion

@@ -422,7 +422,7 @@ namespace Torsaro.Xianlus.Gangguis
 			dayin.Jiazifu(mohaopeigui.Zongcuoca.ToString(), num5, num6);
 			if (quanbu || jisuanbiao.IsExpanded)
 			{
-				dayin.Jiabiao(biao, num, num2 - num, showlie: false);
+				dayin.Jiabiao(biao, num, num2 - num, iskuanzan: false);
 			}
 			expander = new Expander();
 			expander.Header = xuanliaobiao.Text;
@@ -456,7 +456,7 @@ namespace Torsaro.Xianlus.Gangguis
 			dayin.Jiazifu(mohaopeigui.Weixuan.ToString(), num5, num6);
 			if (quanbu || jisuanbiao1.IsExpanded)
 			{
-				dayin.Jiabiao(biao1, num, num2 - num, showlie: false);
+				dayin.Jiabiao(biao1, num, num2 - num, iskuanzan: false);
 			}
 		}
 
@@ -887,7 +887,7 @@ namespace Torsaro.Xianlus.Gangguis
 			A4dayin a4dayin = new A4dayin();
 			double num = a4dayin.Yebian.Left;
 			double num2 = A4dayin.Yecicuen.Width - a4dayin.Yebian.Right;
-			a4dayin.Jiabiao(biao, num, num2 - num, showlie: false);
+			a4dayin.Jiabiao(biao, num, num2 - num, iskuanzan: false);
 			a4dayin.Dayin();
 		}
 
@@ -897,7 +897,7 @@ namespace Torsaro.Xianlus.Gangguis
 			A4dayin a4dayin = new A4dayin();
 			double num = a4dayin.Yebian.Left;
 			double num2 = A4dayin.Yecicuen.Width - a4dayin.Yebian.Right;
-			a4dayin.Jiabiao(biao1, num, num2 - num, showlie: false);
+			a4dayin.Jiabiao(biao1, num, num2 - num, iskuanzan: false);
 			a4dayin.Dayin();
 		}
 
@@ -920,7 +920,7 @@ namespace Torsaro.Xianlus.Gangguis
 			A4dayin a4dayin = new A4dayin();
 			double num = a4dayin.Yebian.Left;
 			double num2 = A4dayin.Yecicuen.Width - a4dayin.Yebian.Right;
-			a4dayin.Jiakongbiao(biao, num, num2 - num, showlie: false, 18.0);
+			a4dayin.Jiakongbiao(biao, num, num2 - num, iskuanzan: false, 18.0);
 			a4dayin.Dayin();
 		}
 
@@ -929,7 +929,7 @@ namespace Torsaro.Xianlus.Gangguis
 			A4dayin a4dayin = new A4dayin();
 			double num = a4dayin.Yebian.Left;
 			double num2 = A4dayin.Yecicuen.Width - a4dayin.Yebian.Right;
-			a4dayin.Jiakongbiao(biao1, num, num2 - num, showlie: false, 18.0);
+			a4dayin.Jiakongbiao(biao1, num, num2 - num, iskuanzan: false, 18.0);
 			a4dayin.Dayin();
 		}
 
