@@ -4,12 +4,6 @@ using Wpfs;
 using Lys.Xuliehuas;
 using Lys.Jiekou;
 using Wpfs.Cs;
-using Xianlu.En;
-using Xianlu.Lis;
-using Xianlu.Quxians;
-using Xianlu.Jiekous;
-using Xianlu.En.Bzs;
-using Xianlu.Lis.Xuanzeqis;
 using Lys;
 
 namespace Torsaro.Xianlus.Gaocengs

@@ -2,7 +2,6 @@ using Wpfs;
 using Wpfs.Huanyuans;
 using Lys.Xuliehuas;
 using Torsaro.Xianlus.Wendus;
-using Xianlu.Quxians;
 using Wpfs.Cs;
 
 

@@ -1,7 +1,6 @@
 using Wpfs;
 using Torsaro.Xianlus.Wendus;
 using Lys.Xuliehuas;
-using Xianlu.Quxians;
 
 namespace Torsaro.Xianlus.Gaocengs
 {
@@ -10,6 +9,11 @@ namespace Torsaro.Xianlus.Gaocengs
 	/// </summary>
 	partial class Gaocengziliao : Suxinggengxin, IXuliehua
 	{
+		internal string shejiri = "";
+		internal string zuxian = "";
+		internal string daoxian = "";
+		internal double[] tiexians = new double[0];
+
 		/// <summary>
 		/// Shallow copy: tiexians is shared with the clone.
 		/// </summary>
@@ -34,6 +38,9 @@ namespace Torsaro.Xianlus.Gaocengs
 			w.Write(tiexians.Length);
 			foreach (double a in tiexians)
 				w.Write(a);
+			w.Write(jsxx);
+			w.Write(fhxx);
+			w.Write(shxx);
 		}
 		public void Fanxulie(Reader r)
 		{
@@ -52,6 +59,9 @@ namespace Torsaro.Xianlus.Gaocengs
 				tiexians = new double[s];
 			for (int i = 0; i < s; i++)
 				tiexians[i] = r.ReadDouble();
+			jsxx = r.ReadString();
+			fhxx = r.ReadString();
+			shxx = r.ReadString();
 		}
 	}
 }

@@ -6,7 +6,7 @@ namespace Torsaro.Xianlus.Gaocengs
     /// <summary>
     /// Holds three text fields that take part in undo and are saved and loaded as a group.
     /// </summary>
-    class Gaocengziliao: Wpfs.Suxinggengxin, IXuliehua
+    partial class Gaocengziliao: Wpfs.Suxinggengxin, IXuliehua
     {
         internal string jsxx = "";
         public string Jisuanxinxi
@@ -67,31 +67,6 @@ namespace Torsaro.Xianlus.Gaocengs
                     Ongengxin("Senhexinxi");
                 }
             }
-        }
-
-        /// <summary>
-        /// A shallow copy is enough here because every field is an immutable string.
-        /// </summary>
-        public object Get()
-        {
-            return MemberwiseClone();
-        }
-
-        /// <summary>
-        /// The write order must match Fanxulie exactly, since the stream carries no field names.
-        /// </summary>
-        public void Xulie(Writer w)
-        {
-            w.Write(jsxx);
-            w.Write(fhxx);
-            w.Write(shxx);
-        }
-
-        public void Fanxulie(Reader r)
-        {
-            jsxx = r.ReadString();
-            fhxx = r.ReadString();
-            shxx = r.ReadString();
         }
     }
 }

@@ -1,4 +1,3 @@
-using Xianlu.En;
 using Wpfs;
 using Wpfs.Cs;
 using Torsaro.Xianlus.Wendus;
@@ -8,7 +7,7 @@ namespace Torsaro.Xianlus.Houlus
 	/// <summary>
 	/// Holds only data and requirement objects; they are not serialized here.
 	/// </summary>
-	class Houlu :Suxing
+	class Houlu :Suxinggengxin
 	{
 		public Houluziliao Ziliao
 		{

@@ -656,7 +656,7 @@ namespace Torsaro.Xianlus.Quxians
                         }
 
                         yz = zongxinliceng + li;
-                        hz = yz + l2 / 1000;
+                        hz = yz + l2 / 2000;
                         if (hz > xi)
                         {
                             continue;
@@ -727,7 +727,7 @@ namespace Torsaro.Xianlus.Quxians
                             }
 
                             yz = zongxinliceng + li;
-                            hz = yz + l2 / 1000;
+                            hz = yz + l2 / 2000;
                             if (hz > xi)
                             {
                                 continue;

@@ -2,9 +2,6 @@ using System.Collections.ObjectModel;
 using Lys;
 using Lys.Jiekou;
 using Lys.Xuliehuas;
-using Xianlu.Jiekous;
-using Xianlu.Lis;
-using Xianlu.Quxians;
 
 namespace Torsaro.Xianlus.Xlkss
 {

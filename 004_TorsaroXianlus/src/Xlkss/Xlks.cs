@@ -1,13 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using Xianlu;
-using Xianlu.Jiekous;
-using Xianlu.Quxians;
-using Xianlu.En.Bzs;
-using Xianlu.Lis.Xuanzeqis;
 using Wpfs.Cs;
-using Wpfs.Sezhis;
 using Lys;
 
 namespace Torsaro.Xianlus.Xlkss

@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Torsaro.Xianlus.Quxians;
 using System.Collections.ObjectModel;
-using Torsaro.Xianlus.LuyingZbxts;
-using Lys.Luyings;
 
 namespace Torsaro.Xianlus.Quxians {
     /// <summary>

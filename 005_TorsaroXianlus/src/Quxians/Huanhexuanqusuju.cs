@@ -1,5 +1,3 @@
-using Cyjyh;
-using Ion.Files;
 using System;
 using System.Collections.ObjectModel;
 namespace Torsaro.Xianlus.Quxians {

@@ -4,18 +4,11 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using System.Xml.Serialization;
-using Ly;
 using Lys;
 using Lys.Jiekou;
-using Lys.Mm;
-using Torsaro.Chedaos;
-using Torsaro.Chedaos.Dingweis;
 using Torsaro.Xianlus.Xunjians;
 using Wpfs;
-using Lys.Qis;
-using Lys.Ui;
 using Wpfs.Cs;
-using Zuiweiwangguans.Ps;
 
 #endregion
 

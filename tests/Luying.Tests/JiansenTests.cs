@@ -1,0 +1,76 @@
+using System;
+using System.Linq;
+using Lys.Xuliehuas;
+using Torsaro.Xianlus.Quxians;
+using Wpfs;
+using Xunit;
+
+namespace Luying.Tests
+{
+    /// <summary>
+    /// 曲线渐伸 (catalog Xlks): R 800, L1 = L2 = 60, deflection 10°, centre 1.300 km, 14 rows from
+    /// 1.150 km every 25 m, one set-up at the first row.
+    /// </summary>
+    public class JiansenTests
+    {
+        private static Jiansen Xinjian()
+        {
+            Jiansen j = (Jiansen)Xuliehua.Toobject(Xuliehua.ToTypeAssembly(typeof(Jiansen)));
+            j.zuangtai = Ceshi.Zuangtai();
+            for (int i = 0; i < 14; i++)
+            {
+                j.Hangji.Add(new Jiansenhang { Liceng = Math.Round(1.150 + 0.025 * i, 3), Zijing = i == 0 ? 1 : 0 });
+            }
+            // The design (mode 1) gives each row the angle it would read from the set-up.
+            j.R = 800;
+            j.L1 = 60;
+            j.L2 = 60;
+            j.A = 10;
+            j.L = 60 + 800 * 10 * Math.PI / 180;
+            j.Zongxinliceng = 1.3;
+            j.Jisuanfangsisuoyin = 1;
+            j.Jisuaned(false);
+            // The last row reads the full deflection.
+            j.Hangji[13].A = 10;
+            return j;
+        }
+
+        [Fact]
+        public void Measured_angles_give_the_key_points()
+        {
+            Jiansen j = Xinjian();
+            j.Jisuanfangsisuoyin = 0;
+            j.Jisuaned(false);
+            Assert.Equal((1, "计算成功"), (j.Jisuan, j.Suoming));
+            Assert.Equal(new[] { 1.200187, 1.260187, 1.339813, 1.399813 }, new[] { j.ZH, j.HY, j.YH, j.HZ });
+            Assert.Equal((199.626, 1.3, 10.0), (j.L, j.Zongxinliceng, j.A));
+            Assert.Equal("HY1.260187", j.Hangji[4].Beizu);
+            Assert.Equal(-26180, j.Hangji[13].Bj);
+        }
+
+        [Fact]
+        public void Search_finds_radius_and_transitions()
+        {
+            Jiansen j = Xinjian();
+            j.Jisuanfangsisuoyin = 3;
+            j.Banjingfanwei = new FanweiD(700, 900);
+            j.Huanhe1fanwei = new FanweiD(40, 80);
+            j.Huanhe2fanwei = new FanweiD(40, 80);
+            j.Xianlusuoyin = 1;
+            j.Jisuaned(true);
+            Assert.Equal((800.0, 60.0, 60.0), (j.R, j.L1, j.L2));
+        }
+
+        [Fact]
+        public void Saved_and_loaded_keeps_rows_and_results()
+        {
+            Jiansen j = Xinjian();
+            j.Jisuanfangsisuoyin = 0;
+            j.Jisuaned(false);
+            Assert.Null(j.Hangji[0].Beizu);
+            Jiansen du = Ceshi.Wangfan(j);
+            Assert.Equal(j.Hangji.Select(h => (h.Liceng, h.A, h.Ej, h.Beizu ?? "")), du.Hangji.Select(h => (h.Liceng, h.A, h.Ej, h.Beizu)));
+            Assert.Equal((j.ZH, j.HZ, j.L, j.Jisuan, j.Suoming), (du.ZH, du.HZ, du.L, du.Jisuan, du.Suoming));
+        }
+    }
+}
