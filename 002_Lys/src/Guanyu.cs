@@ -70,7 +70,7 @@ namespace Lys
 
         private void zucebiaoji_Click(object sender, RoutedEventArgs e)
         {
-            Process.Start("http://www.sharebank.net.cn/soft/soft_view.php?id=50622");
+            Process.Start(new ProcessStartInfo("http://www.sharebank.net.cn/soft/soft_view.php?id=50622") { UseShellExecute = true });
         }
     }
 }

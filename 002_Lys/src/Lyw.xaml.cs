@@ -878,6 +878,7 @@ public partial class Lyw : Window, INotifyPropertyChanged
 			this.isxiangmucuenzai = false;
 			this.lujingwenjian = null;
 			this.isgaibian = false;
+			this.weidakai = false;
 			// The stream from the last open or save is kept locked until here; closing it releases
 			// the file to other programs.
 			if (this.wenjianliu != null)
@@ -998,10 +999,13 @@ public partial class Lyw : Window, INotifyPropertyChanged
 		if (ye.SelectedItem == null)
 		{
 			this.b.Text = null;
+			this.xiangmucaidan.Content = null;
 		}
 		else
 		{
 			this.b.Text = ((ILyxiangmu)((TabItem)ye.SelectedItem).Content).Suoming;
+			// The selected item's commands; they act on the item that has the keyboard focus.
+			this.xiangmucaidan.Content = ((ILyxiangmu)((TabItem)ye.SelectedItem).Content).Menu;
 		}
 	}
 

@@ -4,6 +4,10 @@ using System.Runtime.CompilerServices;
 using Lys;
 using Lys.Xuliehuas;
 
+// The undo history's change flag and the pickers' selections are static, as in the program, so
+// tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Luying.Tests
 {
     /// <summary>

@@ -23,5 +23,9 @@ namespace Lys.Jiekou
         /// Prints into the shared A4 layout. quanbu asks for all pages instead of the current one.
         /// </summary>
         void Dayin(A4dayin dayin, bool quanbu);
+        /// <summary>
+        /// The item's commands, shown by the shell while the item is selected.
+        /// </summary>
+        Menu Menu { get; }
     }
 }

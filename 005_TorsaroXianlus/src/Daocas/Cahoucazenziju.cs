@@ -12,19 +12,12 @@ namespace Torsaro.Xianlus.Daocas
     using System.Collections.ObjectModel;
     using Wpfs;
     using Wpfs.Huanyuans;
-    using Jihais;
     using Lys;
     using Lys.Xuliehuas;
     using Lys.Jiekou;
-    using Lys.Xianlu.Jisuan;
     using Torsaro.Xianlus.Gangguis;
-    using Torsaro.Xianlus.Jianjus;
-    using Torsaro.Xianlus.Jiaocuos;
     using Torsaro.Xianlus.Xlyhs;
-    using Torsaro.Xianlus.Suoyous;
     using Torsaro.Xianlus.Guizens;
-    using Torsaro.Xianlus.Cuangtis;
-    using Torsaro.Xianlus.Pianxiangs;
 
     internal class Cahoucazenziju : Suxinggengxin, ILuyingsuju, IXuliehua
     {

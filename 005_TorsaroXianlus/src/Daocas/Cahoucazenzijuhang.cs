@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using Wpfs.Huanyuans;
-using Ly.Suanfas;
 using Lys.Xuliehuas;
 namespace Torsaro.Xianlus.Daocas
 {

@@ -2,14 +2,10 @@ using System;
 using Torsaro.Xianlus.Quxians;
 using System.Windows;
 using Lys.Jiekou;
-using Torsaro.Xianlus.LuyingZbxts;
-using Lys.Luyings;
 using Wpfs.Huanyuans;
 using System.Windows.Controls;
 using Lys.Xuliehuas;
 using Microsoft.Win32;
-using Wpfs.Dialogs.Shujus;
-using Wpfs.Shu;
 using System.Windows.Controls.Primitives;
 using Wpfs;
 

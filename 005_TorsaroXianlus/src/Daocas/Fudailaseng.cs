@@ -2,9 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using Lys.Jiekou;
-using Lys.Luyings;
 using Lys.Xuliehuas;
-using Lys.Yinsus;
 
 namespace Torsaro.Xianlus.Daocas
 {

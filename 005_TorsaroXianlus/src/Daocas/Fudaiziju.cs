@@ -7,11 +7,7 @@ using System.Collections.ObjectModel;
 using Wpfs.Huanyuans;
 using Lys.Xuliehuas;
 using Lys.Jiekou;
-using Wpfs.Gongyongs;
 using Torsaro.Xianlus.Quxians;
-using Wpfs.Dtys;
-using Torsaro.Qujians;
-using Luyings;
 namespace Torsaro.Xianlus.Daocas
 {
     //单个道岔要素值

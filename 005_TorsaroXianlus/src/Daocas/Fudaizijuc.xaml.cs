@@ -1028,7 +1028,7 @@ namespace Torsaro.Xianlus.Daocas {
                         suju.Ca);
             suju.Ca = zecajiao;
             // Houcang is divided by 1000 before it is stored in B. For example, 12 becomes 0.012.
-            double hd = daocac.Houcang/1000;
+            double hd = daocac.Houcang/1000d;
             huanyuan.Zi(
                         suju, 
                         "B", 

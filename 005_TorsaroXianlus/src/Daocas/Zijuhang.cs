@@ -5,18 +5,11 @@ namespace Torsaro.Xianlus.Daocas
     using Wpfs;
     using Wpfs.Huanyuans;
     using Torsaro.Xianlus.Gangguis;
-    using Torsaro.Xianlus.Jianjus;
-    using Torsaro.Xianlus.Jiaocuos;
     using Torsaro.Xianlus.Xlyhs;
-    using Torsaro.Xianlus.Suoyous;
     using Torsaro.Xianlus.Guizens;
-    using Torsaro.Xianlus.Cuangtis;
-    using Torsaro.Xianlus.Pianxiangs;
-    using Jihais;
     using Lys;
     using Lys.Xuliehuas;
     using Lys.Jiekou;
-    using Lys.Xianlu.Jisuan;
 
     internal class Zijuhang : Suxinggengxin
     {
@@ -58,20 +51,18 @@ namespace Torsaro.Xianlus.Daocas
         }
 
         /// <summary>
-        /// 公里标的单位是千米，在这个公里标上规范不需要
-        /// 1/2缓和现曲线超高的增长段
+        /// 曲线区域未被平衡超高 (f1 in Ziju.Jisuaned); the last row leaves it empty
         /// </summary>
-        internal double? H1 = null;
+        internal double? a = null;
         /// <summary>
-        /// 现曲线超高不变段(指3/4超高顺坡段时是不变段，否则是与现曲线超高相等的部分，如果最终竖曲线超高曲线与现曲线重合，是与现曲线超高相等的部分)
+        /// 未被平衡超高在直线上的顺坡递减率 (fi)
         /// </summary>
-        internal double? H2 = null;
+        internal double? b = null;
 
         /// <summary>
-        /// 指最终设置的超高变化顺坡率
-        /// 1等于1/300,0.33等于1/900
+        /// 未被平衡超高会随曲线半径增大而增大 (fii)
         /// </summary>
-        internal double? Chaogaoshunposhulv= null;
+        internal double? c= null;
 
         private double y;
         /// <summary>
@@ -109,25 +100,25 @@ namespace Torsaro.Xianlus.Daocas
         {
             w.Write(bianhao);
 
-            if (H1.HasValue)
+            if (a.HasValue)
             {
-                w.Write(H1.Value);
+                w.Write(a.Value);
             }
             else
             {
                 w.Write(double.MaxValue);
             }
-            if (H2.HasValue)
+            if (b.HasValue)
             {
-                w.Write(H2.Value);
+                w.Write(b.Value);
             }
             else
             {
                 w.Write(double.MaxValue);
             }
-            if (Chaogaoshunposhulv.HasValue)
+            if (c.HasValue)
             {
-                w.Write(Chaogaoshunposhulv.Value);
+                w.Write(c.Value);
             }
             else
             {
@@ -144,20 +135,20 @@ namespace Torsaro.Xianlus.Daocas
         public virtual void Fanxulie(Reader r)
         {
             bianhao = r.ReadDouble();
-            H1 = r.ReadDouble();
-            if(H1==double.MaxValue)
+            a = r.ReadDouble();
+            if(a==double.MaxValue)
             {
-                H1 = null;
+                a = null;
             }
-            H2 = r.ReadDouble();
-            if (H2 == double.MaxValue)
+            b = r.ReadDouble();
+            if (b == double.MaxValue)
             {
-                H2 = null;
+                b = null;
             }
-            Chaogaoshunposhulv = r.ReadDouble();
-            if (Chaogaoshunposhulv == double.MaxValue)
+            c = r.ReadDouble();
+            if (c == double.MaxValue)
             {
-                Chaogaoshunposhulv = null;
+                c = null;
             }
             y = r.ReadDouble();
 

@@ -636,7 +636,7 @@ new CommandBinding(Cyravo.MBianji, bianji_Executed, bianji_CanExecute));
             // Undo and redo return different property names for the same step; when a Cajiaosuoyin
             // change is replayed, the converter must be rebuilt so the Ca text matches the
             // restored format.
-            if (isqianjin) shux = zi.Ming1; else shux = zi.Ming2;
+            if (isqianjin) shux = (string)zi.Ming1; else shux = (string)zi.Ming2;
 
             if (shux == "Cajiaosuoyin") cajiaosuoyin_SelectionChanged();
             zuangtai.Suomingzifu = suju.Suoming;
@@ -718,10 +718,10 @@ new CommandBinding(Cyravo.MBianji, bianji_Executed, bianji_CanExecute));
                 daocagenghuan.Yn = n;
                 // Catalog lengths are divided by 1000 before storage; for example, a front length
                 // of 2650 is stored as 2.65.
-                double d = daocacicuen.Qiancang / 1000;
+                double d = daocacicuen.Qiancang / 1000d;
                 huanyuan.Zi(daocagenghuan, "Yq", d, daocagenghuan.Yq);
                 daocagenghuan.Yq = d;
-                d = daocacicuen.Houcang / 1000;
+                d = daocacicuen.Houcang / 1000d;
                 huanyuan.Zi(daocagenghuan, "Yh", d, daocagenghuan.Yh);
                 daocagenghuan.Yh = d;
 
@@ -745,10 +745,10 @@ new CommandBinding(Cyravo.MBianji, bianji_Executed, bianji_CanExecute));
                 int n = daocacicuen.Xinghao;
                 huanyuan.Zi(daocagenghuan, "Gn", n, daocagenghuan.Gn);
                 daocagenghuan.Gn = n;
-                double d = daocacicuen.Qiancang / 1000;
+                double d = daocacicuen.Qiancang / 1000d;
                 huanyuan.Zi(daocagenghuan, "Gq", d, daocagenghuan.Gq);
                 daocagenghuan.Gq = d;
-                d = daocacicuen.Houcang / 1000;
+                d = daocacicuen.Houcang / 1000d;
                 huanyuan.Zi(daocagenghuan, "Gh", d, daocagenghuan.Gh);
                 daocagenghuan.Gh = d;
                 // Only the new switch takes the catalog's angle (Zecajiao); the old-switch pick

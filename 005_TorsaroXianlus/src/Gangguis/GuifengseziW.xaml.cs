@@ -220,6 +220,7 @@ namespace Torsaro.Xianlus.Gangguis
                 FrameworkElement fe = (FrameworkElement)e.TargetObject;
                 BindingExpression be = fe.GetBindingExpression(e.Property);
                 string propertypath = be.ParentBinding.Path.Path;
+                huanyuan.Kaisibaocuen();
                 huanyuan.Zi(be.DataItem, propertypath);
                 huanyuan.Jiesubaocuen();
                 Isjisuan = false;

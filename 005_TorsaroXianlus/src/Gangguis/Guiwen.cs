@@ -1,4 +1,5 @@
 using Wpfs;
+using Wpfs.Huanyuans;
 using Lys.Jiekou;
 using System.Windows;
 

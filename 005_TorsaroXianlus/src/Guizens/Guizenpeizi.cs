@@ -5,7 +5,6 @@ namespace Torsaro.Xianlus.Guizens
     using System.Windows.Controls;
     using Wpfs;
     using Wpfs.Huanyuans;
-    using Jihais;
     using Lys;
     using Lys.Jiekou;
     using Torsaro.Xianlus.Gangguis;

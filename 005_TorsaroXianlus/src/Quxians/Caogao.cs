@@ -8,10 +8,7 @@ using System.Collections.ObjectModel;
 
 using Lys.Xuliehuas;
 using Lys.Jiekou;
-using Torsaro.Qujians;
 using Wpfs.Huanyuans;
-using Wpfs.Gongyongs;
-using Luyings;
 
 namespace Torsaro.Xianlus.Quxians
 {

@@ -1,5 +1,4 @@
 using System;
-using Lys.Dingyis;
 using System.Windows;
 using Wpfs;
 using Wpfs.Huanyuans;

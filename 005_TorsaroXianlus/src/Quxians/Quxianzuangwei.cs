@@ -121,7 +121,7 @@ namespace Torsaro.Xianlus.Quxians
                 }
                 else if (xuanxiangsuoyin == 4)
                 {
-                    ZH = zi - (l + l2) / 1000;
+                    ZH = zi - (l - l2) / 1000;
                 }
                 else if (xuanxiangsuoyin == 5)
                 {

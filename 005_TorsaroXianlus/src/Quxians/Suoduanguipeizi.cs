@@ -59,7 +59,7 @@ namespace Torsaro.Xianlus.Quxians
                         String zuixiaobanjing= suoduanguicangzu[suoduancangsuoyin].Mingceng;
                         String[] zuixiaobanjingshuzu = zuixiaobanjing.Split('-');
                         Biaozuencang = double.Parse(zuixiaobanjingshuzu[0]);
-                        Ongengxin("suoduancangsuoyin");
+                        Ongengxin("Suoduancangsuoyin");
                     }
                 }
             }

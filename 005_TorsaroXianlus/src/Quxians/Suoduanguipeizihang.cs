@@ -128,6 +128,7 @@ namespace Torsaro.Xianlus.Quxians
                     Huanyuan.Gengxin(value, neiguigongca);
                     neiguigongca = value;
                     Ongengxin("Neiguigongca");
+                    Ongengxin("Gongcaca");
                 }
             }
         }
@@ -142,6 +143,7 @@ namespace Torsaro.Xianlus.Quxians
                     Huanyuan.Gengxin(value, waiguigongca);
                     waiguigongca = value;
                     Ongengxin("Waiguigongca");
+                    Ongengxin("Gongcaca");
                 }
             }
         }

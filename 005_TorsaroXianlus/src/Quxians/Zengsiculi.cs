@@ -34,9 +34,9 @@ namespace Torsaro.Xianlus.Quxians
             set
             {
                 // Bugengxin runs before the check, so it runs even when the value is rejected or
-                // unchanged.
+                // unchanged. 0 is one reading, the first item of the combo box.
                 Huanyuan.Bugengxin();
-                if (value > 0 && cisu != value)
+                if (value >= 0 && cisu != value)
                 {
                     Huanyuan.Gengxin(value, cisu);
                     cisu = value;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
 using Wpfs.Huanyuans;
-using Xianlu;
 using Torsaro.Xianlus.Xlyhs;
 
 namespace Torsaro.Xianlus.Quxians

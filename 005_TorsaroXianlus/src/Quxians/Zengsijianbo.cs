@@ -1,7 +1,6 @@
 #region
 
 using System;
-using Ly;
 using Lys;
 using Lys.Jiekou;
 using Torsaro.Xianlus.Xunjians;

@@ -472,6 +472,7 @@ namespace Torsaro.Xianlus.Quxians
                     Huanyuan.Gengxin(value, siliangzengsi);
                     siliangzengsi = value;
                     Ongengxin("Siliangzengsi");
+                    Ongengxin("Ca");
                 }
             }
         }
@@ -493,6 +494,7 @@ namespace Torsaro.Xianlus.Quxians
                     Huanyuan.Gengxin(value, jihuazengsi);
                     jihuazengsi = value;
                     Ongengxin("Jihuazengsi");
+                    Ongengxin("Ca");
                 }
             }
         }

@@ -168,7 +168,7 @@ namespace Torsaro.Xianlus.Quxians
 
         private void biaoZantie_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            Suoduangui sp = (Suoduangui)this.DataContext;
+            Suoduanguipeizi sp = (Suoduanguipeizi)this.DataContext;
             this.huanyuan.Kaisibaocuen();
             this.biao.Zantie(this.huanyuan);
             this.huanyuan.Jiesubaocuen();

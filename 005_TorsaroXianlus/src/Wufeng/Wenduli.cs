@@ -1,6 +1,4 @@
 using Lys.Jiekou;
-using Lys.Luyings;
-using Torsaro.Xianlus.LuyingZbxts;
 using Wpfs;
 using Huanyuans = Wpfs.Huanyuans;
 

@@ -3,7 +3,6 @@ using System;
 using Torsaro.Xianlus.Gangguis;
 using Wpfs;
 using System.Windows;
-using Torsaro.Xianlus.Jisuanguocheng;
 using Wpfs.Huanyuans;
 
 namespace Torsaro.Xianlus.Wufeng

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Shapes;
 using Wpfs.Huanyuans;
-using Lys.Dingyis;
 
 namespace Torsaro.Xianlus.Wufeng
 {

@@ -125,6 +125,8 @@ namespace Torsaro.Xianlus.Xlyhs {
                 //无缝线路
                 new Xiangmusili("guifengsezi","预留轨缝","  -无缝线路锁定轨温时，预留的长轨地段和缓冲地段的预留轨缝。","线路\\无缝",
                     Xuliehua.ToTypeAssembly(typeof(Wufeng.Yuliuguifeng)),1),            
+                new Xiangmusili("wenduli","温度力","  -根据钢轨截面和轨温差计算无缝线路钢轨温度力。","线路\\无缝",
+                    Xuliehua.ToTypeAssembly(typeof(Wufeng.Wenduli)),1),
             };
             private static readonly string ming = "计算";
 

@@ -5,7 +5,6 @@ namespace Torsaro.Xianlus.Xlyhs
     using System.Management;
     using Microsoft.Win32;
     using System.Windows;
-    using Jihais;
     using Wpfs.Yicangs;
 
     public static class Xinxi
