@@ -13,7 +13,7 @@ namespace Luying.Tests
     /// </summary>
     public class JiansenTests
     {
-        private static Jiansen Xinjian()
+        internal static Jiansen Xinjian()
         {
             Jiansen j = (Jiansen)Xuliehua.Toobject(Xuliehua.ToTypeAssembly(typeof(Jiansen)));
             j.zuangtai = Ceshi.Zuangtai();

@@ -1,27 +1,35 @@
 using System.IO;
+using System.Linq;
 using Lys;
-using Lys.Jiekou;
 using Lys.Xuliehuas;
+using Torsaro.Xianlus.Quxians;
 using Xunit;
 
 namespace Luying.Tests
 {
     /// <summary>
-    /// A small item until the project's own items build.
+    /// The workspace file (.lyjl) as the shell writes and reads it: Lyw collects one Ly per tab and
+    /// the selected index, Xuliehua writes them, and opening reads them back.
     /// </summary>
-    public class Ceshixiang : ILuyingsuju
-    {
-        internal Ceshixiang() { }
-        public string Zi = "";
-        public int Shu;
-        public ILyxiangmu Getluyingxiangmu() { return null; }
-        public object Get() { return MemberwiseClone(); }
-        public void Xulie(Writer w) { w.Write(Shu); w.Write(Zi); }
-        public void Fanxulie(Reader r) { Shu = r.ReadInt32(); Zi = r.ReadString(); }
-    }
-
     public class XuliehuaTests
     {
+        /// <summary>
+        /// 超高计算, method 1: one row of 10 passenger-freight trains at 80 km/h, R 800, top speed 100.
+        /// </summary>
+        internal static Caogao Caogao()
+        {
+            Caogao c = (Caogao)Xuliehua.Toobject(Xuliehua.ToTypeAssembly(typeof(Caogao)));
+            c.Jisuanfangsisuoyin = 1;
+            // The item starts with one row.
+            c.Hangji[0].Zonglei = 2;
+            c.Hangji[0].Cisu = 10;
+            c.Hangji[0].Sudu = 80;
+            c.R = 800;
+            c.Sudu = 100;
+            c.Jisuan = 1;
+            return c;
+        }
+
         private static MemoryStream Xie(Lyji ji)
         {
             MemoryStream m = new MemoryStream();
@@ -30,66 +38,75 @@ namespace Luying.Tests
             return m;
         }
 
-        [Fact]
-        public void Workspace_round_trip_keeps_names_data_and_selected_tab()
+        private static Lyji Gongzuoqu()
         {
-            Lyji ji = new Lyji { new Ly("曲线1", new Ceshixiang { Shu = 42, Zi = "甲" }), new Ly("曲线2", new Ceshixiang { Shu = 7 }) };
+            Jiansen j = JiansenTests.Xinjian();
+            j.Jisuanfangsisuoyin = 0;
+            j.Jisuaned(false);
+            return new Lyji { new Ly("超高1", Caogao()), new Ly("渐伸1", j) };
+        }
+
+        [Fact]
+        public void Workspace_saved_and_opened_keeps_tab_names_selection_and_results()
+        {
+            Lyji ji = Gongzuoqu();
             ji.Xuanze = 1;
             Lyji du = (Lyji)Xuliehua.Fanxulie(new Reader(Xie(ji)));
-            Assert.Equal(2, du.Count);
-            Assert.Equal("曲线1", du[0].Ming);
-            Assert.Equal(42, ((Ceshixiang)du[0].Suju).Shu);
-            Assert.Equal("甲", ((Ceshixiang)du[0].Suju).Zi);
-            Assert.Equal(7, ((Ceshixiang)du[1].Suju).Shu);
+            Assert.Equal(new[] { "超高1", "渐伸1" }, du.Select(l => l.Ming));
             Assert.Equal(1, du.Xuanze);
+            Caogao c = (Caogao)du[0].Suju;
+            Assert.Equal((1, 80.0, 94.0, 95), (c.Jisuan, c.Jieguo.Pingjunsudu, c.Jieguo.Jisuancaogao, c.Caogaoxuanqu));
+            Jiansen j = (Jiansen)du[1].Suju;
+            Assert.Equal((1, 1.200187, 1.399813, 14), (j.Jisuan, j.ZH, j.HZ, j.Hangji.Count));
         }
 
         [Fact]
         public void Record_of_other_version_or_unknown_type_comes_back_without_data()
         {
-            MemoryStream m = Xie(new Lyji { new Ly("a", new Ceshixiang { Shu = 1 }), new Ly("b", new Ceshixiang { Shu = 2 }) });
-            byte[] b = m.ToArray();
-            // Record 0's version follows the file header (8 bytes) and its name ("a": 2 bytes).
-            b[10] = 9;
+            byte[] b = Xie(Gongzuoqu()).ToArray();
+            // Record 0's version follows the file header (8 bytes) and its name (1 + 7 bytes).
+            Assert.Equal(Xuliehua.XieID, System.BitConverter.ToInt32(b, 16));
+            b[16] = 9;
             Lyji du = (Lyji)Xuliehua.Fanxulie(new Reader(new MemoryStream(b)));
             Assert.Null(du[0].Suju);
-            Assert.Equal(2, ((Ceshixiang)du[1].Suju).Shu);
+            Assert.IsType<Jiansen>(du[1].Suju);
 
-            // The same file with the type name changed to one that exists nowhere.
-            b = m.ToArray();
-            byte[] ming = System.Text.Encoding.UTF8.GetBytes("Ceshixiang");
+            // The same file naming a type the program no longer has.
+            b = Xie(Gongzuoqu()).ToArray();
+            byte[] ming = System.Text.Encoding.UTF8.GetBytes("Quxians.Caogao,");
             for (int i = 0; i + ming.Length <= b.Length; i++)
             {
                 if (System.MemoryExtensions.SequenceEqual(new System.ReadOnlySpan<byte>(b, i, ming.Length), ming))
                 {
-                    b[i + ming.Length - 1] = (byte)'x';
+                    b[i + ming.Length - 2] = (byte)'x';
                 }
             }
             du = (Lyji)Xuliehua.Fanxulie(new Reader(new MemoryStream(b)));
-            Assert.Equal("a", du[0].Ming);
+            Assert.Equal("超高1", du[0].Ming);
             Assert.Null(du[0].Suju);
-            Assert.Null(du[1].Suju);
+            Assert.Equal(1.200187, ((Jiansen)du[1].Suju).ZH);
         }
 
         [Fact]
         public void Toobject_creates_types_with_internal_constructors_from_both_name_forms()
         {
-            Assert.IsType<Ceshixiang>(Xuliehua.Toobject(Xuliehua.ToTypeAssembly(typeof(Ceshixiang))));
-            Assert.IsType<Ceshixiang>(Xuliehua.Toobject(typeof(Ceshixiang).AssemblyQualifiedName));
-            Assert.Null(Xuliehua.Toobject("Buzai.Leixing, Buzai"));
+            Assert.IsType<Caogao>(Xuliehua.Toobject(Xuliehua.ToTypeAssembly(typeof(Caogao))));
+            Assert.IsType<Caogao>(Xuliehua.Toobject(typeof(Caogao).AssemblyQualifiedName));
+            Assert.Null(Xuliehua.Toobject("Buzai.Leixing, Xianlu"));
         }
 
         [Fact]
         public void Null_string_reads_back_empty_and_offsets_jump_between_records()
         {
-            MemoryStream m = Xie(new Lyji { new Ly(null, new Ceshixiang { Zi = null }), new Ly("二", new Ceshixiang()) });
-            Reader r = new Reader(m);
+            Lyji ji = Gongzuoqu();
+            ji.Insert(0, new Ly(null, ji[1].Suju));
+            Reader r = new Reader(Xie(ji));
             r.ReadInt32();
-            Assert.Equal(2, r.ReadInt32());
+            Assert.Equal(3, r.ReadInt32());
             Assert.Equal("", r.ReadString());
             r.ReadInt32();
             r.Pos = r.ReadInt64();
-            Assert.Equal("二", r.ReadString());
+            Assert.Equal("超高1", r.ReadString());
         }
     }
 }
