@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Lys.Xuliehuas;
 using Torsaro.Xianlus.Daocas;
@@ -327,7 +328,7 @@ namespace Luying.Tests
             // X = 150/(6·500), T = 350·X; f = 20²/(8·350)·1000 = 142.857 at the middle, h = f/16.
             Assert.Equal((0.05, 17.5), (f.X, f.T));
             Assert.Equal(new[] { 0, 2.5, 5, 7.5, 10, 12.5, 15, 17.5, 20 }, f.Hangji.Select(h => h.Leiji));
-            Assert.Equal(new[] { 0, 62.5, 107.143, 133.929, 142.857, 133.929, 107.143, 62.5, 0 }, f.Hangji.Select(h => System.Math.Round(h.Zj, 3)));
+            Assert.Equal(new[] { 0, 62.5, 107.143, 133.929, 142.857, 133.929, 107.143, 62.5, 0 }, f.Hangji.Select(h => Math.Round(h.Zj, 3)));
         }
 
         [Fact]
@@ -346,8 +347,8 @@ namespace Luying.Tests
             }
             c.Jisuan = 1;
             Assert.Equal(new double[] { 1, 2 }, c.Hangji.Select(h => h.Bianhao));
-            Assert.Equal(new[] { 3.312, 3.912 }, c.Hangji.Select(h => System.Math.Round(h.Leiji, 3)));
-            Assert.Equal(new double[] { 276, 326 }, c.Hangji.Select(h => System.Math.Round(h.Zj, 3)));
+            Assert.Equal(new[] { 3.312, 3.912 }, c.Hangji.Select(h => Math.Round(h.Leiji, 3)));
+            Assert.Equal(new double[] { 276, 326 }, c.Hangji.Select(h => Math.Round(h.Zj, 3)));
         }
 
         [Fact]
@@ -360,7 +361,7 @@ namespace Luying.Tests
             // Hq = 5·289/24 − 5·163/18 − 4.953; Qs = 26.18·Ca; K = π·350·Ca/180, ± Qs/2000;
             // Ss, Xx = C1 − 19.962 − 350·tan(Ca/2) + Ks, Kx.
             Assert.Equal(new[] { 15, 18.014, 10.047, 9.978, 124.711, 29.099, 29.162, 29.037, 54.850, 54.725 },
-                new[] { d.S, d.Q, d.Hz, d.Hq, d.Qs, d.K, d.Ks, d.Kx, d.Ss, d.Xx }.Select(v => System.Math.Round(v, 3)));
+                new[] { d.S, d.Q, d.Hz, d.Hq, d.Qs, d.K, d.Ks, d.Kx, d.Ss, d.Xx }.Select(v => Math.Round(v, 3)));
             Assert.Equal("计算成功", d.Suoming);
         }
 
