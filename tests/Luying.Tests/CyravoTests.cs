@@ -178,6 +178,11 @@ namespace Luying.Tests
             q.Isjisuan = true;
             Assert.Equal(new[] { 1.0, 1.02, 1.04, 1.16, 1.18, 1.2 }, new[] { q.ZH, q.ZY, q.HY, q.YH, q.YZ, q.HZ });
             Assert.Equal(1.1, q.Zongxinliceng, 6);
+            // The same curve from YH (item 4) at 1.160 km.
+            q.Xuanxiangsuoyin = 4;
+            q.Zi = 1.16;
+            q.Isjisuan = true;
+            Assert.Equal((1.0, 1.2), (q.ZH, q.HZ));
         }
 
         [Fact]

@@ -693,12 +693,11 @@ namespace Torsaro.Xianlus.Quxians
 
             if (jisuan==1)
             {                           
-                // Every row receives the suoduanliang read from the shared Ganggui table at
-                // suoduancangsuoyin, not from the filtered suoduanguicangzu list used above. The
-                // two lists can differ in order.
+                // Every row receives the suoduanliang of the option chosen from the list filtered
+                // by the radius, the one the calculation above used.
                 foreach (Suoduanguipeizihang tp in hangji)
                 {
-                    tp.Sijixiangcuo = Ganggui.Suoduanguizu[suoduancangsuoyin].Suoduanliang;//以半径计算坡段连接
+                    tp.Sijixiangcuo = suoduanguicangzu[suoduancangsuoyin].Suoduanliang;//以半径计算坡段连接
 
                 }
             }
