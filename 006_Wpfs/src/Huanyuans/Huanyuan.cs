@@ -95,19 +95,14 @@ namespace Wpfs.Huanyuans
         /// </summary>
         public static void Daxiao(IList hangji, IList<DataGridCellInfo> list, out int min, out int max)
         {
-            min = int.MaxValue;
-            max = int.MinValue;
-            foreach (DataGridCellInfo d in list)
-            {
-                int i = hangji.IndexOf(d.Item);
-                if (i >= 0)
-                {
-                    min = Math.Min(min, i);
-                    max = Math.Max(max, i);
-                }
-            }
+            List<int> suoyinji = Suoyinji(hangji, list);
+            min = suoyinji.Count > 0 ? suoyinji[0] : int.MaxValue;
+            max = suoyinji.Count > 0 ? suoyinji[suoyinji.Count - 1] : int.MinValue;
         }
 
+        /// <summary>
+        /// The distinct indexes in hangji of the selected cells' rows, in ascending order.
+        /// </summary>
         private static List<int> Suoyinji(IList hangji, IList<DataGridCellInfo> list)
         {
             List<int> ji = new List<int>();
