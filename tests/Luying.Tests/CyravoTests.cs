@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Lys.Xuliehuas;
 using Torsaro.Xianlus.Daocas;
@@ -131,6 +132,45 @@ namespace Luying.Tests
         }
 
         [Fact]
+        public void Suoduanguipeizi_undo_of_an_R_edit_restores_R_before_the_option()
+        {
+            // R 600, option 25-80 (index 1), 计算; then R 220, as SuoduanguipeiziC records it:
+            // R, the option reset to 0 (R 220 offers only 12.5-120), the cleared rows, Jisuan 0.
+            Suoduanguipeizi s = Xiangmu<Suoduanguipeizi>();
+            s.R = 600;
+            s.Setsuoduanguicangzu();
+            s.Suoduancangsuoyin = 1;
+            s.Jisuan = 1;
+            string[] hangji = s.Hangji.Select(h => h.Juli).ToArray();
+            // The control's undo callback rebuilds the option list when R is set back.
+            Huanyuan hy = new Huanyuan(6, (qianjin, zi) =>
+            {
+                if (zi.Lei is Suoduanguipeizi && (string)(qianjin ? zi.Ming1 : zi.Ming2) == "R")
+                {
+                    s.Setsuoduanguicangzu();
+                }
+            });
+            s.R = 220;
+            hy.Kaisibaocuen();
+            hy.Zi(s, "R");
+            int suo = s.Suoduancangsuoyin;
+            s.Setsuoduanguicangzu();
+            hy.Zi(s, "Suoduancangsuoyin", 0, suo);
+            s.Suoduancangsuoyin = 0;
+            hy.Jiqingcubaocuen(s.Hangji);
+            hy.Bu(s, "Jisuan", 0, s.Jisuan);
+            hy.Jiesubaocuen();
+            s.Jisuan = 0;
+
+            hy.Houtui();
+            Assert.Equal((600.0, 1, "25-80", 1), (s.R, s.Suoduancangsuoyin, s.Suoduanguicangzu[1].Mingceng, s.Jisuan));
+            Assert.Equal(hangji, s.Hangji.Select(h => h.Juli));
+            hy.Qianjin();
+            Assert.Equal((220.0, 0, "12.5-120", 0), (s.R, s.Suoduancangsuoyin, s.Suoduanguicangzu[0].Mingceng, s.Jisuan));
+            Assert.Empty(s.Hangji);
+        }
+
+        [Fact]
         public void Kongdatou_defaults()
         {
             Kongdatou k = Xiangmu<Kongdatou>();
@@ -186,6 +226,26 @@ namespace Luying.Tests
         }
 
         [Fact]
+        public void Quxianzuangwei_from_QZ_with_unequal_transitions()
+        {
+            // ZY = ZH + 15, YZ = ZH + 180 − 25: QZ, their middle, is L/2 + (L1 − L2)/4 = 85 m after ZH.
+            Quxianzuangwei q = Xiangmu<Quxianzuangwei>();
+            q.L1 = 30;
+            q.L2 = 50;
+            q.L = 180;
+            q.Xuanxiangsuoyin = 3;
+            q.Zi = 10;
+            q.Isjisuan = true;
+            Assert.Equal(10, q.QZ, 6);
+            Assert.Equal(1.5, q.ZHzw, 3);
+            q.Jisuanfangsi = 1;
+            q.Zi = 2;
+            q.Isjisuan = true;
+            Assert.Equal(2, q.Zongxinliceng, 6);
+            Assert.Equal(1.915, q.ZH, 6);
+        }
+
+        [Fact]
         public void Quxianquancang_length()
         {
             Quxianquancang q = Xiangmu<Quxianquancang>();
@@ -206,16 +266,19 @@ namespace Luying.Tests
         [Fact]
         public void Guifengsezi_gap()
         {
-            // Stiffness 25 and middle temperature 17.6 are the defaults.
+            // Length 25 and middle temperature 17.6 are the defaults; a0 = α·L·(t中间 − t当时) + ag/2.
             Guifengsezi g = Xiangmu<Guifengsezi>();
+            g.Gangguicangdu = 12.5;
+            g.Dangsiguiwen = 10;
             g.Isjisuan = true;
-            // 0.0118·25·(0 − 17.6) + 18/2 = 3.81 → 4.
-            Assert.Equal(4.0, g.Yuliuguifeng);
-            g.Dangsiguiwen = 30;
+            // 0.0118·12.5·(17.6 − 10) + 18/2 = 10.12 → 10: laid cold, the gap is wider.
+            Assert.Equal(10.0, g.Yuliuguifeng);
+            g.Gangguicangdu = 25;
+            g.Dangsiguiwen = 40;
             Assert.Null(g.Yuliuguifeng);
             g.Isjisuan = true;
-            // 0.0118·25·12.4 + 9 = 12.66 → 13.
-            Assert.Equal(13.0, g.Yuliuguifeng);
+            // 0.0118·25·(17.6 − 40) + 9 = 2.39 → 2: laid hot, narrower.
+            Assert.Equal(2.0, g.Yuliuguifeng);
         }
 
         [Fact]
@@ -303,6 +366,26 @@ namespace Luying.Tests
             z.Jisuan = 1;
             Assert.Equal(12, z.Hangji.Count);
             Assert.Equal((11.5, 1335.0), (z.Hangji[11].Bianhao, z.Hangji[11].Y));
+        }
+
+        [Fact]
+        public void Ziju_calculation_notifies_Jisuan_for_the_result_view()
+        {
+            Ziju z = Xiangmu<Ziju>();
+            z.L0 = 10000;
+            z.H = 500;
+            z.Cl = 1.5;
+            z.U = 100;
+            z.S = 1000;
+            z.R = 500;
+            List<string> gengxin = new List<string>();
+            z.PropertyChanged += (o, e) => gengxin.Add(e.PropertyName);
+            z.Jisuan = 1;
+            // Y = 105 + 15·i + 2.2478·i² (R + S/2000 = 500.5): row 14 is 756, row 15 (836) passes
+            // S − 200 = 800 and is dropped.
+            Assert.Equal(15, z.Hangji.Count);
+            Assert.Equal(756, z.Hangji[14].Y);
+            Assert.Contains("Jisuan", gengxin);
         }
 
         [Fact]
@@ -415,7 +498,7 @@ namespace Luying.Tests
             q.Isjisuan = true;
             Assert.False(q.Isjisuan);
             Assert.Equal(20, q.L);
-            // Laid at 60 the gap would be 0.0118·25·42.4 + 9 = 21.5 > 18.
+            // Laid at 60 the gap would be 0.0118·25·(17.6 − 60) + 9 = −3.5 < 0.
             Guifengsezi g = Xiangmu<Guifengsezi>();
             g.Dangsiguiwen = 60;
             g.Isjisuan = true;

@@ -61,6 +61,24 @@ namespace Luying.Tests
         }
 
         [Fact]
+        public void A_value_recorded_twice_in_a_step_is_undone_to_its_first_old_value()
+        {
+            // ZengsiC records an edited shift, then Baocuejisuan0 records it again as cleared.
+            Huanyuan h = new Huanyuan(5);
+            Xiang x = new Xiang();
+            x.R = 3;
+            h.Kaisibaocuen();
+            h.Zi(x, "R", 5d, 3d);
+            h.Zi(x, "R", 0d, 5d);
+            h.Jiesubaocuen();
+            x.R = 0;
+            h.Houtui();
+            Assert.Equal(3, x.R);
+            h.Qianjin();
+            Assert.Equal(0, x.R);
+        }
+
+        [Fact]
         public void Oldest_step_is_dropped_and_empty_step_not_kept()
         {
             Huanyuan h = new Huanyuan(2);

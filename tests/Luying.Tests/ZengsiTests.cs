@@ -150,6 +150,66 @@ namespace Luying.Tests
             Assert.Equal(11, z.QZ, 3);
         }
 
+        /// <summary>
+        /// Measured versines of an exact R 500 (f_c = 100), L1 20 (n = 2), L2 40 (n = 4) at
+        /// stations 1..18: ZH 3, HY 5, YH 12, HZ 16, so ZY 4, YZ 14 and QZ 9, while the versine
+        /// centroid lies (40² − 20²)/(24·100) = 0.5 m, 0.05 station, beyond QZ.
+        /// </summary>
+        private static Zengsi Buduichen(int jisuansuoyin)
+        {
+            double[] sl = { 0, 0, 8.33, 50, 91.67, 100, 100, 100, 100, 100, 100, 95.83, 75, 50, 25, 4.17, 0, 0 };
+            Zengsi z = new Zengsi();
+            z.zuangtai = Kongzuangtai();
+            z.Jiange = 10;
+            z.Qisibianhao = 1;
+            z.R = 800;
+            for (int i = 0; i < sl.Length; i++)
+            {
+                z.Hangji.Add(new Zengsihang { Bianhao = 1 + i, Siliangzengsi = sl[i], Jisi = i >= 5 && i <= 10 ? "圆" : "" });
+            }
+            z.Tongjisiliangzengsi();
+            z.Jisuansuoyin = jisuansuoyin;
+            return z;
+        }
+
+        private static void Buduichenjieguo(Zengsi z)
+        {
+            Assert.Equal(1, z.Jisuan);
+            Assert.Equal(500, z.R, 0);
+            Assert.Equal(9, z.QZ, 2);
+            Assert.Equal(3, z.ZHzw, 2);
+            Assert.Equal(5, z.HYzw, 2);
+            Assert.Equal(12, z.YHzw, 2);
+            Assert.Equal(16, z.HZzw, 2);
+            foreach (Zengsihang hang in z.Hangji)
+            {
+                Assert.Equal(0, hang.Banboliang, 1);
+            }
+        }
+
+        [Fact]
+        public void Mode0_with_unequal_transitions_puts_QZ_in_the_middle_of_ZY_and_YZ()
+        {
+            Zengsi z = Buduichen(0);
+            z.L1 = 20;
+            z.L2 = 40;
+            z.Jisuaned(true, true);
+            Buduichenjieguo(z);
+        }
+
+        [Fact]
+        public void Mode3_with_unequal_transitions_finds_R_L1_L2_and_QZ()
+        {
+            Zengsi z = Buduichen(3);
+            z.Banjingfanwei = new FanweiD(400, 600);
+            z.Huanhe1fanwei = new FanweiD(0, 50);
+            z.Huanhe2fanwei = new FanweiD(0, 60);
+            z.Jisuaned(true, true);
+            Assert.Equal(20, z.L1);
+            Assert.Equal(40, z.L2);
+            Buduichenjieguo(z);
+        }
+
         [Fact]
         public void Mode2_as_a_whole_gives_the_half_shifts_of_the_gap_example()
         {
@@ -165,6 +225,7 @@ namespace Luying.Tests
             z.Banfasuoyin = 1;
             z.Jisuaned(true, true);
             Assert.Equal(1, z.Jisuan);
+            Assert.Equal(new double[] { 0, 2, -2, 0, 0 }, Liezhi(z, h => h.Caleiji));
             Assert.Equal(new double[] { 0, 0, 2, 0, 0 }, Liezhi(z, h => h.Banboliang));
             Assert.Equal(new double[] { 0, 0, 4, 0, 0 }, Liezhi(z, h => h.Boliang));
             Assert.Equal(new double[] { 10, 10, 10, 10, 10 }, Liezhi(z, h => h.Bohouzengsi));

@@ -354,6 +354,7 @@ namespace Torsaro.Xianlus.Daocas
                     {
                         Jisuaned();
                     }
+                    Ongengxin("Jisuan");
                 };
             }
         }

@@ -186,13 +186,13 @@ namespace Torsaro.Xianlus.Gangguis
 
         #region 私有函数
         /// <summary>
-        /// The gap is the expansion coefficient times stiffness times the temperature difference,
-        /// plus half the structural gap, rounded to whole units. A result above Gouzaoguifeng or
+        /// The gap is the expansion coefficient times the rail length times (middle − laying rail
+        /// temperature), plus half the structural gap, rounded to whole units. A result above Gouzaoguifeng or
         /// below Zuixiaoguifeng is rejected.
         /// </summary>
         private void Jisuan()
         {
-            int value = (int)Math.Round(Ganggui.Pengzangxisu * gangguicangdu * (dansiguiwen - zongjianguiwen) + Ganggui.Gouzaoguifeng / 2.0f, 0);
+            int value = (int)Math.Round(Ganggui.Pengzangxisu * gangguicangdu * (zongjianguiwen - dansiguiwen) + Ganggui.Gouzaoguifeng / 2.0f, 0);
             if (value > Ganggui.Gouzaoguifeng || value < Ganggui.Zuixiaoguifeng)
             {
                 // This re-enters the Isjisuan setter with false and clears the result.
@@ -202,7 +202,7 @@ namespace Torsaro.Xianlus.Gangguis
             {
                 // The same expression as above is evaluated again; both must stay identical or the
                 // range check and the stored value will differ.
-                this.Yuliuguifeng = (int)Math.Round(Ganggui.Pengzangxisu * gangguicangdu * (dansiguiwen - zongjianguiwen) + Ganggui.Gouzaoguifeng / 2.0f, 0);                
+                this.Yuliuguifeng = (int)Math.Round(Ganggui.Pengzangxisu * gangguicangdu * (zongjianguiwen - dansiguiwen) + Ganggui.Gouzaoguifeng / 2.0f, 0);                
             }
         }
         #endregion

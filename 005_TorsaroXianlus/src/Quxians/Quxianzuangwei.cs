@@ -72,7 +72,8 @@ namespace Torsaro.Xianlus.Quxians
                 }
                 else if (xuanxiangsuoyin == 3)
                 {
-                    zz = zi - l / jiange / 2;
+                    // QZ is the middle of ZY and YZ: L/2 + (L1 − L2)/4 after ZH.
+                    zz = zi - l / jiange / 2 - (l1 - l2) / jiange / 4;
                 }
                 else if (xuanxiangsuoyin == 4)
                 {
@@ -117,7 +118,7 @@ namespace Torsaro.Xianlus.Quxians
                 }
                 else if (xuanxiangsuoyin == 3)
                 {
-                    ZH = zi - l / 2000;
+                    ZH = zi - l / 2000 - (l1 - l2) / 4000;
                 }
                 else if (xuanxiangsuoyin == 4)
                 {

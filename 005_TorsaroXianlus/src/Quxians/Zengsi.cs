@@ -23,14 +23,15 @@ namespace Torsaro.Xianlus.Quxians
     /// Jiange, which gives f_c = 500·c²/R (50000/R for 10 m), f_c·i/n inside a transition of n
     /// intervals, f_c/(6n) at ZH and f_c − f_c/(6n) at HY.</para>
     /// <para>Jisuansuoyin chooses the calculation: 0 measured versines (the circular versine is the
-    /// mean over the rows marked "圆", or 500·c²/R when none is marked; QZ is the versine centroid;
-    /// ZY..YZ is Σf·c/f_c long; L1 and L2 are inputs), 1 planned versines (ZH at the start station,
-    /// then L1, L − L1 − L2 and L2; QZ is written, not read), 2 shifts from the measured and planned
-    /// versines (Banfasuoyin 0 point by point through Zengsijianbo, 1 as a whole), 3 radius search
-    /// (R over Banjingfanwei in steps of 0.25 m, then ±2 m in steps of 0.0025 m, L1 and L2 over
-    /// their ranges in steps of 10 m, placed as in 0, least squares against the measured versines,
-    /// plus the square of their sum on seamless track, Xianlusuoyin 0). Modes 0 and 3 then give the
-    /// planned versines and the shifts, as mode 2 as a whole does.</para>
+    /// mean over the rows marked "圆", or 500·c²/R when none is marked; ZY..YZ is S = Σf·c/f_c long
+    /// and QZ, its middle, lies (L2² − L1²)/(24·S) m before the versine centroid; L1 and L2 are
+    /// inputs), 1 planned versines (ZH at the start station, then L1, L − L1 − L2 and L2; QZ is
+    /// written, not read), 2 shifts from the measured and planned versines (Banfasuoyin 0 point by
+    /// point through Zengsijianbo, 1 as a whole), 3 radius search (R over Banjingfanwei in steps of
+    /// 0.25 m, then ±2 m in steps of 0.0025 m, L1 and L2 over their ranges in steps of 10 m, placed
+    /// as in 0, least squares against the measured versines, plus the square of their sum on
+    /// seamless track, Xianlusuoyin 0). Modes 0 and 3 then give the planned versines and the
+    /// shifts, as mode 2 as a whole does.</para>
     /// <para>Shifts as a whole: Ca = measured − planned; 差累计 (caleiji) is the running sum of Ca
     /// plus the row's Xiuzeng; Banboliang is the running sum of the 差累计 of the rows before it; so
     /// bh_i = sl_i + 2·bb_i − (bb_{i−1} + bb_{i+1}) equals the planned versine less the step of
@@ -548,7 +549,7 @@ namespace Torsaro.Xianlus.Quxians
                 return false;
             }
             R = Math.Round(rr, 2);
-            Weizi(zu, zongshu, fc, rr);
+            Weizi(g, zongshu, fc, rr);
             Xiejihua(g);
             Tongjisiliangzengsi();
             Jisuanbo();
@@ -572,15 +573,9 @@ namespace Torsaro.Xianlus.Quxians
             g.YH = g.ZH + l - l2;
             g.HZ = g.ZH + l;
             Xiejihua(g);
-            // The same curve as a versine sum and centroid, so that CalculateLinePositions places
-            // the key points: ZY..YZ is L − (L1 + L2)/2 long and its middle is QZ.
+            // The same curve as a versine sum: ZY..YZ is L − (L1 + L2)/2 long.
             double fc = 500 * c * c / r;
-            double cang = l - (l1 + l2) / 2;
-            double zongshu = cang * fc / c;
-            double qzzhan = (g.ZH + l1 / 2 + cang / 2) / c;
-            Zengsi = fc;
-            CalculateLinePositions((qzzhan - qisibianhao + 1) * zongshu, zongshu, qisibianhao);
-            Baoliuweisu(zongshu, fc, r);
+            Weizi(g, (l - (l1 + l2) / 2) * fc / c, fc, r);
             return true;
         }
 
@@ -648,7 +643,7 @@ namespace Torsaro.Xianlus.Quxians
                 return false;
             }
             Jihe g = Cejihe(qzzhan, zongshu, r, l1, l2);
-            Weizi(zu, zongshu, 500 * jiange * jiange / r, r);
+            Weizi(g, zongshu, 500 * jiange * jiange / r, r);
             Zixian1cang = Math.Round(g.ZH - x[0] + dian1zixiancang, 3);
             Zixian2cang = Math.Round(x[n - 1] - g.HZ + dian2zixiancang, 3);
             Xiejihua(g);
@@ -795,8 +790,8 @@ namespace Torsaro.Xianlus.Quxians
             {
                 Zengsihang hang = zu[i];
                 ca += hang.Siliangzengsi - hang.Jihuazengsi;
-                hang.caleiji = Liangwei(ca + hang.Xiuzeng);
-                bb[i + 1] = bb[i] + hang.caleiji;
+                hang.Caleiji = Liangwei(ca + hang.Xiuzeng);
+                bb[i + 1] = bb[i] + hang.Caleiji;
             }
             for (int i = 0; i < n; i++)
             {
@@ -851,24 +846,21 @@ namespace Torsaro.Xianlus.Quxians
                 hang.Banboliang = 0;
                 hang.Xiuzeng = 0;
                 hang.Bohouzengsi = 0;
-                hang.caleiji = 0;
+                hang.Caleiji = 0;
                 hang.daoleiji = 0;
             }
         }
 
         /// <summary>
-        /// Key points, lengths, angle and tangents from the versine sum and its reverse running
-        /// sums, through CalculateLinePositions.
+        /// Key points, lengths, angle and tangents of the curve g through CalculateLinePositions,
+        /// which takes QZ, the middle of ZY..YZ, as a sum of reverse running sums over the versine
+        /// sum.
         /// </summary>
-        private void Weizi(List<Zengsihang> zu, double zongshu, double fc, double rr)
+        private void Weizi(Jihe g, double zongshu, double fc, double rr)
         {
-            double daoleiji = 0;
-            foreach (Zengsihang hang in zu)
-            {
-                daoleiji += hang.daoleiji;
-            }
+            double qzzhan = (g.ZH + g.HY + g.YH + g.HZ) / (4 * jiange);
             Zengsi = fc;
-            CalculateLinePositions(daoleiji, zongshu, qisibianhao);
+            CalculateLinePositions((qzzhan - qisibianhao + 1) * zongshu, zongshu, qisibianhao);
             Baoliuweisu(zongshu, fc, rr);
         }
 
@@ -957,8 +949,8 @@ namespace Torsaro.Xianlus.Quxians
         }
 
         /// <summary>
-        /// Station of the versine centroid, as CalculateLinePositions gives it: the sum of the
-        /// reverse running sums over Σf, counted from the start station.
+        /// Station of the versine centroid: the sum of the reverse running sums over Σf, counted
+        /// from the start station.
         /// </summary>
         private double Zhongxin(List<Zengsihang> zu, double zongshu)
         {
@@ -971,15 +963,15 @@ namespace Torsaro.Xianlus.Quxians
         }
 
         /// <summary>
-        /// A curve placed on the versines: ZY..YZ centred on the station qzzhan and Σf·R/(1000·c)
-        /// long on each side (the length whose circular versines sum to Σf), the transitions
-        /// straddling ZY and YZ.
+        /// A curve placed on the versines: ZY..YZ is S = Σf·R/(500·c) long (the length whose
+        /// circular versines sum to Σf), the transitions straddle ZY and YZ, and the versine
+        /// centroid, the station qzzhan, lies (L2² − L1²)/(24·S) m beyond the middle of ZY..YZ.
         /// </summary>
         private Jihe Cejihe(double qzzhan, double zongshu, double rr, double ll1, double ll2)
         {
             double c = jiange;
             double ban = zongshu * rr / (1000 * c);
-            double zhong = qzzhan * c;
+            double zhong = qzzhan * c - (ll2 * ll2 - ll1 * ll1) / (48 * ban);
             Jihe g = new Jihe();
             g.R = rr;
             g.ZH = zhong - ban - ll1 / 2;

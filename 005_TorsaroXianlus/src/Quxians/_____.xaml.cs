@@ -527,6 +527,25 @@ namespace Torsaro.Xianlus.Quxians
         }
 
         /// <summary>
+        /// 差累计: the running sum of Ca and Xiuzeng that Zengsi's shifts as a whole give.
+        /// </summary>
+        public double Caleiji
+        {
+            get
+            {
+                return caleiji;
+            }
+            internal set
+            {
+                if (caleiji != value && value > double.MinValue)
+                {
+                    caleiji = value;
+                    Ongengxin("Caleiji");
+                }
+            }
+        }
+
+        /// <summary>
         /// 修正值
         /// </summary>
         public double Xiuzeng

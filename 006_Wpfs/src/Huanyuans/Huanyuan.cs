@@ -26,10 +26,13 @@ namespace Wpfs.Huanyuans
 
     /// <summary>
     /// Undo and redo history. Entries recorded between Kaisibaocuen and Jiesubaocuen form one
-    /// step. Undo replays a step's entries in reverse and sets the old values; redo replays them in
-    /// order and sets the new ones. Entries recorded with Bu are replayed after the others, because
-    /// the caller sets that value itself once the rest is in place (setting Jisuan reruns a
-    /// calculation on the restored inputs).
+    /// step. Redo replays a step's entries in order and sets the new values. Undo sets the old
+    /// values of the properties in the order the callers recorded them, which is the order in which
+    /// they are to be set back (R before the option list index that depends on it); a property
+    /// recorded twice takes the old value of its first entry. Then it undoes the row entries in
+    /// reverse, because each row index holds only once the later rows are undone. Entries recorded
+    /// with Bu are replayed after the others, because the caller sets that value itself once the
+    /// rest is in place (setting Jisuan reruns a calculation on the restored inputs).
     /// </summary>
     public class Huanyuan
     {
@@ -301,8 +304,8 @@ namespace Wpfs.Huanyuans
             ishuifang = true;
             try
             {
-                Huifang(b.Ziji, isqianjin);
-                Huifang(b.Buji, isqianjin);
+                Huifang(isqianjin ? b.Ziji : Houtuisunxu(b.Ziji), isqianjin);
+                Huifang(isqianjin ? b.Buji : Houtuisunxu(b.Buji), isqianjin);
             }
             finally
             {
@@ -311,11 +314,39 @@ namespace Wpfs.Huanyuans
             dao.Add(b);
         }
 
+        /// <summary>
+        /// The entries in the order undo replays them: each property's first entry in the order
+        /// recorded, then the row entries in reverse.
+        /// </summary>
+        private static List<Huanyuanzi> Houtuisunxu(List<Huanyuanzi> ziji)
+        {
+            List<Huanyuanzi> suxingji = new List<Huanyuanzi>();
+            List<Huanyuanzi> hangji = new List<Huanyuanzi>();
+            foreach (Huanyuanzi zi in ziji)
+            {
+                if (zi.Dongzuo2 == Dongzuo.Caru || zi.Dongzuo2 == Dongzuo.Sancu)
+                {
+                    hangji.Insert(0, zi);
+                }
+                else if (!suxingji.Exists(s => s.Lei == zi.Lei && Ming(s) == Ming(zi)))
+                {
+                    suxingji.Add(zi);
+                }
+            }
+            suxingji.AddRange(hangji);
+            return suxingji;
+        }
+
+        private static string Ming(Huanyuanzi zi)
+        {
+            PropertyInfo p = zi.Ming1 as PropertyInfo;
+            return p != null ? p.Name : (string)zi.Ming1;
+        }
+
         private void Huifang(List<Huanyuanzi> ziji, bool isqianjin)
         {
-            for (int k = 0; k < ziji.Count; k++)
+            foreach (Huanyuanzi zi in ziji)
             {
-                Huanyuanzi zi = ziji[isqianjin ? k : ziji.Count - 1 - k];
                 Dongzuo dongzuo = isqianjin ? zi.Dongzuo1 : zi.Dongzuo2;
                 object zhi = isqianjin ? zi.Xinzi : zi.Jiuzi;
                 switch (dongzuo)
