@@ -14,9 +14,10 @@ namespace Lys
 
         /// <summary>
         /// Static, so the last picked function group survives across dialog instances; clicking the
-        /// same group again in a new dialog does not refill the list.
+        /// same group again in a new dialog does not refill the list. It starts at -1, which no
+        /// group's tag (0-3) has, so the first click on any group filters.
         /// </summary>
-        private static int zuoyongsu = 0;
+        private static int zuoyongsu = -1;
 
         /// <summary>
         /// Shared by every instance of the dialog and filled from the full project set only the

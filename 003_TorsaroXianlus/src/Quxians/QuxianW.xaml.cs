@@ -135,7 +135,7 @@ namespace Torsaro.Xianlus.Quxians
         public double ZHzw
         {
             // Converts mileage to a point number: (zh - zongxinliceng) * 1000 /
-            // jiange + midPosition. With an offset of -0.025, jiange 10 and midPosition 20, this
+            // jiange + qz. With an offset of -0.025, jiange 10 and qz 20, this
             // gives -2.5 + 20 = 17.5.
             get { return Math.Round((zh - zongxinliceng) * 1000 / jiange + qz, 3); }
         }
@@ -164,7 +164,7 @@ namespace Torsaro.Xianlus.Quxians
         public double HYzw
         {
             // Uses the same mileage-to-point mapping as ZHzw; the centre mileage
-            // maps exactly onto midPosition.
+            // maps exactly onto qz.
             get { return Math.Round((hy - zongxinliceng) * 1000 / jiange + qz, 3); }
         }
 

@@ -49,7 +49,7 @@ namespace Torsaro.Xianlus.Xunjians
         /// </summary>
         internal void RefreshCore()
         {
-            // Goes through the Core setter, so the rebuild is recorded for undo and raises "Core".
+            // Goes through the Wuca setter, so the rebuild is recorded for undo and raises "Wuca".
             Wuca = Zengsibiaozuen.Cazao(yaoqiu.Sudu, yaoqiu.R, yaoqiu.Xian, yaoqiu.Biaozuen);
         }
 
@@ -66,7 +66,7 @@ namespace Torsaro.Xianlus.Xunjians
 
         public void  Xulie(Writer w)
         {
- 	        // Core is written before Request; Fanxulie must read in the same order.
+ 	        // Wuca is written before Request; Fanxulie must read in the same order.
  	        wuca.Xulie(w);
             yaoqiu.Xulie(w);
         }
