@@ -657,7 +657,7 @@ namespace Lys.Dayins
                 fen.Y1 = fen.Y2 = biaotou.ActualHeight;
                 Jiayuansu(x, Y, fen);
             }
-            while (isxinye)
+            if (isxinye)
             {
             }
         }
@@ -816,7 +816,7 @@ namespace Lys.Dayins
                 fen.Y1 = fen.Y2 = biaotou.ActualHeight;
                 Jiayuansu(x, Y, fen);
             }
-            while (isxinye)
+            if (isxinye)
             {
             }
         }
