@@ -213,9 +213,8 @@ public partial class Lyw : Window, INotifyPropertyChanged
 
 	private void moveright_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 	{
-		// With no tab selected SelectedIndex is -1, which passes this check; the Executed handler
-		// then gets -1 from IndexOf.
-		e.CanExecute = (ye.Items.Count > 0) && (ye.SelectedIndex < ye.Items.Count - 1);
+		// With no tab selected SelectedIndex is -1, so the command stays disabled.
+		e.CanExecute = (ye.Items.Count > 0) && (ye.SelectedIndex >= 0) && (ye.SelectedIndex < ye.Items.Count - 1);
 	}
 
 	/// <summary>
@@ -835,8 +834,10 @@ public partial class Lyw : Window, INotifyPropertyChanged
 					MessageBoxResult a = System.Windows.MessageBox.Show(xiangmuming + "有未打开的项目，直接保存会丢失数据。是否另为保存", "另存为", MessageBoxButton.YesNoCancel);
 					if (a == MessageBoxResult.Yes)
 					{
-						Baocuen(true);
-						return true;
+						if (!Baocuen(true))
+						{
+							return false;
+						}
 					}
 					else if (a == MessageBoxResult.No)
 					{
@@ -1087,8 +1088,8 @@ public partial class Lyw : Window, INotifyPropertyChanged
 	/// <param name="parm">命令窗口</param>
 	private void CloseTab_Execute(object parm)
 	{
-		// Removing the last tab leaves no workspace: the open file stream is released and Save and
-		// Close are disabled, but the path is kept.
+		// Removing the last tab releases the open file stream; the workspace and its path stay, so
+		// closing still asks to save.
 		TabItem closeTabItem = parm as TabItem;
 		if (closeTabItem != null)
 		{
@@ -1099,7 +1100,6 @@ public partial class Lyw : Window, INotifyPropertyChanged
 				propertyChanged(this, new PropertyChangedEventArgs("ItemVisi"));
 				if (ye.Items.Count <= 0)
 				{
-					this.isxiangmucuenzai = false;
 					this.Title = this.Title = "路影";
 					if (wenjianliu != null)
 					{
