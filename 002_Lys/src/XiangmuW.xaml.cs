@@ -90,6 +90,7 @@ namespace Lys
             // SelectedItem can be null here when the tree loses its selection, which makes the
             // cast below null and the Header read throw.
             XiangmuW.xiangmusiliji.Clear();
+            XiangmuW.zuoyongsu = -1;
             TreeViewItem tvi = this.jiedian.SelectedItem as TreeViewItem;
             string xz = (string)tvi.Header;
             // Rebuilds the full path from the node up to the root, e.g. leaf "C" under "A" then
@@ -190,6 +191,7 @@ namespace Lys
             // Search ignores the tree and group filters and always filters the full collection by
             // name, case-sensitively.
             XiangmuW.xiangmusiliji.Clear();
+            XiangmuW.zuoyongsu = -1;
             foreach (IXiangmusili u in this.xiangmuji)
             {
                 if (u.Ming.Contains(this.sousuo.Text))
@@ -303,9 +305,8 @@ namespace Lys
             if (!bn)
             {
                 tz = new TreeViewItem();
-                // Name requires a valid identifier; a segment with spaces or symbols makes this
-                // assignment throw.
-                tz.Header = tz.Name = n;
+                // The segment text is used as the node header.
+                tz.Header = n;
                 su.Add(tz);
             }
             if (suoyin + 1 < zifuzu.Length)
