@@ -93,7 +93,7 @@ namespace Torsaro.Xianlus.Lingpeis
                 {
                     new FastenerAssembly(60, -12, 6, 10, 6, 0, 0, 6, 10, 6),
                     new FastenerAssembly(60, -10, 6, 10, 6, 0, 2, 6, 10, 4),
-                    new FastenerAssembly(60, -8, 4, 10, 6, 0, 2, 6, 10, 4),
+                    new FastenerAssembly(60, -8, 4, 10, 6, 2, 2, 6, 10, 4),
                     new FastenerAssembly(60, -6, 2, 10, 6, 4, 2, 6, 10, 4),
                     new FastenerAssembly(60, -4, 2, 10, 6, 4, 4, 6, 10, 2),
                     new FastenerAssembly(60, -2, 4, 6, 10, 2, 4, 6, 10, 2),
