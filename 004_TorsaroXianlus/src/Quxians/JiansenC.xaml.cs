@@ -440,7 +440,10 @@ namespace Torsaro.Xianlus.Quxians
                     // read-only again those the current method computes, such as the radius under
                     // method 3.
                     if (value)
+                    {
+                        this.bianji = value;
                         Hangxiansi();
+                    }
                 }
                 this.bianji = value;
             }
@@ -1151,6 +1154,14 @@ namespace Torsaro.Xianlus.Quxians
                     this.zongdianliceng.IsReadOnly = true;
                     this.quancang.IsReadOnly = true; this.jisuanquancang.IsEnabled = false;
                     break;
+            }
+            // While editing is locked, the fields above stay read-only whatever the method.
+            if (!this.bianji)
+            {
+                this.quxianbanjin.IsReadOnly = true; this.jisuanbanjing.IsEnabled = false;
+                this.huanhe1.IsReadOnly = true; this.huanhe2.IsReadOnly = true;
+                this.zongdianliceng.IsReadOnly = true;
+                this.quancang.IsReadOnly = true; this.jisuanquancang.IsEnabled = false;
             }
         }
 
