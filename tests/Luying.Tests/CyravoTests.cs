@@ -366,6 +366,12 @@ namespace Luying.Tests
             z.Jisuan = 1;
             Assert.Equal(12, z.Hangji.Count);
             Assert.Equal((11.5, 1335.0), (z.Hangji[11].Bianhao, z.Hangji[11].Y));
+            // The straight length divides the unbalanced cant, so 0 is refused and the table
+            // still computes.
+            z.Jisuan = 0;
+            z.L0 = 0;
+            z.Jisuan = 1;
+            Assert.Equal((7700.0, 12), (z.L0, z.Hangji.Count));
         }
 
         [Fact]

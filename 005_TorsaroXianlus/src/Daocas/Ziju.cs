@@ -69,7 +69,7 @@ namespace Torsaro.Xianlus.Daocas
             set
             {
                 Huanyuans.Huanyuan.Bugengxin();
-                if (value != l0 && value >= 0)
+                if (value != l0 && value > 0)
                 {
                     Huanyuans.Huanyuan.Gengxin(value, l0);
                     l0 = value;
