@@ -1041,8 +1041,8 @@ namespace Torsaro.Xianlus.Daocas {
                         0, 
                         suju.Jisuan);
             huanyuan.Jiesubaocuen();
-            // Unlike the other edit paths, this one does not set issujugaibian.
             this.Jisuan = 0;
+            issujugaibian = true;
         }
     }
     }

@@ -580,6 +580,7 @@ namespace Torsaro.Xianlus.Daocas
                 this.huanyuan.Bu(zj, "Jisuan", 0, zj.Jisuan);
                 this.huanyuan.Jiesubaocuen();
                 this.Jisuan = 0;
+                this.issujugaibian = true;
             }
         }
     }

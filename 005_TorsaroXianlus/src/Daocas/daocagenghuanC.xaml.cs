@@ -727,7 +727,7 @@ new CommandBinding(Cyravo.MBianji, bianji_Executed, bianji_CanExecute));
 
                 huanyuan.Bu(daocagenghuan, "Jisuan", 0, daocagenghuan.Jisuan);
                 huanyuan.Jiesubaocuen();
-                Jisuan = 0;
+                Jisuan = 0; issujugaibian = true;
             }
         }
 
@@ -758,7 +758,7 @@ new CommandBinding(Cyravo.MBianji, bianji_Executed, bianji_CanExecute));
                 daocagenghuan.Ca = d;
                 huanyuan.Bu(daocagenghuan, "Jisuan", 0, daocagenghuan.Jisuan);
                 huanyuan.Jiesubaocuen();
-                Jisuan = 0;
+                Jisuan = 0; issujugaibian = true;
             }
         }
     }
