@@ -146,7 +146,8 @@ namespace Torsaro.Xianlus.Gangguis
         private void Redo_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             huanyuan.Qianjin();
-            Isjisuan = Suju.Isjisuan;
+            yuliuguifengzi.Text = Suju.Isjisuan ? Suju.Yuliuguifeng.ToString() : null;
+            isjisuan = Suju.Isjisuan;
         }
         internal void Setsuju(Guifengsezi suju)
         {

@@ -238,11 +238,6 @@ namespace Torsaro.Xianlus.Quxians{
             {
                 if (value)
                 {
-                    // Records the change to Isjisuan as one undo step with old value false and new
-                    // value true.
-                    huanyuan.Kaisibaocuen();
-                    huanyuan.Zi(Suju, "Isjisuan", true, false);
-                    huanyuan.Jiesubaocuen();
                     // Both results are shown; the combo box only decides which one is visible.
                     quxianbanjingzi.Text = ((Quxian)Suju).R.ToString();
                     quxianzengsizi.Text = Suju.Zengsi.ToString();
@@ -311,6 +306,11 @@ namespace Torsaro.Xianlus.Quxians{
             Suju.Isjisuan = true;
             if (Suju.Isjisuan)
             {
+                // Records the change to Isjisuan as one undo step with old value false and new
+                // value true; undo and redo only show the restored state.
+                huanyuan.Kaisibaocuen();
+                huanyuan.Zi(Suju, "Isjisuan", true, false);
+                huanyuan.Jiesubaocuen();
                 Isjisuan = true;
             }
             else
