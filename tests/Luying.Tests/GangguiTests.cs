@@ -59,6 +59,9 @@ namespace Luying.Tests
             Assert.Equal(-1.0, h0.Xiuzenghoucuoca);
             Assert.Equal(0.0, h1.Xiuzenghoucuoca);
             Assert.Equal("计算成功", t.Suoming);
+            // A row added after the calculation (the grid's new row) returns to state 0.
+            t.Hangjixinhang(new Huanyuan(5, null), new Tiaozengguifenghang());
+            Assert.Equal(0, t.Jisuan);
         }
 
         [Fact]
@@ -84,6 +87,11 @@ namespace Luying.Tests
             Assert.Equal(-1.0, h0.Ganguicang);
             Assert.Equal(18.0, t.Heji.Zuojihe);
             Assert.Equal(1, t.Jisuan);
+            Assert.Equal("计算成功", t.Suoming);
+            // Rows deleted by the grid's own Delete key leave the state at 1; 修正 then has no
+            // row to check.
+            t.Hangji.Clear();
+            t.Jisuanqitaed();
             Assert.Equal("计算成功", t.Suoming);
         }
 

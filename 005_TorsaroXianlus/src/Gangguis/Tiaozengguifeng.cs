@@ -355,13 +355,13 @@ namespace Torsaro.Xianlus.Gangguis
                 hangnanshu++;
             }
             //修正后串动
-            v = hangji[hangji.Count - 1].Zuoxiuzenghoucuandong;
+            v = hangji.Count == 0 ? 0 : hangji[hangji.Count - 1].Zuoxiuzenghoucuandong;
             if (Math.Abs(v) > 0.5 && zijiaofansi != 0)
             {
                 suoming = "左股修正后串动量列第" + hangji.Count + "行值" + v + "不为0";
                 return;
             }
-            v = hangji[hangji.Count - 1].Youxiuzenghoucuandong;
+            v = hangji.Count == 0 ? 0 : hangji[hangji.Count - 1].Youxiuzenghoucuandong;
             if (Math.Abs(v) > 0.5 && zijiaofansi != 0)
             {
                 suoming = "右股修正后串动量列第" + hangji.Count + "行值" + v + "不为0";
@@ -393,6 +393,7 @@ namespace Torsaro.Xianlus.Gangguis
             Baocuejisuan0(huanyuan);
             huanyuan.Bu(this, "Jisuan", 0, jisuan);
             huanyuan.Jiesubaocuen();
+            Jisuan = 0;
         }
 
         internal void Hangjicaruhang(IList<System.Windows.Controls.DataGridCellInfo> list, Huanyuan huanyuan)
