@@ -396,6 +396,7 @@ namespace Torsaro.Xianlus.Guizens
             huanyuan.Kaisibaocuen();
             huanyuan.Suxingfuzi(Suju, "Isjisuan", true, Suju.Isjisuan);
             huanyuan.Jiesubaocuen();
+            isjisuan = true;
         }
 
         /// <summary>
