@@ -76,6 +76,11 @@ namespace Luying.Tests
             Assert.Equal("52.5mm < 75mm", j.Qiancaogaojieguo);
             Assert.EndsWith("超高取95mm满足条件。", j.Quzifanwei);
             Assert.Equal("计算成功", c.Suoming);
+            // Method 2 weights the plain speeds by trips: 10·80 / 10 = 80 again.
+            c.Jisuan = 0;
+            c.Jisuanfangsisuoyin = 2;
+            c.Jisuan = 1;
+            Assert.Equal((80.0, 80.0, 94.0), (c.Jieguo.Pingjunsudu, c.Jieguo.Zuixiaosudu, c.Jieguo.Jisuancaogao));
 
             // 超高选取 (Caogaoxuanqu) grades each candidate from this result: 95 is within 75/30,
             // 70 leaves 77.5 deficiency (within 90), 50 leaves 97.5 (beyond).

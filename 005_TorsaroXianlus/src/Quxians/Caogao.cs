@@ -225,8 +225,8 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>
         /// Groups rows by Zonglei 0..5 and forms speed averages for each group. Rows with any other
         /// Zonglei are ignored. Method 0 weights by trips times mass, method 1 by trips only; both
-        /// use squared speeds and take a square root later. Method 2 divides the plain sum of
-        /// speeds by the sum of trips.
+        /// use squared speeds and take a square root later. Method 2 weights plain speeds by
+        /// trips.
         /// </summary>
         internal void Jisuaned()
         {
@@ -266,7 +266,7 @@ namespace Torsaro.Xianlus.Quxians
                         }
                         else
                         {
-                            低速分子总和 += a.Sudu;
+                            低速分子总和 += a.Cisu * a.Sudu;
                             低速分母总和 += a.Cisu;
                         }
                         break;
@@ -283,7 +283,7 @@ namespace Torsaro.Xianlus.Quxians
                         }
                         else
                         {
-                            条货分子总合 += a.Sudu;
+                            条货分子总合 += a.Cisu * a.Sudu;
                             条货分母总合 += a.Cisu;
                         }
                         break;
@@ -300,7 +300,7 @@ namespace Torsaro.Xianlus.Quxians
                         }
                         else
                         {
-                            客货共线分子总合 += a.Sudu;
+                            客货共线分子总合 += a.Cisu * a.Sudu;
                             客货共线分母总合 += a.Cisu;
                         }
                         break;
@@ -317,7 +317,7 @@ namespace Torsaro.Xianlus.Quxians
                         }
                         else
                         {
-                            客运专线分子总和 += a.Sudu;
+                            客运专线分子总和 += a.Cisu * a.Sudu;
                             客运专线分母总和 += a.Cisu;
                         }
                         break;
@@ -334,7 +334,7 @@ namespace Torsaro.Xianlus.Quxians
                         }
                         else
                         {
-                            重载分子总和 += a.Sudu;
+                            重载分子总和 += a.Cisu * a.Sudu;
                             重载分母总和 += a.Cisu;
                         }
                         break;
@@ -351,7 +351,7 @@ namespace Torsaro.Xianlus.Quxians
                         }
                         else
                         {
-                            组合分子总和 += a.Sudu;
+                            组合分子总和 += a.Cisu * a.Sudu;
                             组合分母总和 += a.Cisu;
                         }
                         break;
