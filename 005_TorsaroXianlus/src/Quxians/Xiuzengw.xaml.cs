@@ -433,9 +433,8 @@ namespace Torsaro.Xianlus.Quxians {
                 xiuhes[wei] = tempzongca;
                 youhuas[wei] = youhuazi;
                 if (wei < xiuzengzuidaweidu) {
-                    // Recursion goes into the straight/transition variant, not back into
-                    // Xiuzengjian.
-                    Xiuzengwufengjian(wei);
+                    // Recursion continues in Xiuzengjian.
+                    Xiuzengjian(wei);
                 } else {
                     int hefenjiao = xiuhes[wei] + ji;
                     int zhifendian = ji / 2;
