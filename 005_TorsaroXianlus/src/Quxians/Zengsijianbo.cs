@@ -358,7 +358,7 @@ namespace Torsaro.Xianlus.Quxians
                                 {
                                     //最后两个点相临不能超过近缝缝孔差上下两孔的限制
 
-                                    var h = (long) (sh.yh + Math.Abs(hw.bh - hw.jh));
+                                    var h = (long) (sh.yh + Math.Abs(hl - hw.jh));
                                     // A non-zero correction on the last row costs 32 rather than
                                     // 10, which makes changing the end row more expensive.
                                     if(hw.bb != 0)
@@ -493,7 +493,7 @@ namespace Torsaro.Xianlus.Quxians
 
                                     if (Math.Abs(hw.bbh) < 0.5f)
                                     {
-                                        var h = (long) (sh.yh + Math.Abs(hw.bh - hw.jh));
+                                        var h = (long) (sh.yh + Math.Abs(hl - hw.jh));
                                         if(hw.bb != 0)
                                             h += 32;
 
