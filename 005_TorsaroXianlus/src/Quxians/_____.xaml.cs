@@ -568,9 +568,10 @@ namespace Torsaro.Xianlus.Quxians
 
         public object Get()
         {
-            // MemberwiseClone shares the Xianzi range object; copying Da and Xiao writes into that
-            // shared object, so the copy and the source still refer to one range.
+            // MemberwiseClone shares the Xianzi range object, so the copy gets its own range and
+            // Da and Xiao are copied into it.
             var x = (Zengsihang)this.MemberwiseClone();
+            x.xianzi = new Fanwei(-40, 40);
             x.Xianzi.Da = this.Xianzi.Da;
             x.Xianzi.Xiao = this.Xianzi.Xiao;
 
