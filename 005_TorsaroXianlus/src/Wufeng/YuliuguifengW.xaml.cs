@@ -455,12 +455,14 @@ namespace Torsaro.Xianlus.Wufeng
 
         private void cangfanwei_Click(object sender, RoutedEventArgs e)
         {
-            Clipboard.SetText((DataContext as Yuliuguifeng).Cangfanwei.ToString());
+            if ((DataContext as Yuliuguifeng).Cangfanwei != null)
+                Clipboard.SetText((DataContext as Yuliuguifeng).Cangfanwei.ToString());
         }
 
         private void biaofamwei_Click(object sender, RoutedEventArgs e)
         {
-            Clipboard.SetText((DataContext as Yuliuguifeng).Biaofanwei.ToString());
+            if ((DataContext as Yuliuguifeng).Biaofanwei != null)
+                Clipboard.SetText((DataContext as Yuliuguifeng).Biaofanwei.ToString());
         }
 
         private void cangfeng_Click(object sender, RoutedEventArgs e)
