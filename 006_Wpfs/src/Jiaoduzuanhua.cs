@@ -20,13 +20,16 @@ namespace Wpfs
                 string dushu, fen, miao;
                 dushu = fen = miao = null;
                 // The cast truncates toward zero, so -12.5 gives -12 degrees, and the sign is kept
-                // only on the degree part.
+                // only on the degree part, written as "-0" when that part is 0.
+                bool fu = jiaodu < 0;
                 int dushu0 = (int)jiaodu;
-                dushu = dushu0.ToString();
                 jiaodu = Math.Abs(jiaodu - dushu0);
                 // The leftover fraction is rounded to whole seconds: 0.5125 of a degree becomes
                 // 1845 seconds, which is 30 minutes and 45 seconds.
-                dushu0 = System.Convert.ToInt32(3600.0 * jiaodu);
+                int miaoZong = System.Convert.ToInt32(3600.0 * jiaodu);
+                if (miaoZong == 3600) { dushu0 += fu ? -1 : 1; miaoZong = 0; }
+                dushu = (fu && dushu0 == 0 ? "-" : "") + dushu0.ToString();
+                dushu0 = miaoZong;
                 int fen0 = dushu0 / 60;
                 // With "#00", minutes and seconds are always padded to two digits, for example 5
                 // becomes "05".
@@ -63,16 +66,15 @@ namespace Wpfs
                    
                     if (zf.Length == 1)
                     {
-                        // Minutes are added away from zero so they follow the sign of the degrees.
-                        // "-12d30" gives -12.5, but "-0d30" gives +0.5 because -0 is not below
-                        // zero.
-                        if (jiaodu >= 0) { return jiaodu + fen / 60; }
+                        // Minutes are added away from zero so they follow the sign of the degrees,
+                        // also for -0: "-12d30" gives -12.5 and "-0d30" gives -0.5.
+                        if (!double.IsNegative(jiaodu)) { return jiaodu + fen / 60; }
                         else { return jiaodu - fen / 60; }
                     }
                     double miao = 0;
                     if (string.IsNullOrEmpty(zf[1]))
                     {
-                        if (jiaodu >= 0) { return jiaodu + fen / 60; }
+                        if (!double.IsNegative(jiaodu)) { return jiaodu + fen / 60; }
                         else { return jiaodu - fen / 60; }
                     }
                    
@@ -80,13 +82,13 @@ namespace Wpfs
                     // with a trailing double quote removed.
                     if (double.TryParse(zf[1], out miao)&& miao < 60)
                     {
-                        if (jiaodu >= 0) { return jiaodu + fen / 60 + miao/3600; }
+                        if (!double.IsNegative(jiaodu)) { return jiaodu + fen / 60 + miao/3600; }
                         else { return jiaodu - fen / 60 - miao / 3600; }
                     }
                     zf = zf[1].Split('\"');
                     if(zf.Length==2&& string.IsNullOrEmpty(zf[1])&& double.TryParse(zf[0],out miao))
                     {
-                        if (jiaodu >= 0) { return jiaodu + fen / 60 + miao / 3600; }
+                        if (!double.IsNegative(jiaodu)) { return jiaodu + fen / 60 + miao / 3600; }
                         else { return jiaodu - fen / 60 - miao / 3600; }
                     }
                 }
