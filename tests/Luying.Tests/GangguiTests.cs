@@ -7,7 +7,7 @@ using Xunit;
 namespace Luying.Tests
 {
     /// <summary>
-    /// 调整轨缝 (Tiaozengguifeng) and 磨耗配轨 (Mohaopeigui), issue 8. The items are created from the
+    /// 调整轨缝 (Tiaozengguifeng) and 磨耗配轨 (Mohaopeigui). The items are created from the
     /// catalog's type string and run as their controls run them.
     /// </summary>
     public class GangguiTests
@@ -20,7 +20,7 @@ namespace Luying.Tests
         #region 调整轨缝
 
         /// <summary>
-        /// The gap file's example: rows 8/9 and 10/9, Guifengfangsi 0, calculated (MJisuan sets
+        /// Rows 8/9 and 10/9, Guifengfangsi 0, calculated (MJisuan sets
         /// Jisuan to 1).
         /// </summary>
         private static Tiaozengguifeng Tiaozeng()

@@ -17,7 +17,7 @@ namespace Luying.Tests
     public class ZengsiTests
     {
         /// <summary>
-        /// Planned versines of R 1000, L1 = L2 = 40, L 200 at 10 m stations 1..21 (issue 7), worked
+        /// Planned versines of R 1000, L1 = L2 = 40, L 200 at 10 m stations 1..21, worked
         /// by hand: f_c = 50000/R = 50, n = 4, f_c/(6n) = 2.08, f_c·i/n = 12.5, 25, 37.5.
         /// </summary>
         private static readonly double[] Jihua =
