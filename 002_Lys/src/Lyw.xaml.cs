@@ -330,7 +330,7 @@ public partial class Lyw : Window, INotifyPropertyChanged
 						((UserControl)yeyXing).Height = z.Height;
 						yeyXing.Yeji = ye;
 						this.xiangmuming = xm_shuru.Ming;
-						this.Title = this.Title = xm_shuru.Ming + " - 路影";
+						this.Title = xm_shuru.Ming + " - 路影";
 						z.Content = yeyXing;
 						ye.Items.Add(z);
 						// propertyChanged is called without a null check; it has a handler once
@@ -612,7 +612,7 @@ public partial class Lyw : Window, INotifyPropertyChanged
 			this.weidakai = false;
 			this.lujingwenjian = lingcuen.FileName;
 			xiangmuming = System.IO.Path.GetFileName(this.lujingwenjian);
-			this.Title = this.Title = this.xiangmuming + " - 路影";
+			this.Title = this.xiangmuming + " - 路影";
 		}
 		if (this.Weidakai)
 		{
@@ -659,11 +659,11 @@ public partial class Lyw : Window, INotifyPropertyChanged
 		this.isgaibian = false;
 		if (!this.weidakai)
 		{
-			this.Title = this.Title = this.xiangmuming + " - 路影";
+			this.Title = this.xiangmuming + " - 路影";
 		}
 		else
 		{
-			this.Title = this.Title = this.xiangmuming + bufen + " - 路影";
+			this.Title = this.xiangmuming + bufen + " - 路影";
 		}
 		zuangtai.Suomingzifu = "已保存";
 		return true;
@@ -785,11 +785,11 @@ public partial class Lyw : Window, INotifyPropertyChanged
 		this.xiangmuming = System.IO.Path.GetFileName(lujingwenjian);
 		if (!weidakai)
 		{
-			this.Title = this.Title = this.xiangmuming + " - 路影";
+			this.Title = this.xiangmuming + " - 路影";
 		}
 		else
 		{
-			this.Title = this.Title = this.xiangmuming + bufen + " - 路影";
+			this.Title = this.xiangmuming + bufen + " - 路影";
 		}
 		this.lujingwenjian = lujingwenjian;
 		// Any stream from a previous file is released before this one takes its place.
@@ -875,7 +875,7 @@ public partial class Lyw : Window, INotifyPropertyChanged
 			}
 			ye.Items.Clear();
 			propertyChanged(this, new PropertyChangedEventArgs("ItemVisi"));
-			this.Title = this.Title = "路影";
+			this.Title = "路影";
 			this.isxiangmucuenzai = false;
 			this.lujingwenjian = null;
 			this.isgaibian = false;
@@ -1100,7 +1100,7 @@ public partial class Lyw : Window, INotifyPropertyChanged
 				propertyChanged(this, new PropertyChangedEventArgs("ItemVisi"));
 				if (ye.Items.Count <= 0)
 				{
-					this.Title = this.Title = "路影";
+					this.Title = "路影";
 					if (wenjianliu != null)
 					{
 						wenjianliu.Close();

@@ -657,9 +657,6 @@ namespace Lys.Dayins
                 fen.Y1 = fen.Y2 = biaotou.ActualHeight;
                 Jiayuansu(x, Y, fen);
             }
-            if (isxinye)
-            {
-            }
         }
         /// <summary>
         /// Same as the overload above, but leaves yuliugao free at the end of the page for content
@@ -815,9 +812,6 @@ namespace Lys.Dayins
                 fen.X2 = jianliu;
                 fen.Y1 = fen.Y2 = biaotou.ActualHeight;
                 Jiayuansu(x, Y, fen);
-            }
-            if (isxinye)
-            {
             }
         }
         /// <summary>
