@@ -340,7 +340,7 @@ namespace Lys
 
         private static void jiaxlyhsili(Collection<IXiangmusili> xiangmusiliji)
         {
-            Torsaro.Xianlus.Xlyhs.Cyravo.Cengxuxiangmu.Getsiliji(xiangmusiliji);
+            Torsaro.Xianlus.Xlyhs.Xlyh.Cengxuxiangmu.Getsiliji(xiangmusiliji);
         }
 
         private static void jiaxlkssili(Collection<IXiangmusili> xiangmusiliji)
@@ -371,7 +371,7 @@ namespace Lys
         {
             get
             {
-                return Torsaro.Xianlus.Xlyhs.Cyravo.Cengxuxiangmu.Ming;
+                return Torsaro.Xianlus.Xlyhs.Xlyh.Cengxuxiangmu.Ming;
             }
 
         }

@@ -29,7 +29,7 @@ namespace Torsaro.Xianlus.Daocas
             InitializeComponent();
             this.SourceUpdated += new EventHandler<DataTransferEventArgs>(SuoduanguipeiziC_SourceUpdated);
             #region 菜单命令
-            this.CommandBindings.Add(new CommandBinding(Cyravo.MJisuan,
+            this.CommandBindings.Add(new CommandBinding(Xlyh.MJisuan,
               jisuan_Executed, jisuan_CanExecute));
             CommandBinding dayin = new CommandBinding(ApplicationCommands.Print,
                 dayin_Executed, zuce_CanExecute);
@@ -64,10 +64,10 @@ namespace Torsaro.Xianlus.Daocas
             CommandBinding zantie = new CommandBinding(ApplicationCommands.Paste,
              biaoZantie_Executed, biaoZantie_CanExecute);
             biao.CommandBindings.Add(zantie);
-            CommandBinding bianji = new CommandBinding(Cyravo.MBianji,
+            CommandBinding bianji = new CommandBinding(Xlyh.MBianji,
                  bianji_Executed, bianji_CanExecute);
             this.CommandBindings.Add(bianji);
-            CommandBinding gaibianjimima = new CommandBinding(Cyravo.MGaibianjimima,
+            CommandBinding gaibianjimima = new CommandBinding(Xlyh.MGaibianjimima,
             gaibianjimima_Executed, gaibianjimima_CanExecute);
             this.CommandBindings.Add(gaibianjimima);
             #endregion

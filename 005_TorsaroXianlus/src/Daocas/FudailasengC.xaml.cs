@@ -49,7 +49,7 @@ namespace Torsaro.Xianlus.Daocas {
 			SourceUpdated += SuoduanguipeiziC_SourceUpdated;
 
 			// 快捷键
-			CommandBindings.Add(new CommandBinding(Cyravo.MJisuan, jisuan_Executed, jisuan_CanExecute));
+			CommandBindings.Add(new CommandBinding(Xlyh.MJisuan, jisuan_Executed, jisuan_CanExecute));
 			CommandBinding mingli = new CommandBinding(ApplicationCommands.Print, dayin_Executed, zuce_CanExecute);
 			CommandBindings.Add(mingli);
 			mingli = new CommandBinding(Wpfs.Cs.Dg.MDayin, biaodayin_Executed, zuce_CanExecute);
@@ -64,9 +64,9 @@ namespace Torsaro.Xianlus.Daocas {
 			mingli = new CommandBinding(ApplicationCommands.Redo, Redo_Executed, Redo_CanExecute);
 			CommandBindings.Add(mingli);
 
-			CommandBindings.Add(new CommandBinding(Cyravo.MBianji, bianji_Executed, bianji_CanExecute));
+			CommandBindings.Add(new CommandBinding(Xlyh.MBianji, bianji_Executed, bianji_CanExecute));
 
-			CommandBindings.Add(new CommandBinding(Cyravo.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
+			CommandBindings.Add(new CommandBinding(Xlyh.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
 
 
 

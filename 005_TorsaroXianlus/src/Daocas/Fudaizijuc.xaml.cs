@@ -43,7 +43,7 @@ namespace Torsaro.Xianlus.Daocas {
               new EventHandler<DataTransferEventArgs>(
                      SuoduanguipeiziC_SourceUpdated);
             CommandBindings.Add(
-                         new CommandBinding(Cyravo.MJisuan, 
+                         new CommandBinding(Xlyh.MJisuan, 
                                             jisuan_Executed, 
                                             jisuan_CanExecute));
             CommandBinding bd;
@@ -76,11 +76,11 @@ namespace Torsaro.Xianlus.Daocas {
             CommandBindings.Add(bd);
 
             CommandBindings.Add(
-                         new CommandBinding(Cyravo.MBianji, 
+                         new CommandBinding(Xlyh.MBianji, 
                                             bianji_Executed, 
                                             bianji_CanExecute));
             CommandBindings.Add(
-                         new CommandBinding(Cyravo.MGaibianjimima, 
+                         new CommandBinding(Xlyh.MGaibianjimima, 
                                             gaibianjimima_Executed, 
                                             gaibianjimima_CanExecute));
         }

@@ -41,7 +41,7 @@ namespace Torsaro.Xianlus.Daocas
             this.SourceUpdated += this.SuoduanguipeiziC_SourceUpdated;
             aming.SelectionChanged += this.aming_SelectionChanged;
             this.CommandBindings.Add
-                (new CommandBinding(Cyravo.MJisuan, this.jisuan_Executed, this.jisuan_CanExecute));
+                (new CommandBinding(Xlyh.MJisuan, this.jisuan_Executed, this.jisuan_CanExecute));
             CommandBinding zuce = new CommandBinding
                 (ApplicationCommands.Print, this.dayin_Executed, this.zuce_CanExecute);
             this.CommandBindings.Add(zuce);
@@ -61,8 +61,8 @@ namespace Torsaro.Xianlus.Daocas
                 (ApplicationCommands.Redo, this.Redo_Executed, this.Redo_CanExecute);
             this.CommandBindings.Add(zuce);
             this.CommandBindings.Add(new CommandBinding
-                (Cyravo.MBianji, this.bianji_Executed, this.bianji_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(Cyravo.MGaibianjimima, 
+                (Xlyh.MBianji, this.bianji_Executed, this.bianji_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(Xlyh.MGaibianjimima, 
                 this.gaibianjimima_Executed, this.gaibianjimima_CanExecute));
 	    }
         

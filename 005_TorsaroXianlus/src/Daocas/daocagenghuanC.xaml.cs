@@ -41,7 +41,7 @@ namespace Torsaro.Xianlus.Daocas
             this.SourceUpdated += new EventHandler<DataTransferEventArgs>(SuoduanguipeiziC_SourceUpdated);
 
             this.CommandBindings.Add(
-    new CommandBinding(Cyravo.MJisuan, jisuan_Executed, jisuan_CanExecute));
+    new CommandBinding(Xlyh.MJisuan, jisuan_Executed, jisuan_CanExecute));
 
             // Printing uses the same condition as entering edit mode: only when Xinxi.R() is true.
             CommandBinding cb = new CommandBinding(ApplicationCommands.Print, dayin_Executed, zuce_CanExecute);
@@ -53,9 +53,9 @@ namespace Torsaro.Xianlus.Daocas
             this.CommandBindings.Add(cb);
 
             this.CommandBindings.Add(
-new CommandBinding(Cyravo.MBianji, bianji_Executed, bianji_CanExecute));
+new CommandBinding(Xlyh.MBianji, bianji_Executed, bianji_CanExecute));
             this.CommandBindings.Add(
-  new CommandBinding(Cyravo.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
+  new CommandBinding(Xlyh.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
         }
 
         private void jisuan_Executed(object sender, ExecutedRoutedEventArgs e)

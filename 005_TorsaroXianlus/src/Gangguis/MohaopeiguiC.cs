@@ -60,7 +60,7 @@ namespace Torsaro.Xianlus.Gangguis
 		{
 			InitializeComponent();
 			SourceUpdated += MohaopeiguiC_SourceUpdated;
-			CommandBindings.Add(new CommandBinding(Cyravo.MJisuan, jisuan_Executed, jisuan_CanExecute));
+			CommandBindings.Add(new CommandBinding(Xlyh.MJisuan, jisuan_Executed, jisuan_CanExecute));
 			CommandBinding commandBinding = new CommandBinding(ApplicationCommands.Print, dayin_Executed, zuce_CanExecute);
 			CommandBindings.Add(commandBinding);
 			commandBinding = new CommandBinding(Dg.MSancuhang, biaosancuhang_Executed, biaosancuhang_CanExecute);
@@ -90,10 +90,10 @@ namespace Torsaro.Xianlus.Gangguis
 			CommandBindings.Add(commandBinding);
 			commandBinding = new CommandBinding(ApplicationCommands.Paste, biaoZantie_Executed, biaoZantie_CanExecute);
 			biao.CommandBindings.Add(commandBinding);
-			CommandBindings.Add(new CommandBinding(Cyravo.MBianji, bianji_Executed, bianji_CanExecute));
-			CommandBindings.Add(new CommandBinding(Cyravo.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
-			CommandBindings.Add(new CommandBinding(Cyravo.MFenxi, fenxi_Executed, fenxi_CanExecute));
-			CommandBindings.Add(new CommandBinding(Cyravo.MXiuzeng, xiuzeng_Executed, xiuzeng_CanExecute));
+			CommandBindings.Add(new CommandBinding(Xlyh.MBianji, bianji_Executed, bianji_CanExecute));
+			CommandBindings.Add(new CommandBinding(Xlyh.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
+			CommandBindings.Add(new CommandBinding(Xlyh.MFenxi, fenxi_Executed, fenxi_CanExecute));
+			CommandBindings.Add(new CommandBinding(Xlyh.MXiuzeng, xiuzeng_Executed, xiuzeng_CanExecute));
 			CommandBindings.Add(new CommandBinding(MQiangzi, qiangzi_Executed, qiangzi_CanExecute));
 			CommandBindings.Add(new CommandBinding(MJiesu, jiesu_Executed, jiesu_CanExecute));
 			CommandBindings.Add(new CommandBinding(MXuanliao, xuanliao_Executed, xuanliao_CanExecute));

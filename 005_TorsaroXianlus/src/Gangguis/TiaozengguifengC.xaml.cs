@@ -33,13 +33,13 @@ namespace Torsaro.Xianlus.Gangguis
             InitializeComponent();
             SourceUpdated += TiaozengguifengC_SourceUpdated;
             #region 菜单命令
-            CommandBindings.Add(new CommandBinding(Cyravo.MJisuan, jisuan_Executed, jisuan_CanExecute));
-            CommandBindings.Add(new CommandBinding(Cyravo.MXiuzeng, xiuzeng_Executed, xiuzeng_CanExecute));
+            CommandBindings.Add(new CommandBinding(Xlyh.MJisuan, jisuan_Executed, jisuan_CanExecute));
+            CommandBindings.Add(new CommandBinding(Xlyh.MXiuzeng, xiuzeng_Executed, xiuzeng_CanExecute));
             CommandBindings.Add(new CommandBinding(ApplicationCommands.Print, dayin_Executed, zuce_CanExecute));
             CommandBindings.Add(new CommandBinding(ApplicationCommands.Undo, Undo_Executed, Undo_CanExecute));
             CommandBindings.Add(new CommandBinding(ApplicationCommands.Redo, Redo_Executed, Redo_CanExecute));
-            CommandBindings.Add(new CommandBinding(Cyravo.MBianji, bianji_Executed, bianji_CanExecute));
-            CommandBindings.Add(new CommandBinding(Cyravo.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
+            CommandBindings.Add(new CommandBinding(Xlyh.MBianji, bianji_Executed, bianji_CanExecute));
+            CommandBindings.Add(new CommandBinding(Xlyh.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
             biao.CommandBindings.Add(new CommandBinding(Dg.MDayin, biaodayin_Executed, zuce_CanExecute));
             biao.CommandBindings.Add(new CommandBinding(Dg.MDaocuExcel, biaodaocuXml_Executed, zuce_CanExecute));
             biao.CommandBindings.Add(new CommandBinding(Dg.MDayinkongbiao, biaodayinkongbiao_Executed, zuce_CanExecute));

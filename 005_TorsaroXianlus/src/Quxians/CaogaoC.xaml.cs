@@ -35,7 +35,7 @@ namespace Torsaro.Xianlus.Quxians {
             jisuanfangsi.SelectionChanged += jisuanfangsi_SelectionChanged;
             // *************** 菜单 *****************
             // 计算
-            CommandBindings.Add(new CommandBinding(Cyravo.MJisuan, jisuan_Executed, jisuan_CanExecute));
+            CommandBindings.Add(new CommandBinding(Xlyh.MJisuan, jisuan_Executed, jisuan_CanExecute));
             // 打印
             CommandBindings.Add(new CommandBinding(ApplicationCommands.Print, dayin_Excuted, zuce_CanExecute));
 
@@ -79,9 +79,9 @@ namespace Torsaro.Xianlus.Quxians {
             biao.CommandBindings.Add(b);
 
             // 编辑
-            CommandBindings.Add(new CommandBinding(Cyravo.MBianji, bianji_Executed, bianji_CanExecute));
+            CommandBindings.Add(new CommandBinding(Xlyh.MBianji, bianji_Executed, bianji_CanExecute));
             // 修改编辑密码
-            CommandBindings.Add(new CommandBinding(Cyravo.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
+            CommandBindings.Add(new CommandBinding(Xlyh.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
         }
 
         // ----------------------------------- 命令

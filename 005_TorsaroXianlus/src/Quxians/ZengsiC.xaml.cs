@@ -65,7 +65,7 @@ namespace Torsaro.Xianlus.Quxians
             zyt.SelectionChanged += zyt_SelectionChanged;
             yzt.SelectionChanged += yzt_SelectionChanged;
 
-            CommandBindings.Add(new CommandBinding(Xlyhs.Cyravo.MJisuan, jisuan_Executed, jisuan_CanExecute));
+            CommandBindings.Add(new CommandBinding(Xlyhs.Xlyh.MJisuan, jisuan_Executed, jisuan_CanExecute));
             CommandBindings.Add(new CommandBinding(ApplicationCommands.Print, dayin_Executed, zuce_CanExecute));
             biao.CommandBindings.Add(new CommandBinding(Dg.MCaruhang, biaocaruzengsihang_Executed, biaocaruzengsihang_CanExecute));
             biao.CommandBindings.Add(new CommandBinding(Zengsibiao.MCarufusihang, biaocarufusihang_Executed, biaocarufusihang_CanExecute));
@@ -79,13 +79,13 @@ namespace Torsaro.Xianlus.Quxians
             biao.CommandBindings.Add(new CommandBinding(Dg.MLiexiangdeng, biaoLiexiangdeng_Executed, biaoLiexiangdeng_CanExecute));
             CommandBindings.Add(new CommandBinding(ApplicationCommands.Undo, Undo_Executed, Undo_CanExecute));
             CommandBindings.Add(new CommandBinding(ApplicationCommands.Redo, Redo_Executed, Redo_CanExecute));
-            CommandBindings.Add(new CommandBinding(Xlyhs.Cyravo.MXiuzeng, xiuzeng_Executed, xiuzeng_CanExecute));
+            CommandBindings.Add(new CommandBinding(Xlyhs.Xlyh.MXiuzeng, xiuzeng_Executed, xiuzeng_CanExecute));
             CommandBindings.Add(new CommandBinding(MWuca, wuca_Executed, wuca_CanExecute));
             CommandBindings.Add(new CommandBinding(Zengsibiao.MSetyuanqu, setyuanqu_Executed, setyuanqu_CanExecute));
             CommandBindings.Add(new CommandBinding(Zengsibiao.MQuxiaoyuanqu, quxiaoyuanqu_Executed, quxiaoyuanqu_CanExecute));
             biao.CommandBindings.Add(new CommandBinding(ApplicationCommands.Paste, biaoZantie_Executed, biaoZantie_CanExecute));
-            CommandBindings.Add(new CommandBinding(Xlyhs.Cyravo.MBianji, bianji_Executed, bianji_CanExecute));
-            CommandBindings.Add(new CommandBinding(Xlyhs.Cyravo.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
+            CommandBindings.Add(new CommandBinding(Xlyhs.Xlyh.MBianji, bianji_Executed, bianji_CanExecute));
+            CommandBindings.Add(new CommandBinding(Xlyhs.Xlyh.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
         }
 
         private void jisuan_Executed(object sender, ExecutedRoutedEventArgs e)

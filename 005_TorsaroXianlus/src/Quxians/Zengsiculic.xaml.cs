@@ -31,7 +31,7 @@ namespace Torsaro.Xianlus.Quxians
             InitializeComponent();
             cisu.SelectionChanged += jisuanfangsi_SelectionChanged;
 
-            CommandBindings.Add(new CommandBinding(Cyravo.MDaocusuju, daocusuju_Executed));
+            CommandBindings.Add(new CommandBinding(Xlyh.MDaocusuju, daocusuju_Executed));
             CommandBinding cb = new CommandBinding(
                 ApplicationCommands.Print, dayin_Executed, zuce_CanExecute);
             CommandBindings.Add(cb);
@@ -90,10 +90,10 @@ namespace Torsaro.Xianlus.Quxians
             biao.CommandBindings.Add(cb);
 
             this.CommandBindings.Add(new CommandBinding(
-                         Cyravo.MBianji, bianji_Executed, bianji_CanExecute));
+                         Xlyh.MBianji, bianji_Executed, bianji_CanExecute));
 
             this.CommandBindings.Add(new CommandBinding(
-                         Cyravo.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
+                         Xlyh.MGaibianjimima, gaibianjimima_Executed, gaibianjimima_CanExecute));
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Torsaro.Xianlus.Quxians
         {
             this.InitializeComponent();
             this.SourceUpdated += this.SuoduanguipeiziC_SourceUpdated;
-            this.CommandBindings.Add(new CommandBinding(Cyravo.MJisuan, this.jisuan_Executed, this.jisuan_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(Xlyh.MJisuan, this.jisuan_Executed, this.jisuan_CanExecute));
             CommandBinding bindingDayin = new CommandBinding(ApplicationCommands.Print, this.dayin_Executed, this.zuce_CanExecute);
             this.CommandBindings.Add(bindingDayin);
             bindingDayin = new CommandBinding(Dg.MDayin, this.biaodayin_Executed, this.zuce_CanExecute);
@@ -49,8 +49,8 @@ namespace Torsaro.Xianlus.Quxians
             this.CommandBindings.Add(bindingDayin);
             bindingDayin = new CommandBinding(ApplicationCommands.Paste, this.biaoZantie_Executed, this.biaoZantie_CanExecute);
             biao.CommandBindings.Add(bindingDayin);
-            this.CommandBindings.Add(new CommandBinding(Cyravo.MBianji, this.bianji_Executed, this.bianji_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(Cyravo.MGaibianjimima, this.gaibianjimima_Executed, this.gaibianjimima_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(Xlyh.MBianji, this.bianji_Executed, this.bianji_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(Xlyh.MGaibianjimima, this.gaibianjimima_Executed, this.gaibianjimima_CanExecute));
         }
 
         private void jisuan_Executed(object sender, ExecutedRoutedEventArgs e)

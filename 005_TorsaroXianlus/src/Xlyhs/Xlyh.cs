@@ -11,7 +11,7 @@ namespace Torsaro.Xianlus.Xlyhs {
     /// <summary>
     /// 线路养护类
     /// </summary>
-    public static class Cyravo {
+    public static class Xlyh {
         /// <summary>
         /// 计算
         /// </summary>
@@ -43,7 +43,7 @@ namespace Torsaro.Xianlus.Xlyhs {
         /// <summary>
         /// MXiuzeng is assigned again below, so clearing it first has no lasting effect.
         /// </summary>
-        static Cyravo() {
+        static Xlyh() {
             MXiuzeng = null;
 
             InputGestureCollection jisuanshurudan = new InputGestureCollection();

@@ -13,11 +13,11 @@ using Xunit;
 namespace Luying.Tests
 {
     /// <summary>
-    /// The 计算 catalog (Xlyhs.Cyravo): each item is created from the catalog's type
+    /// The 计算 catalog (Xlyhs.Xlyh): each item is created from the catalog's type
     /// string and calculated as its control or window calculates it. 曲线正矢/附带正矢 are in
     /// ZengsiTests, 调整轨缝/磨耗配轨 in GangguiTests.
     /// </summary>
-    public class CyravoTests
+    public class XlyhTests
     {
         private static T Xiangmu<T>()
         {
