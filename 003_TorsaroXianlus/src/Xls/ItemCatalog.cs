@@ -107,9 +107,9 @@ namespace Torsaro.Xianlus.Xls
         {
             // Returns a new catalog object on each access; the item array behind it is static and
             // shared.
-            get { return new Cengyujixiangmu(); }
+            get { return new Cengxujixiangmu(); }
         }
-        private class Cengyujixiangmu : Lys.Jiekou.ICengxujixiangmu
+        private class Cengxujixiangmu : Lys.Jiekou.ICengxujixiangmu
         {
             private readonly static Lys.Jiekou.IXiangmusili[] silizu;
 
@@ -133,13 +133,13 @@ namespace Torsaro.Xianlus.Xls
                 }
             }
 
-            public Cengyujixiangmu()
+            public Cengxujixiangmu()
             {
 
             }
 
             #region 构造
-            static Cengyujixiangmu()
+            static Cengxujixiangmu()
             {
                 // The last number of each item is its category (fenlei); the cross-section drawing
                 // uses 3, the other items 2.

@@ -8,7 +8,7 @@ namespace Torsaro.Xianlus.Xlxjs
 	/// </summary>
 	public static class Xlxj
 	{
-		private class Cengyujixiangmu : ICengxujixiangmu
+		private class Cengxujixiangmu : ICengxujixiangmu
 		{
 			private static readonly string ming = "巡检";
 			public string Ming
@@ -26,7 +26,7 @@ namespace Torsaro.Xianlus.Xlxjs
 		{
 			get
 			{
-				return new Cengyujixiangmu();
+				return new Cengxujixiangmu();
 			}
 		}
 	}

@@ -8,7 +8,7 @@ namespace Torsaro.Xianlus.Xlkss
 	public static partial class Xlks
 	{
 		#region 自定义计算。
-		private class Cengyujixiangmu : ICengxujixiangmu
+		private class Cengxujixiangmu : ICengxujixiangmu
 		{
 			/// <summary>
 			/// One entry per calculation shown in the project list; add new items here. Arguments
@@ -45,7 +45,7 @@ namespace Torsaro.Xianlus.Xlkss
 		{
 			get
 			{
-				return new Cengyujixiangmu();
+				return new Cengxujixiangmu();
 			}
 		}
 	}

@@ -459,7 +459,7 @@ namespace Torsaro.Xianlus.Wufeng
                 Clipboard.SetText((DataContext as Yuliuguifeng).Cangfanwei.ToString());
         }
 
-        private void biaofamwei_Click(object sender, RoutedEventArgs e)
+        private void biaofanwei_Click(object sender, RoutedEventArgs e)
         {
             if ((DataContext as Yuliuguifeng).Biaofanwei != null)
                 Clipboard.SetText((DataContext as Yuliuguifeng).Biaofanwei.ToString());

@@ -64,10 +64,10 @@ namespace Torsaro.Xianlus.Xlyhs {
         /// </summary>
         public static ICengxujixiangmu Cengxuxiangmu {
             get {
-                return new Cengyujixiangmu();
+                return new Cengxujixiangmu();
             }
         }
-        private class Cengyujixiangmu : ICengxujixiangmu {
+        private class Cengxujixiangmu : ICengxujixiangmu {
             /// <summary>
             /// Each entry gives the image key, the display name, the description, the tree path,
             /// the type for Xuliehua.ToTypeAssembly, and the group number Fenlei, which is 0 or 1
@@ -132,7 +132,7 @@ namespace Torsaro.Xianlus.Xlyhs {
 
             public string Ming {
                 get {
-                    return Cengyujixiangmu.ming;
+                    return Cengxujixiangmu.ming;
                 }
             }
             /// <summary>
@@ -140,7 +140,7 @@ namespace Torsaro.Xianlus.Xlyhs {
             /// duplicates.
             /// </summary>
             public void Getsiliji(Collection<IXiangmusili> xiangmusiliji) {
-                foreach (IXiangmusili v in Cengyujixiangmu.silizu) {
+                foreach (IXiangmusili v in Cengxujixiangmu.silizu) {
                     xiangmusiliji.Add(v);
                 }
             }
