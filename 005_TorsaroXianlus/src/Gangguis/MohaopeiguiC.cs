@@ -650,8 +650,8 @@ namespace Torsaro.Xianlus.Gangguis
 				Mohaopeigui mohaopeigui = (Mohaopeigui)DataContext;
 				double guifeng = mohaopeigui.Guifeng;
 				double? yuliuguifeng = guifengseziW.Suju.Yuliuguifeng;
-				// The data is left alone when the dialog value equals the current one, and that
-				// includes a null value, because comparing with a null never gives true.
+				// The dialog returns true only with a result, so the value is not null here. The
+				// data is left alone when it equals the current one.
 				if (guifeng == yuliuguifeng)
 				{
 					return;
