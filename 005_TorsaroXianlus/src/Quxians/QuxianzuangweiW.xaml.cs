@@ -494,8 +494,8 @@ namespace Torsaro.Xianlus.Quxians
         /// <summary>fangsi选择变化</summary>
         private void fangsi_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Only the row labels change here. Values already shown keep the previous mode's
-            // format until the next time results are shown.
+            // Only the row labels change here. The mode's binding records the change, and
+            // QuxianzuangweiW_SourceUpdated clears the results shown in the previous mode.
             if (fangsi.SelectedIndex == 0)
             {
                 zhm.Text = "ZH";
