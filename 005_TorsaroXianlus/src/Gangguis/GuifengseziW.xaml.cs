@@ -146,8 +146,7 @@ namespace Torsaro.Xianlus.Gangguis
         private void Redo_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             huanyuan.Qianjin();
-            yuliuguifengzi.Text = Suju.Isjisuan ? Suju.Yuliuguifeng.ToString() : null;
-            isjisuan = Suju.Isjisuan;
+            Isjisuan = Suju.Isjisuan;
         }
         internal void Setsuju(Guifengsezi suju)
         {
@@ -188,6 +187,10 @@ namespace Torsaro.Xianlus.Gangguis
             // refuses true.
             if (Suju.Isjisuan)
             {
+                // The calculation is one undo step; undo and redo only show the restored state.
+                huanyuan.Kaisibaocuen();
+                huanyuan.Zi(Suju, "Isjisuan", true, false);
+                huanyuan.Jiesubaocuen();
                 Isjisuan = true;
             }
             else
@@ -198,14 +201,10 @@ namespace Torsaro.Xianlus.Gangguis
             get { return isjisuan; }
             set
             {
-                // The branch follows Suju.Isjisuan, not the incoming value; every true pass
-                // records another undo step for Isjisuan.
+                // The branch follows Suju.Isjisuan, not the incoming value.
                 if (Suju.Isjisuan)
                 {
                     yuliuguifengzi.Text = Suju.Yuliuguifeng.ToString();
-                    huanyuan.Kaisibaocuen();
-                    huanyuan.Zi(Suju, "Isjisuan", true, false);
-                    huanyuan.Jiesubaocuen();
                 }
                 else
                     yuliuguifengzi.Text = null;
