@@ -42,6 +42,27 @@ namespace Luying.Tests
         }
 
         [Fact]
+        public void Table_rows_follow_the_rules_of_their_tables()
+        {
+            // Frog angle of an N号 turnout is atan(1/N) in degrees, given to the second (30号: 1°54′33″).
+            foreach (Daocacicuen d in Daoca.Specs)
+                Assert.Equal(System.Math.Atan(1.0 / d.Xinghao) * 180 / System.Math.PI, d.Zecajiao, 1.0 / 3600);
+            // Mass per metre over area is the steel's density, about 0.785 (kg/m per cm²).
+            foreach (Gangguicicuen g in Ganggui.Cicuenzu)
+                Assert.InRange(g.Zongliang / g.Mianji, 0.78, 0.80);
+            // Along one rail, c + 2b + (n - 3)a is the rail length (n / sleepers a km) + 8 mm, ±1.
+            foreach (string ganggui in new[] { "50kg", "43kg" })
+                foreach (Gangguicangleixing cang in new[] { Gangguicangleixing.Cang125, Gangguicangleixing.Cang250 })
+                    foreach (Guizenjianju j in Guizen.Getjianjuzu(ganggui, cang, 0))
+                    {
+                        int cangdu = j.Meijiegensu * 1000000 / j.Meiqianmigensu;
+                        Assert.InRange(j.C + 2 * j.B + (j.Meijiegensu - 3) * j.A - cangdu, 7, 9);
+                        if (j.A1 != int.MinValue)
+                            Assert.InRange(j.C1 + 2 * j.B1 + (j.Meijiegensu - 3) * j.A1 - cangdu, 7, 9);
+                    }
+        }
+
+        [Fact]
         public void Rail_profile_images_are_resources_at_the_windows_path()
         {
             Assert.IsAssignableFrom<IGetcuangti>(Xiang<Gangguiduanmiantu>());

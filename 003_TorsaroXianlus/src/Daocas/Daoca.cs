@@ -70,7 +70,7 @@ namespace Torsaro.Xianlus.Daocas
                 if(cicuenzu == null)
                     cicuenzu = new Daocacicuen[29]
                     {
-                        new Daocacicuen(30,60,3,27980,3620,0.909167,24596,7938,2700000,102400,42701,59699,int.MinValue),
+                        new Daocacicuen(30,60,3,27980,3620,1.909167,24596,7938,2700000,102400,42701,59699,int.MinValue),
                         new Daocacicuen(18,60,1,15680,3520,3.179722,int.MinValue,int.MinValue,380000,60000,22744,37256,9900),
                         new Daocacicuen(18,50,0,13500,3878,3.179722,2836,5400,380000,54000,22745,31255,11164),
                         new Daocacicuen(12,50,1,13000,3195,4.763611,2038,3954,350000,36600,15392,21208,11100),

@@ -113,7 +113,7 @@ namespace Torsaro.Xianlus.Gangguis
                     // these rows must test for it before doing arithmetic.
                     cicuenzu = new Gangguicicuen[] 
                     {
-                        new Gangguicicuen(75,192,150,75,55.3f,104.4f,32.3f,20,90.06f, 74.414f),
+                        new Gangguicicuen(75,192,150,75,55.3f,104.4f,32.3f,20,95.037f, 74.414f),
                     new Gangguicicuen(60, 176, 150, 73, 48, 94, 30, 16.5f, 77.45f, 60.64f),
                     new Gangguicicuen(50, 152, 132, 70, 42, 83, 27, 15.5f, 65.8f, 51.514f),
                     new Gangguicicuen(45, 145, 126, 67, 44, double.MinValue, double.MinValue, 14.5f, 57.61f, 45.546f),

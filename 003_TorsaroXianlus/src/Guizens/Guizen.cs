@@ -43,7 +43,7 @@ namespace Torsaro.Xianlus.Guizens
             new Guizenjianju(1520, 38, 500, 617, 665, 500, 617, 665),
             new Guizenjianju(1600,40,500,599,630,500,599,630),
             new Guizenjianju(1680,42,500,554,600,500,554,600),
-            new Guizenjianju(1760,44,500,564,570,500,564,570),
+            new Guizenjianju(1760,44,500,569,570,500,569,570),
             new Guizenjianju(1840,46,500,537,545,500,537,545),
             new Guizenjianju(1920,48,500,509,522,int.MinValue,int.MinValue,int.MinValue)
     };
