@@ -46,8 +46,8 @@ namespace Torsaro.Xianlus.Gangguis
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            // True for any non-empty cell text, even text that fails to parse as a number.
-            this.DialogResult = !string.IsNullOrEmpty(xuanzezi);
+            // True only when the picked cell holds a number, as biao_SelectedCellsChanged tests.
+            this.DialogResult = double.TryParse(xuanzezi, out _);
             this.Close();
         }
 
