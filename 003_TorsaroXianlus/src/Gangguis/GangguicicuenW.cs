@@ -38,9 +38,8 @@ namespace Torsaro.Xianlus.Gangguis
             {
                 if (isxuanze)
                 {
-                    // Relies on the grid rows matching the order of Ganggui.Wheels, which the XAML
-                    // binds as ItemsSource.
-                    Gangguicicuen.SelectedItem = Ganggui.Cicuenzu[biao.SelectedIndex];
+                    // The row object itself, so a grid sorted by the user still gives the rail shown.
+                    Gangguicicuen.SelectedItem = biao.SelectedItem;
                     this.DialogResult = true;
                 }
                 else
