@@ -711,8 +711,7 @@ public partial class Lyw : Window, INotifyPropertyChanged
 		}
 		Lyji wg = null;
 		
-		// The stream stays open on success and becomes wenjianliu; it is closed only in the catch
-		// below, so the early returns on a null result leave it open.
+		// The stream stays open on success and becomes wenjianliu; every other return closes it.
 		Stream wj = File.OpenRead(lujingwenjian);
 		try
 		{
@@ -723,6 +722,7 @@ public partial class Lyw : Window, INotifyPropertyChanged
 				wg = (Lyji)Xuliehua.Fanxulie(xw);
 				if (wg == null)
 				{
+					wj.Close();
 					return;
 				}
 			}
@@ -733,6 +733,7 @@ public partial class Lyw : Window, INotifyPropertyChanged
 				wg = Xulie.ToXuanzelyji(xw, out weidakai);
 				if (wg == null)
 				{
+					wj.Close();
 					return;
 				}
 				XuanzexianlugongW sjxxX = new XuanzexianlugongW(wg);
@@ -744,6 +745,7 @@ public partial class Lyw : Window, INotifyPropertyChanged
 				}
 				else
 				{
+					wj.Close();
 					this.weidakai = false;
 					return;
 				}
