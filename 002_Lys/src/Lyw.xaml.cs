@@ -729,7 +729,8 @@ public partial class Lyw : Window, INotifyPropertyChanged
 			else
 			{
 				// In selective mode weidakai is filled from the reader before the choice dialog,
-				// and reset if the user cancels.
+				// and put back to the workspace's own value if the user cancels.
+				bool yuanweidakai = this.weidakai;
 				wg = Xulie.ToXuanzelyji(xw, out weidakai);
 				if (wg == null)
 				{
@@ -746,7 +747,7 @@ public partial class Lyw : Window, INotifyPropertyChanged
 				else
 				{
 					wj.Close();
-					this.weidakai = false;
+					this.weidakai = yuanweidakai;
 					return;
 				}
 			}
