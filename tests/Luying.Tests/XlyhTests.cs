@@ -419,6 +419,20 @@ namespace Luying.Tests
         }
 
         [Fact]
+        public void Fudaiziju_curve_lengths_share_l_minus_h_by_the_row_weights()
+        {
+            Fudaiziju f = Xiangmu<Fudaiziju>();
+            f.R = 350;
+            f.Ca = 4.763611;
+            f.Jisuan = 1;
+            // Rows 0..7 (the last fractional): weights 0+1+…+7 = 28, vza = (L − Bc0)/28 =
+            // 0.036428/28 = 0.0013010. Rows 7..2 take 1..6·vza = 0.001, 0.003, 0.004, 0.005,
+            // 0.007, 0.008 (sum 0.028); row 1 the rest, 0.008428. Each whole row adds z 4:
+            // Q1 = 45.650325 + 4.008 = 49.658, Q2 = Q1 + 4.008 = 53.666.
+            Assert.Equal(new[] { 49.658, 53.666 }, new[] { f.Hangji[1].Q, f.Hangji[2].Q });
+        }
+
+        [Fact]
         public void Fudailaseng_offsets()
         {
             Fudailaseng f = Xiangmu<Fudailaseng>();

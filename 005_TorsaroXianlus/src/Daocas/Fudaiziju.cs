@@ -429,7 +429,7 @@ namespace Torsaro.Xianlus.Daocas
                                 hangji[lo].z = de;
                             }
                             // bianhao adds up the row indices as weights for sharing out l−h.
-                            // Example: with three rows, the weights are 0+1+3=4.
+                            // Example: with three rows, the weights are 0+1+2=3.
                             bianhao += lo;
                             lo++;
                         }
@@ -440,8 +440,8 @@ namespace Torsaro.Xianlus.Daocas
                             {
                                 hangji[lo].z = de + f;  //铺设距离z
                             }
-                            lo++;
                             bianhao += lo;
+                            lo++;
                             break;
                         }
                         f -= de;
