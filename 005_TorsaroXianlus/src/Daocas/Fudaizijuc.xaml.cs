@@ -585,11 +585,7 @@ namespace Torsaro.Xianlus.Daocas {
                                         zongxinlicengb.ActualHeight,
                                         zongxinlicengb.BorderThickness);
                         }
-                    }
-                    // These rows belong to the pad section on screen, but they are printed after
-                    // that section's expanded check. They therefore appear whenever visible, even
-                    // if that section is collapsed and quanbu is false.
-                    if(quxianbanjinming.Visibility == Visibility.Visible) {
+                        if(quxianbanjinming.Visibility == Visibility.Visible) {
                             dayin.Siyongkuai(quxianbanjinming.ActualHeight);
                             dayin.Jiage(quxianbanjint.Text,
                                         lie0zuo,
@@ -664,7 +660,7 @@ namespace Torsaro.Xianlus.Daocas {
                                         zuanxiangb.ActualHeight,
                                         zuanxiangb.BorderThickness);
                         }
-                        if(aming.Visibility == Visibility.Visible) {
+                        if(amingb.Visibility == Visibility.Visible) {
                             dayin.Siyongkuai(amingb.ActualHeight);
                             dayin.Jiage(aming.Text,
                                         lie0zuo,
@@ -709,6 +705,7 @@ namespace Torsaro.Xianlus.Daocas {
                                         yzb.ActualHeight,
                                         yzb.BorderThickness);
                         }
+                    }
                     z1=new Expander();
                     z1.Header = jisuanbiao.Header;
                     z1.IsExpanded = (quanbu || (bool)jisuanbiao.IsExpanded);
