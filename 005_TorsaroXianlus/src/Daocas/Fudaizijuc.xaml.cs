@@ -235,7 +235,7 @@ namespace Torsaro.Xianlus.Daocas {
                     this.houcang.IsReadOnly = jin;
                     this.banjingfanwei.IsReadOnly = jin;
                     this.cadaoca.IsEnabled = value;
-                    this.zixian.IsReadOnly = jin;
+                    this.zixian.IsEnabled = value;
                     this.zixian1fanwei.IsReadOnly = jin;
                     this.xianbie.IsReadOnly = jin;
                     this.quxianbianhao.IsReadOnly = jin;
