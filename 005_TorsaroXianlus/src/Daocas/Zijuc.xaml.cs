@@ -214,7 +214,7 @@ namespace Torsaro.Xianlus.Daocas
                 dayin.Siyongkuai (this.sming.ActualHeight);
                 dayin.Jiage(this.st.Text, zuo, dayin.Y, zuowidth, this.sming.ActualHeight, this.sming.BorderThickness);
                 dayin.Jiage(this.s.Text, zhongyou, dayin.Y, youwidth, this.sb.ActualHeight, this.sb.BorderThickness);
-                dayin.Siyongkuai (this.aming.ActualHeight);
+                dayin.Siyongkuai (this.amingb.ActualHeight);
                 dayin.Jiage(this.aming.Text, zuo, dayin.Y, zuowidth, this.amingb.ActualHeight, this.amingb.BorderThickness);
                 dayin.Jiage(this.a.Text, zhongyou, dayin.Y, youwidth, this.ab.ActualHeight, this.ab.BorderThickness);
                 dayin.Siyongkuai (this.rming.ActualHeight);
