@@ -376,6 +376,43 @@ namespace Luying.Tests
             Assert.Equal(1, m.Weixuan);
         }
 
+        /// <summary>
+        /// A grid edit as MohaopeiguiC_SourceUpdated takes it: recorded, and the results
+        /// cleared, only when the setter flagged a change.
+        /// </summary>
+        private static void Bianji(Mohaopeigui m, Huanyuan hy, Mohaopeiguihang h, string ming, Action a)
+        {
+            a();
+            if (Huanyuan.Getgengxin())
+            {
+                Buzhou(hy, delegate
+                {
+                    hy.Zi(h, ming);
+                    m.Baocuejisuan0();
+                });
+            }
+        }
+
+        [Fact]
+        public void Mohaopeigui_measured_offset_edit_is_recorded()
+        {
+            Huanyuan hy = new Huanyuan(20);
+            Mohaopeigui m = Peigui(hy);
+            Mohaopeiguihang h = m.Hangji[0];
+            Bianji(m, hy, h, "Guicang", () => h.Guicang = 24.99);
+            Bianji(m, hy, h, "Xiangcuo", () => h.Xiangcuo = 5);
+            hy.Houtui();
+            Assert.Equal(0.0, h.Xiangcuo);
+            Assert.Equal(24.99, h.Guicang);
+            h.Xiangcuo = double.NaN;
+            Assert.Equal(0.0, h.Xiangcuo);
+            // After 计算 and an edit that changes nothing, a 相错 edit still clears the results.
+            Jisuan(m, hy);
+            Bianji(m, hy, h, "Guicang", () => h.Guicang = 24.99);
+            Bianji(m, hy, h, "Xiangcuo", () => h.Xiangcuo = 5);
+            Assert.Equal(0, m.Jisuan);
+        }
+
         [Fact]
         public void Mohaopeigui_save_and_load_keep_both_lists()
         {

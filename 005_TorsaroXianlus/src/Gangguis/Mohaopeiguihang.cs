@@ -116,9 +116,10 @@ namespace Torsaro.Xianlus.Gangguis
             get { return xiangcuo; }
             set
             {
-                // Any change is accepted here, including NaN, with no undo record.
-                if (xiangcuo != value)
+                Huanyuan.Bugengxin();
+                if (xiangcuo != value && value > double.MinValue)
                 {
+                    Huanyuan.Gengxin(value, xiangcuo);
                     xiangcuo = value;
                     Ongengxin(nameof(Xiangcuo));
                 }
