@@ -95,6 +95,30 @@ namespace Luying.Tests
             Assert.Equal("计算成功", t.Suoming);
         }
 
+        [Fact]
+        public void Tiaozengguifeng_last_row_rail_length_difference_is_0_after_a_row_is_deleted()
+        {
+            // The new item holds one row.
+            Tiaozengguifeng t = Xiangmu<Tiaozengguifeng>();
+            t.Hangji.Add(new Tiaozengguifenghang());
+            t.Hangji.Add(new Tiaozengguifenghang());
+            double[] zuo = { 8, 11, 8 };
+            for (int i = 0; i < 3; i++)
+            {
+                t.Hangji[i].Zuosiceguifeng = zuo[i];
+                t.Hangji[i].Yousiceguifeng = 9;
+            }
+            t.Jisuan = 1;
+            // Left mean 9: creep 8 - 9 = -1, 19 - 18 = 1, 0; right 0: differences -2, 1, 0.
+            Assert.Equal(new[] { -2.0, 1.0, 0.0 }, new[] { t.Hangji[0].Ganguicang, t.Hangji[1].Ganguicang, t.Hangji[2].Ganguicang });
+            // Row 3 deleted (the state drops to 0), then 计算: left mean 9.5, creep -1, 0.
+            t.Hangji.RemoveAt(2);
+            t.Jisuan = 0;
+            t.Jisuan = 1;
+            Assert.Equal(-1.0, t.Hangji[0].Ganguicang);
+            Assert.Equal(0.0, t.Hangji[1].Ganguicang);
+        }
+
         #endregion
 
         #region 磨耗配轨

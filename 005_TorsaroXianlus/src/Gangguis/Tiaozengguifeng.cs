@@ -221,11 +221,15 @@ namespace Torsaro.Xianlus.Gangguis
 
                 if (rowNum > 0)
                 {
-                    // Each row's value is set from the next row's offset, so the last row's
-                    // Ganguicang is never written here and keeps whatever value it held before.
+                    // Each row's value is set from the next row's offset; the last row has none
+                    // and is set to 0 after the loop.
                     hangji[rowNum - 1].Ganguicang = (int)(hangji[rowNum - 1].Jisuanzijiaoca - hang.Jisuanzijiaoca);
                 }
                 rowNum++;
+            }
+            if (rowNum > 0)
+            {
+                hangji[rowNum - 1].Ganguicang = 0;
             }
             heji.Zuohe = (int)zsiceleiji;
             heji.Youhe = (int)ysiceleiji;
