@@ -177,6 +177,7 @@ namespace Torsaro.Xianlus.Gangguis
                     huanyuan.Zi(Suju, "Zongjianguiwen", guiwen.Suju.Zongjianguiwen, Suju.Zongjianguiwen);
                     huanyuan.Jiesubaocuen();
                     Suju.Zongjianguiwen =d.Value;
+                    Isjisuan = false;
                 }
             }
         }
@@ -261,6 +262,7 @@ namespace Torsaro.Xianlus.Gangguis
                     huanyuan.Zi(suju, "Zongjianguiwen", guiwen.Zongjianguiwen, suju.Zongjianguiwen);
                     huanyuan.Jiesubaocuen();
                     Suju.Zongjianguiwen = guiwen.Zongjianguiwen;
+                    Isjisuan = false;
                 }
             }
         }
