@@ -419,9 +419,11 @@ namespace Torsaro.Xianlus.Guizens
         {
             // The index is reset to -1 before the item source is replaced. Otherwise the bound
             // SelectedIndex could point past the end of a shorter new list while ItemsSource
-            // changes.
+            // changes. The count chosen now is remembered first, so the rebuilt list selects it
+            // again where it is offered.
             if (Suju.Qianmigensusuoyin != -1)
             {
+                xuanzegensu = ((Wufenguizenjianju)qianmigensu.SelectedItem).Meiqianmigensu;
                 Suju.Qianmigensusuoyin = -1;
             }
             Guizenpeizi suju = this.Suju;
@@ -471,8 +473,8 @@ namespace Torsaro.Xianlus.Guizens
                 if (Suju.Qianmigensusuoyin != xr)
                 {
                     Suju.Qianmigensusuoyin = xr;
-                    // Only here is the remembered count moved to the new selection. When the
-                    // search falls back to index 0, later rebuilds start from that count.
+                    // The remembered count follows the new selection. When the search falls
+                    // back to index 0, later rebuilds start from that count.
                     xuanzegensu = Guizen.Wufenjianjuzu[xr].Meiqianmigensu;
                 }
             }
