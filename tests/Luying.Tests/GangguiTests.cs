@@ -95,6 +95,30 @@ namespace Luying.Tests
             Assert.Equal("计算成功", t.Suoming);
         }
 
+        [Fact]
+        public void Tiaozengguifeng_last_row_rail_length_difference_is_0_after_a_row_is_deleted()
+        {
+            // The new item holds one row.
+            Tiaozengguifeng t = Xiangmu<Tiaozengguifeng>();
+            t.Hangji.Add(new Tiaozengguifenghang());
+            t.Hangji.Add(new Tiaozengguifenghang());
+            double[] zuo = { 8, 11, 8 };
+            for (int i = 0; i < 3; i++)
+            {
+                t.Hangji[i].Zuosiceguifeng = zuo[i];
+                t.Hangji[i].Yousiceguifeng = 9;
+            }
+            t.Jisuan = 1;
+            // Left mean 9: creep 8 - 9 = -1, 19 - 18 = 1, 0; right 0: differences -2, 1, 0.
+            Assert.Equal(new[] { -2.0, 1.0, 0.0 }, new[] { t.Hangji[0].Ganguicang, t.Hangji[1].Ganguicang, t.Hangji[2].Ganguicang });
+            // Row 3 deleted (the state drops to 0), then 计算: left mean 9.5, creep -1, 0.
+            t.Hangji.RemoveAt(2);
+            t.Jisuan = 0;
+            t.Jisuan = 1;
+            Assert.Equal(-1.0, t.Hangji[0].Ganguicang);
+            Assert.Equal(0.0, t.Hangji[1].Ganguicang);
+        }
+
         #endregion
 
         #region 磨耗配轨
@@ -374,6 +398,43 @@ namespace Luying.Tests
             Assert.Equal(0, m.Hangji[2].Xuanze);
             Assert.Equal(2, m.Tiaoxuan);
             Assert.Equal(1, m.Weixuan);
+        }
+
+        /// <summary>
+        /// A grid edit as MohaopeiguiC_SourceUpdated takes it: recorded, and the results
+        /// cleared, only when the setter flagged a change.
+        /// </summary>
+        private static void Bianji(Mohaopeigui m, Huanyuan hy, Mohaopeiguihang h, string ming, Action a)
+        {
+            a();
+            if (Huanyuan.Getgengxin())
+            {
+                Buzhou(hy, delegate
+                {
+                    hy.Zi(h, ming);
+                    m.Baocuejisuan0();
+                });
+            }
+        }
+
+        [Fact]
+        public void Mohaopeigui_measured_offset_edit_is_recorded()
+        {
+            Huanyuan hy = new Huanyuan(20);
+            Mohaopeigui m = Peigui(hy);
+            Mohaopeiguihang h = m.Hangji[0];
+            Bianji(m, hy, h, "Guicang", () => h.Guicang = 24.99);
+            Bianji(m, hy, h, "Xiangcuo", () => h.Xiangcuo = 5);
+            hy.Houtui();
+            Assert.Equal(0.0, h.Xiangcuo);
+            Assert.Equal(24.99, h.Guicang);
+            h.Xiangcuo = double.NaN;
+            Assert.Equal(0.0, h.Xiangcuo);
+            // After 计算 and an edit that changes nothing, a 相错 edit still clears the results.
+            Jisuan(m, hy);
+            Bianji(m, hy, h, "Guicang", () => h.Guicang = 24.99);
+            Bianji(m, hy, h, "Xiangcuo", () => h.Xiangcuo = 5);
+            Assert.Equal(0, m.Jisuan);
         }
 
         [Fact]
