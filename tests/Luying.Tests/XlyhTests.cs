@@ -92,6 +92,20 @@ namespace Luying.Tests
             }
         }
 
+        [Fact]
+        public void Caogao_copy_has_its_own_rows_and_result()
+        {
+            Caogao c = Caogao800();
+            c.Jisuan = 1;
+            Caogao fu = (Caogao)c.Get();
+            fu.Jisuan = 0;
+            fu.Hangji[0].Sudu = 120;
+            fu.Jisuan = 1;
+            // The copy: 11.8·120²/800 = 212.4 → 212; the original keeps 80 km/h and 94.
+            Assert.Equal(212.0, fu.Jieguo.Jisuancaogao);
+            Assert.Equal((80.0, 80.0, 94.0), (c.Hangji[0].Sudu, c.Jieguo.Pingjunsudu, c.Jieguo.Jisuancaogao));
+        }
+
         /// <summary>
         /// R, L1 = L2 = 20, circle 20 (the default YL), option 0, then 计算 as the control runs
         /// it after an R edit.

@@ -616,16 +616,17 @@ namespace Torsaro.Xianlus.Quxians
 
         #region 深拷贝
         /// <summary>
-        /// Copies into a new list but shares the row objects. Edits to a row in the copy also
-        /// change the original.
+        /// Copies the rows and the result, so edits and 计算 in the copy leave the original as it
+        /// was.
         /// </summary>
         public override object Get()
         {
             Caogao c = (Caogao)this.MemberwiseClone();
+            c.jieguo = (Caogaojieguo)jieguo.Get();
             c.hangji = new ObservableCollection<Caogaohang>();
             foreach (Caogaohang hang in hangji)
             {
-                c.hangji.Add(hang);
+                c.hangji.Add((Caogaohang)hang.Get());
             }
             return c;
         }
