@@ -151,6 +151,26 @@ namespace Luying.Tests
         }
 
         [Fact]
+        public void Suoduanguipeizi_exit_ends_at_HZ_on_whole_steps()
+        {
+            // Step 12.5 + 20/1000 = 12.52, and 80 + 153 + 80 = 313 = 25·12.52: 7 entry rows
+            // (0 to 75.12), 12 circle rows (7.64 to 145.36), 6 exit rows (75.12 down to 12.52);
+            // the next joint is HZ itself.
+            Suoduanguipeizi s = Xiangmu<Suoduanguipeizi>();
+            s.R = 800;
+            s.L1 = 80;
+            s.L2 = 80;
+            s.YL = 153;
+            s.Guifeng = 20;
+            s.Setsuoduanguicangzu();
+            s.Jisuan = 1;
+            Assert.Equal((25, "25.04-12.52=12.52"), (s.Hangji.Count, s.Hangji[24].Juli));
+            // Recomputed on the rows it has, as when undo brings the result back.
+            s.Jisuaned();
+            Assert.Equal((25, "25.04-12.52=12.52"), (s.Hangji.Count, s.Hangji[24].Juli));
+        }
+
+        [Fact]
         public void Suoduanguipeizi_undo_of_an_R_edit_restores_R_before_the_option()
         {
             // R 600, option 25-80 (index 1), 计算; then R 220, as SuoduanguipeiziC records it:

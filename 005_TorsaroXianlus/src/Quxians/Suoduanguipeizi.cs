@@ -456,9 +456,9 @@ namespace Torsaro.Xianlus.Quxians
                     h.Gongcacaleiji = cuocafujia; //本曲外（前）段之前累计超高不含本段
                     h.Sijicuokai = h.Cuokai + h.Gongcacaleiji;//单个竖曲本曲外（前）段；修后高差
 
-                // The exit loop does not round juli after each step as the entry and circle loops
-                // do. Small drift can therefore change how many exit rows are produced.
-                juli = juli + guiding;
+                // The exit loop rounds juli after each step as the entry and circle loops do, so
+                // drift cannot add a row past the end of L2.
+                juli = Math.Round(juli + guiding, 3);
                 while (juli < L2)
                 {
                     h = hangji[paixuhao];
@@ -478,7 +478,7 @@ namespace Torsaro.Xianlus.Quxians
                     h.Gongcacaleiji = cuocafujia; //本曲外（前）段之前累计超高不含本段
                     h.Sijicuokai = h.Cuokai + h.Gongcacaleiji;//单个竖曲本曲外（前）段；修后高差
 
-                    juli = juli + guiding;
+                    juli = Math.Round(juli + guiding, 3);
                 }
 
                 //创造线路用
@@ -657,7 +657,7 @@ namespace Torsaro.Xianlus.Quxians
                 h.Gongcacaleiji = cuocafujia; //本曲外（前）段之前累计超高不含本段
                 h.Sijicuokai = h.Cuokai + h.Gongcacaleiji;//单个竖曲本曲外（前）段；修后高差
 
-                juli = juli + guiding;
+                juli = Math.Round(juli + guiding, 3);
                 while (juli < L2)
                 {
                     hangji.Add(new Suoduanguipeizihang());//自动导入竖曲配置线实体类
@@ -681,7 +681,7 @@ namespace Torsaro.Xianlus.Quxians
                     h.Gongcacaleiji = cuocafujia; //本曲外（前）段之前累计超高不含本段
                     h.Sijicuokai = h.Cuokai + h.Gongcacaleiji;//单个竖曲本曲外（前）段；修后高差
 
-                    juli = juli + guiding;
+                    juli = Math.Round(juli + guiding, 3);
                 }
 
                 //创造线路用
