@@ -613,6 +613,10 @@ namespace Luying.Tests
             Assert.Equal(s.Hangji.Select(h => (h.Bianhao, h.Juli, h.Isfousuoduan, h.Sijisuoduan, h.Cuokai, h.Jisi ?? "", h.Lilunxiangcuo)),
                 du.Hangji.Select(h => (h.Bianhao, h.Juli, h.Isfousuoduan, h.Sijisuoduan, h.Cuokai, h.Jisi, h.Lilunxiangcuo)));
             Assert.Equal((2, 1, "计算成功"), (du.Gensu, du.Jisuan, du.Suoming));
+            // A loaded row keeps its stagger 40: ticking and unticking 直线 gives 40/2 again.
+            du.Hangji[1].Iszixian = true;
+            du.Hangji[1].Iszixian = false;
+            Assert.Equal(20, du.Hangji[1].Lilunxiangcuo);
         }
 
         #endregion

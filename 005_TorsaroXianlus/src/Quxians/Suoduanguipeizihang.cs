@@ -234,8 +234,8 @@ namespace Torsaro.Xianlus.Quxians
         //序列化
         public void Xulie(Writer w)
         {
-            // The write order must match Fanxulie exactly; sijixiangcuo is not written, so after
-            // loading, an Iszixian change to false gives Lilunxiangcuo from a zero Sijixiangcuo.
+            // The write order must match Fanxulie exactly; sijixiangcuo is written so that after
+            // loading, an Iszixian change to false gives Lilunxiangcuo from the row's own value.
             w.Write(bianhao);
             w.Write(juli);
             w.Write(zongsuoduan);
@@ -249,6 +249,7 @@ namespace Torsaro.Xianlus.Quxians
             w.Write(sijicuokai);
             w.Write(iszixian);
             w.Write(lilunxiangcuo);
+            w.Write(sijixiangcuo);
         }
         /// <summary>
         /// 反序列化
@@ -270,6 +271,7 @@ namespace Torsaro.Xianlus.Quxians
             sijicuokai = r.ReadDouble();
             iszixian = r.ReadBoolean();
             lilunxiangcuo = r.ReadInt32();
+            sijixiangcuo = r.ReadInt32();
         }
     }
 }
