@@ -221,6 +221,10 @@ namespace Luying.Tests
             k.Guifeng = 10;
             Assert.False(k.Isjisuan);
             Assert.Null(k.Kongtou);
+            // The gap 轨缝设置 gives for 25 m laid at 40 °C, 2 mm, is taken: 11.656 ± 2.
+            k.Guifeng = 2;
+            k.Isjisuan = true;
+            Assert.Equal((13.7, 9.7), (k.Kongtou.Value, k.Datou.Value));
         }
 
         [Fact]

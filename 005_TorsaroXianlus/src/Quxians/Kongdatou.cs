@@ -88,9 +88,9 @@ namespace Torsaro.Xianlus.Quxians
             set
             {
                 Huanyuan.Bugengxin();
-                // The gap must lie between Ganggui.Zuixiaogangguicang and Ganggui.Gouzaoguifeng;
+                // The gap must lie between Ganggui.Zuixiaoguifeng and Ganggui.Gouzaoguifeng;
                 // values outside that range are ignored.
-                if (guifeng != value && value >= Ganggui.Zuixiaogangguicang&&value<=Ganggui.Gouzaoguifeng)
+                if (guifeng != value && value >= Ganggui.Zuixiaoguifeng&&value<=Ganggui.Gouzaoguifeng)
                 {
                     Huanyuan.Gengxin(value, guifeng);
                     guifeng = value;
