@@ -274,9 +274,8 @@ namespace Torsaro.Xianlus.Quxians
             huanyuan.Kaisibaocuen();
             int bianhao = qisibianhao;
             int hc=min-1;
-            // The check is hc > 0 rather than >= 0, so when min is 1 the start number is used
-            // instead of row 0's number.
-            if (hc>0)
+            // The start number is used only when there is no row before min.
+            if (hc>=0)
             {
                 bianhao = (int)hangji[hc].Bianhao;
             }
@@ -323,7 +322,7 @@ namespace Torsaro.Xianlus.Quxians
             int min = huanyuan.Jisancu(hangji, list);
             int bianhao = qisibianhao;
             int hc=min-1;
-            if (hc>0)
+            if (hc>=0)
             {
                 bianhao = (int)hangji[hc].Bianhao;
             }
