@@ -92,6 +92,20 @@ namespace Luying.Tests
             }
         }
 
+        [Fact]
+        public void Caogao_copy_has_its_own_rows_and_result()
+        {
+            Caogao c = Caogao800();
+            c.Jisuan = 1;
+            Caogao fu = (Caogao)c.Get();
+            fu.Jisuan = 0;
+            fu.Hangji[0].Sudu = 120;
+            fu.Jisuan = 1;
+            // The copy: 11.8·120²/800 = 212.4 → 212; the original keeps 80 km/h and 94.
+            Assert.Equal(212.0, fu.Jieguo.Jisuancaogao);
+            Assert.Equal((80.0, 80.0, 94.0), (c.Hangji[0].Sudu, c.Jieguo.Pingjunsudu, c.Jieguo.Jisuancaogao));
+        }
+
         /// <summary>
         /// R, L1 = L2 = 20, circle 20 (the default YL), option 0, then 计算 as the control runs
         /// it after an R edit.
@@ -134,6 +148,26 @@ namespace Luying.Tests
             Assert.Equal("12.5-80", s.Suoduanguicangzu[s.Suoduancangsuoyin].Mingceng);
             Assert.Equal(new double[] { 0, 0, 80, 160, 160 }, s.Hangji.Select(h => h.Sijisuoduan));
             Assert.All(s.Hangji, h => Assert.Equal((80, 40), (h.Sijixiangcuo, h.Lilunxiangcuo)));
+        }
+
+        [Fact]
+        public void Suoduanguipeizi_exit_ends_at_HZ_on_whole_steps()
+        {
+            // Step 12.5 + 20/1000 = 12.52, and 80 + 153 + 80 = 313 = 25·12.52: 7 entry rows
+            // (0 to 75.12), 12 circle rows (7.64 to 145.36), 6 exit rows (75.12 down to 12.52);
+            // the next joint is HZ itself.
+            Suoduanguipeizi s = Xiangmu<Suoduanguipeizi>();
+            s.R = 800;
+            s.L1 = 80;
+            s.L2 = 80;
+            s.YL = 153;
+            s.Guifeng = 20;
+            s.Setsuoduanguicangzu();
+            s.Jisuan = 1;
+            Assert.Equal((25, "25.04-12.52=12.52"), (s.Hangji.Count, s.Hangji[24].Juli));
+            // Recomputed on the rows it has, as when undo brings the result back.
+            s.Jisuaned();
+            Assert.Equal((25, "25.04-12.52=12.52"), (s.Hangji.Count, s.Hangji[24].Juli));
         }
 
         [Fact]
@@ -187,6 +221,10 @@ namespace Luying.Tests
             k.Guifeng = 10;
             Assert.False(k.Isjisuan);
             Assert.Null(k.Kongtou);
+            // The gap 轨缝设置 gives for 25 m laid at 40 °C, 2 mm, is taken: 11.656 ± 2.
+            k.Guifeng = 2;
+            k.Isjisuan = true;
+            Assert.Equal((13.7, 9.7), (k.Kongtou.Value, k.Datou.Value));
         }
 
         [Fact]
@@ -593,6 +631,10 @@ namespace Luying.Tests
             Assert.Equal(s.Hangji.Select(h => (h.Bianhao, h.Juli, h.Isfousuoduan, h.Sijisuoduan, h.Cuokai, h.Jisi ?? "", h.Lilunxiangcuo)),
                 du.Hangji.Select(h => (h.Bianhao, h.Juli, h.Isfousuoduan, h.Sijisuoduan, h.Cuokai, h.Jisi, h.Lilunxiangcuo)));
             Assert.Equal((2, 1, "计算成功"), (du.Gensu, du.Jisuan, du.Suoming));
+            // A loaded row keeps its stagger 40: ticking and unticking 直线 gives 40/2 again.
+            du.Hangji[1].Iszixian = true;
+            du.Hangji[1].Iszixian = false;
+            Assert.Equal(20, du.Hangji[1].Lilunxiangcuo);
         }
 
         #endregion
