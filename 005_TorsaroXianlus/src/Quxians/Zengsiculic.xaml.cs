@@ -365,9 +365,9 @@ namespace Torsaro.Xianlus.Quxians
             huanyuan.Kaisibaocuen();
             System.Windows.Controls.DataGridColumn lie = biao.Liexiandeng(huanyuan);
             // The column's ClipboardContentBinding must be a Binding. Any other BindingBase fails
-            // the cast, and a null binding throws on .Path. Filling the Jihuazengsi column skips
-            // the recompute, so only the other columns trigger Zigaibian.
-            if (((System.Windows.Data.Binding)(lie.ClipboardContentBinding)).Path.Path != "Jihuazengsi")
+            // the cast, and a null binding throws on .Path. As with a single edit, every column but
+            // the computed Siliangzengsi triggers Zigaibian.
+            if (((System.Windows.Data.Binding)(lie.ClipboardContentBinding)).Path.Path != "Siliangzengsi")
             {
                 sujuu.Zigaibian();
             }
@@ -440,6 +440,7 @@ namespace Torsaro.Xianlus.Quxians
             // handled between one Kaisibaocuen/Jiesubaocuen pair.
             huanyuan.Kaisibaocuen();
             biao.Zantie(huanyuan);
+            sujuu.Zigaibian();
             huanyuan.Jiesubaocuen();
             issujugaibian = true;
         }
