@@ -207,11 +207,6 @@ namespace Torsaro.Xianlus.Quxians
                 {
                     quancangzi.Text = ((Quxian)Suju).L.ToString();
                     jisuan.IsEnabled = false;
-                    // Recording the flag inside its own save block lets undo return the data to
-                    // the computed state as one step.
-                    huanyuan.Kaisibaocuen();
-                    huanyuan.Zi(Suju, "Isjisuan", true, false);
-                    huanyuan.Jiesubaocuen();
                 }
                 else
                 {
@@ -268,6 +263,11 @@ namespace Torsaro.Xianlus.Quxians
             // the inputs are reported as not meeting the requirements.
             if (Suju.Isjisuan)
             {
+                // Recording the flag inside its own save block lets undo return the data to
+                // the computed state as one step; undo and redo only show the restored state.
+                huanyuan.Kaisibaocuen();
+                huanyuan.Zi(Suju, "Isjisuan", true, false);
+                huanyuan.Jiesubaocuen();
                 Isjisuan = true;
             }
             else
