@@ -287,7 +287,8 @@ namespace Torsaro.Xianlus.Quxians{
             {
                 FrameworkElement changedElement = (FrameworkElement)e.TargetObject;
                 BindingExpression bindingExpression = changedElement.GetBindingExpression(e.Property);
-                // Any edited input clears the results shown in the window.
+                // Any edited input invalidates the old result, on the data and in the window.
+                Suju.Isjisuan = false;
                 Isjisuan = false;
                 huanyuan.Kaisibaocuen();
                 huanyuan.Zi(bindingExpression.DataItem, bindingExpression.ParentBinding.Path.Path);
