@@ -487,6 +487,15 @@ namespace Torsaro.Xianlus.Quxians
             DataGridColumn lie = biao.Liexiandeng(huanyuan);
             int yuanjisuan = suju.Jisuan;
             string lujing = ((Binding)lie.ClipboardContentBinding).Path.Path;
+            // As with a single edit, a versine column recounts its total in the totals row.
+            if (lujing == "Siliangzengsi")
+            {
+                suju.Tongjisiliangzengsi();
+            }
+            else if (lujing == "Jihuazengsi")
+            {
+                suju.Tongjijihuazengsi();
+            }
             // A change to the correction or shift column keeps the current results and only
             // recomputes the derived values. Any other column invalidates the calculation, unless
             // the state was already 0.
