@@ -171,6 +171,7 @@ namespace Torsaro.Xianlus.Quxians
             Suoduanguipeizi sp = (Suoduanguipeizi)this.DataContext;
             this.huanyuan.Kaisibaocuen();
             this.biao.Zantie(this.huanyuan);
+            sp.Jisuansijicuoca();
             this.huanyuan.Jiesubaocuen();
             this.issujugaibian = true;
         }
