@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using Torsaro.Xianlus.Quxians;
 using Wpfs.Huanyuans;
 using Xunit;
 
@@ -96,6 +98,30 @@ namespace Luying.Tests
             h.Houtui();
             Assert.False(h.Ishoutui);
             Assert.Equal(1, x.R);
+        }
+
+        [Fact]
+        public void Cancelled_circular_mark_is_undone_and_redone_with_its_name_in_both_sides()
+        {
+            // Zengsi's 取消圆曲 sets Jisi through Suxingfuzi; ZengsiC's callback reads the name as a
+            // string, Ming1 on redo and Ming2 on undo.
+            List<string> mingji = new List<string>();
+            Huanyuan h = new Huanyuan(5, (isqianjin, zi) =>
+            {
+                if (zi.Lei is Zengsihang)
+                {
+                    mingji.Add(isqianjin ? (string)zi.Ming1 : (string)zi.Ming2);
+                }
+            });
+            Zengsi z = new Zengsi();
+            z.Hangji.Add(new Zengsihang { Bianhao = 1, Jisi = "圆" });
+            z.Hangjiquxiaoyuanqu(h);
+            Assert.Equal("", z.Hangji[0].Jisi);
+            h.Houtui();
+            Assert.Equal("圆", z.Hangji[0].Jisi);
+            h.Qianjin();
+            Assert.Equal("", z.Hangji[0].Jisi);
+            Assert.Equal(new[] { "Jisi", "Jisi" }, mingji);
         }
 
         [Fact]

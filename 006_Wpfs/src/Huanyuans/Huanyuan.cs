@@ -13,8 +13,8 @@ namespace Wpfs.Huanyuans
     public delegate void Gengxinhuanyuan(bool isqianjin, Huanyuanzi zi);
 
     /// <summary>
-    /// What replaying an entry does: set a property by name (None) or through its PropertyInfo
-    /// (Add), insert the row into the list (Caru) or remove it (Sancu).
+    /// What replaying an entry does: set a property by name (None, or Add when Suxingfuzi set it),
+    /// insert the row into the list (Caru) or remove it (Sancu).
     /// </summary>
     internal enum Dongzuo
     {

@@ -37,12 +37,12 @@ namespace Wpfs.Huanyuans
             this.jiuzi = jiuzi;
         }
         /// <summary>
-        /// Ming1 holds the PropertyInfo itself while Ming2 stays null, and both actions are Add.
+        /// Ming1 and Ming2 hold the property's name, as other records do, and both actions are Add.
         /// </summary>
         internal Huanyuanzi(object lei, PropertyInfo muxing, object xinzi, object jiuzi)
         {
             this.lei = lei;
-            ming1 = muxing;
+            ming1 = ming2 = muxing.Name;
             this.xinzi = xinzi;
             this.jiuzi = jiuzi;
             dongzuo2 = dongzuo1 = Dongzuo.Add;
