@@ -26,7 +26,7 @@ namespace Wpfs.Cs
         public static RoutedUICommand MLiexiangdeng;
         /// <summary>
         /// This is the text the new-item placeholder row gives from ToString. Rows with this text
-        /// are skipped when values are copied.
+        /// are skipped when values are copied, and a paste ends at such a row.
         /// </summary>
         public static readonly string weibangdinghangzi = "{NewItemPlaceholder}";
 
@@ -98,6 +98,7 @@ namespace Wpfs.Cs
                 // The column's clipboard binding must be a Binding whose path names a property on
                 // the row type.
                 var property = type.GetProperty(columnbind.Path.Path);
+                if (property == null) { return; }
                 // The last split element is dropped because copied CSV text usually ends with a
                 // line break, which leaves an empty final line.
                 var rowlenght = rows.Length - 1;
@@ -107,6 +108,7 @@ namespace Wpfs.Cs
                     object obj = rows[i];
                     string[] row = ((string)obj).Split('\t');
                     item = items[indif + i];
+                    if (item.ToString() == weibangdinghangzi) { return; }
                     obj = row[0];
                     if (clipboarUiElement is DataGridComboBoxColumn)
                     {
@@ -165,7 +167,7 @@ namespace Wpfs.Cs
                 var item = cell.Item;
                 var type = item.GetType();
                 var property = type.GetProperty(columnbind.Path.Path);
-                // Unlike the CSV branch, a missing property ends the paste here before any row is
+                // As in the CSV branch, a missing property ends the paste before any row is
                 // touched.
                 if (property == null) { return; }
                 for (int i = 0; indif + i < items.Count; i++)
@@ -174,6 +176,7 @@ namespace Wpfs.Cs
                     // conversion and is skipped.
                     if (i >= rows.Length) { return; }
                     object obj1 = items[indif + i];
+                    if (obj1.ToString() == weibangdinghangzi) { return; }
                     object obj = rows[i];
                  
                     if (clipboarUiElement is DataGridComboBoxColumn)
