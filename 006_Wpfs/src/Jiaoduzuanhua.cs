@@ -86,7 +86,7 @@ namespace Wpfs
                         else { return jiaodu - fen / 60 - miao / 3600; }
                     }
                     zf = zf[1].Split('\"');
-                    if(zf.Length==2&& string.IsNullOrEmpty(zf[1])&& double.TryParse(zf[0],out miao))
+                    if(zf.Length==2&& string.IsNullOrEmpty(zf[1])&& double.TryParse(zf[0],out miao)&& miao < 60)
                     {
                         if (!double.IsNegative(jiaodu)) { return jiaodu + fen / 60 + miao / 3600; }
                         else { return jiaodu - fen / 60 - miao / 3600; }
