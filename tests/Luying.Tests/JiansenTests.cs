@@ -8,30 +8,30 @@ using Xunit;
 namespace Luying.Tests
 {
     /// <summary>
-    /// 曲线渐伸 (catalog Xlks): R 800, L1 = L2 = 60, deflection 10°, centre 1.300 km, 14 rows from
-    /// 1.150 km every 25 m, one set-up at the first row.
+    /// 曲线渐伸 (catalog Xlks): by default R 800, L1 = L2 = 60, deflection 10°, centre 1.300 km,
+    /// 14 rows from 1.150 km every 25 m, one set-up at the first row.
     /// </summary>
     public class JiansenTests
     {
-        internal static Jiansen Xinjian()
+        internal static Jiansen Xinjian(double r = 800, double a = 10, int shu = 14, double qi = 1.150)
         {
             Jiansen j = (Jiansen)Xuliehua.Toobject(Xuliehua.ToTypeAssembly(typeof(Jiansen)));
             j.zuangtai = Ceshi.Zuangtai();
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < shu; i++)
             {
-                j.Hangji.Add(new Jiansenhang { Liceng = Math.Round(1.150 + 0.025 * i, 3), Zijing = i == 0 ? 1 : 0 });
+                j.Hangji.Add(new Jiansenhang { Liceng = Math.Round(qi + 0.025 * i, 3), Zijing = i == 0 ? 1 : 0 });
             }
             // The design (mode 1) gives each row the angle it would read from the set-up.
-            j.R = 800;
+            j.R = r;
             j.L1 = 60;
             j.L2 = 60;
-            j.A = 10;
-            j.L = 60 + 800 * 10 * Math.PI / 180;
+            j.A = a;
+            j.L = 60 + r * a * Math.PI / 180;
             j.Zongxinliceng = 1.3;
             j.Jisuanfangsisuoyin = 1;
             j.Jisuaned(false);
             // The last row reads the full deflection.
-            j.Hangji[13].A = 10;
+            j.Hangji[shu - 1].A = a;
             return j;
         }
 
@@ -59,6 +59,25 @@ namespace Luying.Tests
             j.Xianlusuoyin = 1;
             j.Jisuaned(true);
             Assert.Equal((800.0, 60.0, 60.0), (j.R, j.L1, j.L2));
+        }
+
+        [Fact]
+        public void Search_refines_the_radius_off_the_grid()
+        {
+            // Rows 0.950 to 1.675 km hold the curve: half of 60 + 800.125 * 40° in rad (558.6 m)
+            // is 309.3 m either side of 1.300.
+            Jiansen j = Xinjian(800.125, 40, 30, 0.950);
+            j.Jisuanfangsisuoyin = 3;
+            j.Banjingfanwei = new FanweiD(700, 900);
+            j.Huanhe1fanwei = new FanweiD(40, 80);
+            j.Huanhe2fanwei = new FanweiD(40, 80);
+            j.Xianlusuoyin = 1;
+            j.Jisuaned(true);
+            // The rows are made from R 800.125. The grid (step 0.25) alone ends on 800 or 800.25;
+            // the ±2 m pass (step 0.0025) ends near 800.125, within the play left by comparing
+            // offsets in whole millimetres.
+            Assert.Equal((60.0, 60.0), (j.L1, j.L2));
+            Assert.InRange(j.R, 800.105, 800.145);
         }
 
         [Fact]

@@ -765,11 +765,18 @@ namespace Torsaro.Xianlus.Quxians
                 faxi = biaozhunr - 2;
 
                 // Setting L1 and L2 through the properties commits the best transitions before the
-                // radius refinement. The key points stay as they were in the last grid candidate.
+                // radius refinement. Each fine radius gets its own key points, as in the grid loops.
                 L1 = biaozhunl1;
                 L2 = biaozhunl2;
                 for (r = faxi; r <= fada; r += bianhuajiange)
                 {
+                    li = huji * r / 2000;
+                    zy = zongxinliceng - li;
+                    zh = zy - l1 / 2000;
+                    yz = zongxinliceng + li;
+                    hz = yz + l2 / 2000;
+                    hy = zh + l1 / 1000;
+                    yh = yz - l2 / 2000;
                     long cn = Jisuanyici();
                     if (cn < zuijiazi)
                     {
