@@ -81,6 +81,26 @@ namespace Luying.Tests
         }
 
         [Fact]
+        public void Search_checks_only_the_chosen_straight_line()
+        {
+            // 直线1 (ZH less the first row, 1.150) is at most 10 m only when R × 0.1745 / 2 + L1 / 2
+            // (10° in rad) reaches 140 m: R ≥ 1146 even with L1 80, so nothing in 700/900 fits.
+            Jiansen j = Xinjian();
+            j.Jisuanfangsisuoyin = 3;
+            j.Banjingfanwei = new FanweiD(700, 900);
+            j.Huanhe1fanwei = new FanweiD(40, 80);
+            j.Huanhe2fanwei = new FanweiD(40, 80);
+            j.Xianlusuoyin = 1;
+            j.Zixian1fanwei = new FanweiD(0, 10);
+            j.Zixiansuoyin = 1;
+            j.Jisuaned(true);
+            Assert.Equal((4, "计算失败", 800.0), (j.Jisuan, j.Suoming, j.R));
+            j.Zixiansuoyin = 2;
+            j.Jisuaned(true);
+            Assert.Equal((1, "计算成功", 800.0), (j.Jisuan, j.Suoming, j.R));
+        }
+
+        [Fact]
         public void Saved_and_loaded_keeps_rows_and_results()
         {
             Jiansen j = Xinjian();

@@ -288,8 +288,8 @@ namespace Torsaro.Xianlus.Quxians
 
                         zuangtai.Guanbijindu();
                         zuangtai.Suomingzifu = "计算失败";
-                        // Returns early without setting jisuan, so the state does not change to
-                        // failed here.
+                        jisuan = 4;
+                        suoming = "计算失败";
                         return;
                     }
                 }
@@ -669,12 +669,6 @@ namespace Torsaro.Xianlus.Quxians
                             {
                                 continue;
                             }
-                        }
-
-                        shang = (zh - shi) * 1000 + Zixian1cang;
-                        if (shang  < zixian1fanwei.Xiao || shang > zixian1fanwei.Da)
-                        {
-                            continue;
                         }
 
                         hy = zh + l1 / 1000;
