@@ -1,6 +1,8 @@
 using System.IO;
 using Lys.Xuliehuas;
+using Torsaro.Xianlus.Quxians;
 using Wpfs;
+using Wpfs.Huanyuans;
 using Xunit;
 
 namespace Luying.Tests
@@ -24,6 +26,20 @@ namespace Luying.Tests
             Assert.Equal("-40/40", i.ToString());
             Assert.True(i.Isfanweinei(-40) && i.Isfanweinei(40));
             Assert.False(i.Isfanweinei(40.5) || i.Isfanweinei(-40.5));
+        }
+
+        [Fact]
+        public void Curve_ranges_refused_record_nothing()
+        {
+            // Radii run from 100 to 25000; transition ends must be multiples of 10.
+            Quxianfanwei q = new Quxianfanwei();
+            q.Banjingfanwei = new FanweiD(50, 900);
+            Assert.False(Huanyuan.Getgengxin());
+            q.Huanhe1fanwei = new FanweiD(15, 150);
+            Assert.False(Huanyuan.Getgengxin());
+            q.Huanhe2fanwei = new FanweiD(-10, 150);
+            Assert.False(Huanyuan.Getgengxin());
+            Assert.Equal("100/25000 0/500 0/500", q.Banjingfanwei + " " + q.Huanhe1fanwei + " " + q.Huanhe2fanwei);
         }
     }
 }

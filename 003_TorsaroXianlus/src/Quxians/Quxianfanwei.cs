@@ -23,12 +23,11 @@ namespace Torsaro.Xianlus.Quxians
                 Huanyuans.Huanyuan.Bugengxin();
                 if (this.banjingfanwei == value || value == null)
                     return;
+                // A range outside [ZuixiaoR, ZuidaR] is refused before Gengxin runs, so nothing is
+                // recorded for it.
+                if (value.Xiao < Quxian.ZuixiaoR || value.Da > Quxian.ZuidaR) return;
 
                 Huanyuans.Huanyuan.Gengxin(value, this.banjingfanwei);
-                // Gengxin has already recorded the value before this range check, so a range
-                // outside [ZuixiaoR, ZuidaR] is recorded but never stored and raises no change
-                // notice.
-                if (value.Xiao < Quxian.ZuixiaoR || value.Da > Quxian.ZuidaR) return;
                 this.banjingfanwei = value;
                 this.Ongengxin("Banjingfanwei");
             }
@@ -47,12 +46,12 @@ namespace Torsaro.Xianlus.Quxians
                 Huanyuans.Huanyuan.Bugengxin();
                 if (this.huanhe1fanwei == value || value == null)
                     return;
-
-                Huanyuans.Huanyuan.Gengxin(value, this.huanhe1fanwei);
                 // Both ends must be multiples of 10 and the low end must not be negative; for
                 // example 20 to 150 is accepted and 15 to 150 is rejected. The upper bound of 500
                 // given in the summary is not checked here.
                 if (value.Xiao < 0 || value.Xiao % 10 != 0 || value.Da % 10 != 0) return;
+
+                Huanyuans.Huanyuan.Gengxin(value, this.huanhe1fanwei);
                 this.huanhe1fanwei = value;
                 this.Ongengxin("Huanhe1fanwei");
             }
@@ -71,9 +70,9 @@ namespace Torsaro.Xianlus.Quxians
                 Huanyuans.Huanyuan.Bugengxin();
                 if (this.huanhe2fanwei == value || value == null)
                     return;
+                if (value.Xiao < 0 || value.Xiao % 10 != 0 || value.Da % 10 != 0) return;
 
                 Huanyuans.Huanyuan.Gengxin(value, this.huanhe2fanwei);
-                if (value.Xiao < 0 || value.Xiao % 10 != 0 || value.Da % 10 != 0) return;
                 this.huanhe2fanwei = value;
                 this.Ongengxin("Huanhe2fanwei");
             }
@@ -92,7 +91,7 @@ namespace Torsaro.Xianlus.Quxians
                 Huanyuans.Huanyuan.Bugengxin();
                 if (this.zixian1fanwei == value || value == null)
                     return;
-                // Unlike the curve-range setters, a negative lower end is rejected before Gengxin
+                // As in the curve-range setters, a negative lower end is rejected before Gengxin
                 // runs, so nothing is recorded for it.
                 if (value.Xiao < 0) return;
 
