@@ -3,6 +3,7 @@ using System.Linq;
 using Lys.Xuliehuas;
 using Torsaro.Xianlus.Quxians;
 using Wpfs;
+using Wpfs.Huanyuans;
 using Xunit;
 
 namespace Luying.Tests
@@ -98,6 +99,14 @@ namespace Luying.Tests
             j.Zixiansuoyin = 2;
             j.Jisuaned(true);
             Assert.Equal((1, "计算成功", 800.0), (j.Jisuan, j.Suoming, j.R));
+        }
+
+        [Fact]
+        public void Set_up_cell_confirmed_unchanged_records_nothing()
+        {
+            Jiansenhang h = new Jiansenhang { Zijing = 1 };
+            h.Zijing = 1;
+            Assert.False(Huanyuan.Getgengxin());
         }
 
         [Fact]

@@ -13,13 +13,15 @@ namespace Torsaro.Xianlus.Quxians
         public int Zijing
         {
             get { return zijing; }
-            // Unlike the other setters, this neither calls Bugengxin nor skips equal values, so
-            // every assignment records undo and raises notification.
             set
             {
-                Wpfs.Huanyuans.Huanyuan.Gengxin(value, zijing);
-                zijing = value;
-                Ongengxin("Zijing");
+                Wpfs.Huanyuans.Huanyuan.Bugengxin();
+                if (value != zijing)
+                {
+                    Wpfs.Huanyuans.Huanyuan.Gengxin(value, zijing);
+                    zijing = value;
+                    Ongengxin("Zijing");
+                }
             }
         }
 
