@@ -145,5 +145,15 @@ namespace Luying.Tests
             Zengsiwuca b = Zengsibiaozuen.Cazao(120, 800, 0, 0);
             Assert.Equal((3.0, 6.0, 6.0, 9.0), (b.Huanhe, b.Yuanqu, b.Xianglinca, b.Daxiaoca));
         }
+
+        [Fact]
+        public void Radius_between_bands_keeps_the_tolerances()
+        {
+            // 800.5 lies between the bands 451-800 and 801-25000, so no row matches it.
+            EnhancementSet s = new EnhancementSet();
+            s.Request.R = 800.5;
+            s.RefreshCore();
+            Assert.Equal((3.0, 6.0, 6.0, 9.0), (s.Wuca.Huanhe, s.Wuca.Yuanqu, s.Wuca.Xianglinca, s.Wuca.Daxiaoca));
+        }
     }
 }

@@ -50,7 +50,8 @@ namespace Torsaro.Xianlus.Xunjians
         internal void RefreshCore()
         {
             // Goes through the Wuca setter, so the rebuild is recorded for undo and raises "Wuca".
-            Wuca = Zengsibiaozuen.Cazao(yaoqiu.Sudu, yaoqiu.R, yaoqiu.Xian, yaoqiu.Biaozuen);
+            // When no row matches, Cazao gives null and the current Wuca stays.
+            Wuca = Zengsibiaozuen.Cazao(yaoqiu.Sudu, yaoqiu.R, yaoqiu.Xian, yaoqiu.Biaozuen) ?? wuca;
         }
 
         public object Get()
