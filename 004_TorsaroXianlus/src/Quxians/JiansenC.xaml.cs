@@ -433,7 +433,9 @@ namespace Torsaro.Xianlus.Quxians
                     this.huanhe2.IsReadOnly = keneng;
                     this.quancang.IsReadOnly = keneng;
                     this.jisuanquancang.IsEnabled = value;
+                    this.zongxinliceng.IsReadOnly = keneng;
                     this.zongdianliceng.IsReadOnly = keneng;
+                    this.jiaofangsiming.IsEnabled = value;
                     this.biao.IsReadOnly = keneng;
 
                     // Unlocking makes all of these fields writable. Hangxiansi then makes
@@ -1160,6 +1162,7 @@ namespace Torsaro.Xianlus.Quxians
             {
                 this.quxianbanjin.IsReadOnly = true; this.jisuanbanjing.IsEnabled = false;
                 this.huanhe1.IsReadOnly = true; this.huanhe2.IsReadOnly = true;
+                this.zongxinliceng.IsReadOnly = true;
                 this.zongdianliceng.IsReadOnly = true;
                 this.quancang.IsReadOnly = true; this.jisuanquancang.IsEnabled = false;
             }
