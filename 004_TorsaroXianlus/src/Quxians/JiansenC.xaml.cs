@@ -715,7 +715,7 @@ namespace Torsaro.Xianlus.Quxians
             #endregion
             #region 计算表
             zhan = new Expander();
-            zhan.IsExpanded = this.jisuanbiao.IsExpanded;
+            zhan.Header = this.jisuanbiao.Header;
             zhan.IsExpanded = quanbu || this.jisuanbiao.IsExpanded;
             dayin.Siyongkuai(22);
             dayin.Jiayuansu(left, dayin.Y, zhan);
