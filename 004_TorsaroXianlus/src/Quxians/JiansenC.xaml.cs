@@ -662,7 +662,7 @@ namespace Torsaro.Xianlus.Quxians
                 }
                 // The label comes from the aming ComboBox, whose choice changes how A is
                 // displayed. Its text is therefore printed as the label.
-                if ((int)this.aming.Visibility == 0)
+                if ((int)this.amingb.Visibility == 0)
                 {
                     dayin.Siyongkuai(this.amingb.ActualHeight);
                     dayin.Jiage(this.aming.Text, left, dayin.Y, daK, this.amingb.ActualHeight, this.amingb.BorderThickness);
