@@ -433,7 +433,9 @@ namespace Torsaro.Xianlus.Quxians
                     this.huanhe2.IsReadOnly = keneng;
                     this.quancang.IsReadOnly = keneng;
                     this.jisuanquancang.IsEnabled = value;
+                    this.zongxinliceng.IsReadOnly = keneng;
                     this.zongdianliceng.IsReadOnly = keneng;
+                    this.jiaofangsiming.IsEnabled = value;
                     this.biao.IsReadOnly = keneng;
 
                     // Unlocking makes all of these fields writable. Hangxiansi then makes
@@ -660,7 +662,7 @@ namespace Torsaro.Xianlus.Quxians
                 }
                 // The label comes from the aming ComboBox, whose choice changes how A is
                 // displayed. Its text is therefore printed as the label.
-                if ((int)this.aming.Visibility == 0)
+                if ((int)this.amingb.Visibility == 0)
                 {
                     dayin.Siyongkuai(this.amingb.ActualHeight);
                     dayin.Jiage(this.aming.Text, left, dayin.Y, daK, this.amingb.ActualHeight, this.amingb.BorderThickness);
@@ -713,7 +715,7 @@ namespace Torsaro.Xianlus.Quxians
             #endregion
             #region 计算表
             zhan = new Expander();
-            zhan.IsExpanded = this.jisuanbiao.IsExpanded;
+            zhan.Header = this.jisuanbiao.Header;
             zhan.IsExpanded = quanbu || this.jisuanbiao.IsExpanded;
             dayin.Siyongkuai(22);
             dayin.Jiayuansu(left, dayin.Y, zhan);
@@ -1160,6 +1162,7 @@ namespace Torsaro.Xianlus.Quxians
             {
                 this.quxianbanjin.IsReadOnly = true; this.jisuanbanjing.IsEnabled = false;
                 this.huanhe1.IsReadOnly = true; this.huanhe2.IsReadOnly = true;
+                this.zongxinliceng.IsReadOnly = true;
                 this.zongdianliceng.IsReadOnly = true;
                 this.quancang.IsReadOnly = true; this.jisuanquancang.IsEnabled = false;
             }
