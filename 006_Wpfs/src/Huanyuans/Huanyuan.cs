@@ -328,19 +328,13 @@ namespace Wpfs.Huanyuans
                 {
                     hangji.Insert(0, zi);
                 }
-                else if (!suxingji.Exists(s => s.Lei == zi.Lei && Ming(s) == Ming(zi)))
+                else if (!suxingji.Exists(s => s.Lei == zi.Lei && (string)s.Ming1 == (string)zi.Ming1))
                 {
                     suxingji.Add(zi);
                 }
             }
             suxingji.AddRange(hangji);
             return suxingji;
-        }
-
-        private static string Ming(Huanyuanzi zi)
-        {
-            PropertyInfo p = zi.Ming1 as PropertyInfo;
-            return p != null ? p.Name : (string)zi.Ming1;
         }
 
         private void Huifang(List<Huanyuanzi> ziji, bool isqianjin)
@@ -358,7 +352,7 @@ namespace Wpfs.Huanyuans
                         ((IList)zi.Lei).RemoveAt((int)(isqianjin ? zi.Ming1 : zi.Ming2));
                         break;
                     default:
-                        PropertyInfo p = zi.Ming1 as PropertyInfo ?? Zhaosuxing(zi.Lei.GetType(), (string)zi.Ming1);
+                        PropertyInfo p = Zhaosuxing(zi.Lei.GetType(), (string)zi.Ming1);
                         p.SetValue(zi.Lei, Zuanhuan(zhi, p.PropertyType), null);
                         break;
                 }
