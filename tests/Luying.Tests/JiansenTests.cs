@@ -49,30 +49,25 @@ namespace Luying.Tests
             Assert.Equal(-26180, j.Hangji[13].Bj);
         }
 
-        [Fact]
-        public void Search_finds_radius_and_transitions()
+        /// <summary>
+        /// Mode 3 (search) over R 700/900 and transitions 40/80 on both sides.
+        /// </summary>
+        static void Sousuo(Jiansen j)
         {
-            Jiansen j = Xinjian();
             j.Jisuanfangsisuoyin = 3;
             j.Banjingfanwei = new FanweiD(700, 900);
             j.Huanhe1fanwei = new FanweiD(40, 80);
             j.Huanhe2fanwei = new FanweiD(40, 80);
             j.Xianlusuoyin = 1;
-            j.Jisuaned(true);
-            Assert.Equal((800.0, 60.0, 60.0), (j.R, j.L1, j.L2));
         }
 
         [Fact]
-        public void Search_refines_the_radius_off_the_grid()
+        public void Search_finds_radius_and_transitions()
         {
             // Rows 0.950 to 1.675 km hold the curve: half of 60 + 800.125 * 40° in rad (558.6 m)
             // is 309.3 m either side of 1.300.
             Jiansen j = Xinjian(800.125, 40, 30, 0.950);
-            j.Jisuanfangsisuoyin = 3;
-            j.Banjingfanwei = new FanweiD(700, 900);
-            j.Huanhe1fanwei = new FanweiD(40, 80);
-            j.Huanhe2fanwei = new FanweiD(40, 80);
-            j.Xianlusuoyin = 1;
+            Sousuo(j);
             j.Jisuaned(true);
             // The rows are made from R 800.125. The grid (step 0.25) alone ends on 800 or 800.25;
             // the ±2 m pass (step 0.0025) ends near 800.125, within the play left by comparing
@@ -87,11 +82,7 @@ namespace Luying.Tests
             // 直线1 (ZH less the first row, 1.150) is at most 10 m only when R × 0.1745 / 2 + L1 / 2
             // (10° in rad) reaches 140 m: R ≥ 1146 even with L1 80, so nothing in 700/900 fits.
             Jiansen j = Xinjian();
-            j.Jisuanfangsisuoyin = 3;
-            j.Banjingfanwei = new FanweiD(700, 900);
-            j.Huanhe1fanwei = new FanweiD(40, 80);
-            j.Huanhe2fanwei = new FanweiD(40, 80);
-            j.Xianlusuoyin = 1;
+            Sousuo(j);
             j.Zixian1fanwei = new FanweiD(0, 10);
             j.Zixiansuoyin = 1;
             j.Jisuaned(true);
