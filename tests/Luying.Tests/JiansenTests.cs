@@ -47,6 +47,12 @@ namespace Luying.Tests
             Assert.Equal((199.626, 1.3, 10.0), (j.L, j.Zongxinliceng, j.A));
             Assert.Equal("HY1.260187", j.Hangji[4].Beizu);
             Assert.Equal(-26180, j.Hangji[13].Bj);
+            // State 1 set as undo sets it recalculates. R 2000 gives a 349 m circle, whose ZH
+            // (about 1.096) lies before the first station, 1.150: the calculation fails.
+            j.R = 2000;
+            j.Jisuan = 0;
+            j.Jisuan = 1;
+            Assert.Equal((4, "计算失败"), (j.Jisuan, j.Suoming));
         }
 
         /// <summary>

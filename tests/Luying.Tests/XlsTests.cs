@@ -11,6 +11,8 @@ using Torsaro.Xianlus.Guizens;
 using Torsaro.Xianlus.Lingpeis;
 using Torsaro.Xianlus.Quxians;
 using Torsaro.Xianlus.Xunjians;
+using Wpfs;
+using Wpfs.Huanyuans;
 using Xunit;
 
 namespace Luying.Tests
@@ -151,7 +153,9 @@ namespace Luying.Tests
         {
             Zengsiwuca w = Zengsibiaozuen.Cazao(120, 300, Xian.Zengdaofa, MaintenanceCategory.Inspection);
             Assert.Equal((5.0, 10.0, 10.0, 15.0), (w.Huanhe, w.Yuanqu, w.Xianglinca, w.Daxiaoca));
-            Assert.Null(Zengsibiaozuen.Cazao(120, 250.5, 0, 0));
+            // An edit of the looked-up values leaves the table row alone.
+            w.Huanhe = 9;
+            Assert.Equal(5.0, Zengsibiaozuen.Cazao(120, 300, Xian.Zengdaofa, MaintenanceCategory.Inspection).Huanhe);
 
             EnhancementSet s = new EnhancementSet();
             Assert.Equal((3.0, 6.0, 6.0, 9.0), (s.Wuca.Huanhe, s.Wuca.Yuanqu, s.Wuca.Xianglinca, s.Wuca.Daxiaoca));
@@ -168,13 +172,40 @@ namespace Luying.Tests
         }
 
         [Fact]
-        public void Radius_between_bands_keeps_the_tolerances()
+        public void Side_line_limits_keep_their_values_when_copied_loaded_and_undone()
         {
-            // 800.5 lies between the bands 451-800 and 801-25000, so no row matches it.
+            Caoxiancicuen c = new Caoxiancicuen(new Fanweibaibei(-2, 3), 4, 4, 4, 4, 2, 1) { Jianguiju = new Fanweibaibei(-1, 1) };
+            Caoxiancicuen fu = (Caoxiancicuen)c.Get();
+            Assert.Equal((-1f, 1f), (fu.Jianguiju.Xiao, fu.Jianguiju.Da));
+            Assert.NotSame(c.Jianguiju, fu.Jianguiju);
+            // Limits saved without a reduced gauge, loaded into the set that has one.
+            MemoryStream m = new MemoryStream();
+            new Caoxiancicuen(new Fanweibaibei(-2, 3), 4, 4, 4, 4, 2, 1).Xulie(new Writer(m));
+            m.Position = 0;
+            c.Fanxulie(new Reader(m));
+            Assert.Null(c.Jianguiju);
+            // 轨边 1 → 2, undone: 1 again.
+            Huanyuan hy = new Huanyuan(5);
+            hy.Kaisibaocuen();
+            c.Guibian = 2;
+            hy.Zi(c, "Guibian");
+            hy.Jiesubaocuen();
+            hy.Houtui();
+            Assert.Equal(1f, c.Guibian);
+        }
+
+        [Fact]
+        public void Radius_or_speed_between_bands_takes_the_band_above()
+        {
+            // R 250.5 is past R ≤ 250, so it is in 251-350: 5, 10, 10, 15 at 120 km/h.
             EnhancementSet s = new EnhancementSet();
-            s.Request.R = 800.5;
+            s.Request.R = 250.5;
             s.RefreshCore();
-            Assert.Equal((3.0, 6.0, 6.0, 9.0), (s.Wuca.Huanhe, s.Wuca.Yuanqu, s.Wuca.Xianglinca, s.Wuca.Daxiaoca));
+            Assert.Equal((5.0, 10.0, 10.0, 15.0), (s.Wuca.Huanhe, s.Wuca.Yuanqu, s.Wuca.Xianglinca, s.Wuca.Daxiaoca));
+            // 200.5 km/h is past v ≤ 200, so it is in 201-250 at any radius: 2, 3, 4, 5.
+            s.Request.Sudu = 200.5;
+            s.RefreshCore();
+            Assert.Equal((2.0, 3.0, 4.0, 5.0), (s.Wuca.Huanhe, s.Wuca.Yuanqu, s.Wuca.Xianglinca, s.Wuca.Daxiaoca));
         }
     }
 }

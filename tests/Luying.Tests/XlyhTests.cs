@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Lys.Xuliehuas;
 using Torsaro.Xianlus.Daocas;
@@ -119,6 +120,22 @@ namespace Luying.Tests
             s.Setsuoduanguicangzu();
             s.Jisuan = 1;
             return s;
+        }
+
+        [Fact]
+        public void Huanhexuanqu_cases_follow_the_cant_ramp()
+        {
+            // Ramp h/L in ‰: up to 1 general, up to 2 difficult. h 50: difficult at L 30 and 40
+            // (1.67, 1.25), general from L 50.
+            Huanhexuanqusuju s = new Huanhexuanqusuju();
+            s.Jiakuennan();
+            Assert.Equal(new double[] { 30, 40 }, s.Hangji.Select(h => h.L));
+            s.Jiayiban();
+            Assert.Equal(50, s.Hangji[0].L);
+            // h 100: difficult from L 50 (2‰), general from L 100.
+            s.H = 100;
+            s.Jiakuennan();
+            Assert.Equal(new double[] { 50, 60, 70, 80, 90 }, s.Hangji.Select(h => h.L));
         }
 
         [Fact]
@@ -454,6 +471,14 @@ namespace Luying.Tests
             Assert.Equal(new double[] { 5000, 4977, 4909, 4794, 4634, 4429, 4177, 3788 }, f.Hangji.Select(h => h.Zj));
             Assert.Equal(new[] { 45.433, 49.433, 53.433, 57.433, 61.433, 65.433, 69.433, 74.558 }, f.Hangji.Select(h => h.Z));
             Assert.Equal("计算成功", f.Suoming);
+            // The chosen branch line is saved and loaded.
+            f.Zixiansuoyin = 1;
+            MemoryStream m = new MemoryStream();
+            f.Xulie(new Writer(m));
+            m.Position = 0;
+            Fudaiziju du = Xiangmu<Fudaiziju>();
+            du.Fanxulie(new Reader(m));
+            Assert.Equal((1, 8), (du.Zixiansuoyin, du.Hangji.Count));
         }
 
         [Fact]

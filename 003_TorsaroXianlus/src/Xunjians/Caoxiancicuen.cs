@@ -94,7 +94,7 @@ namespace Torsaro.Xianlus.Xunjians
                 Huanyuan.Bugengxin();
                 // Zero and negative values are ignored without any error, so Guibian always stays
                 // positive once it is set here.
-                if (value > 0 && (value * 100.0f) != gb) { Huanyuan.Gengxin(value, gb); gb = (int)(value * 100); Ongengxin("Guibian"); }
+                if (value > 0 && (value * 100.0f) != gb) { Huanyuan.Gengxin(value, gb / 100.0f); gb = (int)(value * 100); Ongengxin("Guibian"); }
             }
         }
         /// <summary>
@@ -112,7 +112,7 @@ namespace Torsaro.Xianlus.Xunjians
                 Huanyuan.Bugengxin();
                 // Negative values are ignored without any error, and so is a value whose
                 // hundredths already equal the stored int.
-                if (sp != value * 100.0f && value >= 0) { Huanyuan.Gengxin(value, sp); sp = (int)(value * 100.0f); Ongengxin("Suiping"); }
+                if (sp != value * 100.0f && value >= 0) { Huanyuan.Gengxin(value, sp / 100.0f); sp = (int)(value * 100.0f); Ongengxin("Suiping"); }
             }
         }
         /// <summary>
@@ -127,7 +127,7 @@ namespace Torsaro.Xianlus.Xunjians
             set
             {
                 Huanyuan.Bugengxin();
-                if (gd != value * 100.0f && value >= 0) { Huanyuan.Gengxin(value, gd); gd = (int)(value * 100.0f); Ongengxin("Elevation"); }
+                if (gd != value * 100.0f && value >= 0) { Huanyuan.Gengxin(value, gd / 100.0f); gd = (int)(value * 100.0f); Ongengxin("Elevation"); }
             }
         }
         /// <summary>
@@ -142,7 +142,7 @@ namespace Torsaro.Xianlus.Xunjians
             set
             {
                 Huanyuan.Bugengxin();
-                if (fx != value * 100.0f && value >= 0) { Huanyuan.Gengxin(value, fx); fx = (int)(value * 100.0f); Ongengxin("Fangxiang"); }
+                if (fx != value * 100.0f && value >= 0) { Huanyuan.Gengxin(value, fx / 100.0f); fx = (int)(value * 100.0f); Ongengxin("Fangxiang"); }
             }
         }
         /// <summary>
@@ -157,7 +157,7 @@ namespace Torsaro.Xianlus.Xunjians
             set
             {
                 Huanyuan.Bugengxin();
-                if (nq != value * 100.0f && value >= 0) { Huanyuan.Gengxin(value, nq); nq = (int)(value * 100.0f); Ongengxin("Curve"); }
+                if (nq != value * 100.0f && value >= 0) { Huanyuan.Gengxin(value, nq / 100.0f); nq = (int)(value * 100.0f); Ongengxin("Curve"); }
             }
         }
         /// <summary>
@@ -172,7 +172,7 @@ namespace Torsaro.Xianlus.Xunjians
             set
             {
                 Huanyuan.Bugengxin();
-                if (nz != value * 100.0f && value >= 0) { Huanyuan.Gengxin(value, nz); nz = (int)(value * 100.0f); Ongengxin("CurveOffset"); }
+                if (nz != value * 100.0f && value >= 0) { Huanyuan.Gengxin(value, nz / 100.0f); nz = (int)(value * 100.0f); Ongengxin("CurveOffset"); }
             }
         }
         #region 接口实现
@@ -185,6 +185,7 @@ namespace Torsaro.Xianlus.Xunjians
             return new Caoxiancicuen()
             {
                 gj = (Fanweibaibei)gj.Get(),
+                jgj = (Fanweibaibei)jgj?.Get(),
                 gd = gd,
                 sp = sp,
                 fx = fx,
@@ -219,12 +220,13 @@ namespace Torsaro.Xianlus.Xunjians
         {
             gj.Fanxulie(r);
             // A false flag means a jgj range follows. An existing instance is reused; otherwise a
-            // new one is created.
+            // new one is created. A true flag means none was saved, so jgj is cleared.
             if (!r.ReadBoolean())
             {
                 if (jgj == null) { jgj = new Fanweibaibei(); }
                 jgj.Fanxulie(r);
             }
+            else { jgj = null; }
             sp = r.ReadInt32();
             gd = r.ReadInt32();
             fx = r.ReadInt32();

@@ -74,7 +74,7 @@ namespace Torsaro.Xianlus.Xunjians
 
         public void  Fanxulie(Reader r)
         {
-             // A fresh object, because wuca may be the shared table row Cazao returned.
+             // A fresh object, so an undo record that holds the old wuca keeps its values.
             this.wuca = new Zengsiwuca();
             this.wuca.Fanxulie(r);
             yaoqiu.Fanxulie(r);

@@ -1,3 +1,4 @@
+using System;
 using Wpfs;
 using Wpfs.Huanyuans;
 using Lys.Xuliehuas;
@@ -347,14 +348,15 @@ namespace Torsaro.Xianlus.Xunjians
             foreach (Zengsibiaozuen item in queseng)
             {
                 // Both range ends are inclusive. Bands join at whole numbers, so a fractional
-                // value between bands, such as radius 250.5 or speed 200.5, matches no row.
-                if (sudu >= item.SpeedRange.Xiao && sudu <= item.SpeedRange.Da && r >= item.Banjingfanwei.Xiao && r <= item.Banjingfanwei.Da
+                // value is taken up to the next whole number: radius 250.5 falls in 251-350 and
+                // speed 200.5 in 201-250, the bands above the ends they pass.
+                if (Math.Ceiling(sudu) >= item.SpeedRange.Xiao && Math.Ceiling(sudu) <= item.SpeedRange.Da && Math.Ceiling(r) >= item.Banjingfanwei.Xiao && Math.Ceiling(r) <= item.Banjingfanwei.Da
                     && xian == item.Xian && biaozuen == item.Standard
                     )
                 {
-                    // The shared static row itself is returned, not a copy; property setters on it
-                    // change the table for all later lookups.
-                    return item;
+                    // A copy of the row is returned, so property setters on it leave the table
+                    // alone for later lookups.
+                    return (Zengsiwuca)item.Get();
                 }
 
             }

@@ -175,13 +175,14 @@ namespace Torsaro.Xianlus.Quxians
             set
             {
                 // Only 0, 1 and 4 update the status text. Any other value changes the state and
-                // leaves the old text in place.
+                // leaves the old text in place. For 1, Jisuaned sets both itself: 1 and 计算成功,
+                // or 4 and 计算失败 when the curve does not fit.
                 if (value != jisuan)
                 {
                     if (value == 1)
                     {
                         Jisuaned(false);
-                        suoming = "计算成功";
+                        return;
                     }
                     else if (value == 0)
                     {

@@ -528,6 +528,7 @@ namespace Torsaro.Xianlus.Daocas
             w.Write(e);
             w.Write(jiaosuoyin);
             w.Write(cajiaosuoyin);
+            w.Write(zixiansuoyin);
             w.Write(de);
             w.Write(ca);
             w.Write(n);
@@ -554,6 +555,7 @@ namespace Torsaro.Xianlus.Daocas
             e = r.ReadDouble();
             jiaosuoyin = r.ReadInt32();
             cajiaosuoyin = r.ReadInt32();
+            zixiansuoyin = r.ReadInt32();
             de = r.ReadDouble();
             ca = r.ReadDouble();
             n = r.ReadDouble();

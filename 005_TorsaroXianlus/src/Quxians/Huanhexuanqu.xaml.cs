@@ -72,6 +72,15 @@ namespace Torsaro.Xianlus.Quxians
             }
         }
 
+        /// <summary>
+        /// A new 超高 changes the rows' cases, so the chosen filter is loaded again.
+        /// </summary>
+        private void caogaozi_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e) {
+            if(xuanxiang.SelectedIndex>=0) {
+                ListBox_SelectionChanged(xuanxiang, null);
+            }
+        }
+
         private void guanbi_Click(object sender, System.Windows.RoutedEventArgs e) {
             this.Close();
         }

@@ -12,19 +12,24 @@ namespace Torsaro.Xianlus.Quxians {
             for( int i = 0; i<biao; i++ ) {
                 double yy = i*10;
                 // Row 0 has yy = 0, so its ratio is h/0, which is infinity (NaN if h is 0); row 3
-                // gives Math.Round(50/30, 2) = 1.67.
+                // gives Math.Round(50/30, 2) = 1.67. The ratio is the superelevation ramp in ‰:
+                // up to 1‰ is the general case, up to 2‰ the difficult case, steeper is neither.
                 double bi = Math.Round( h/yy,2 );
-                zu[i]=new Huanhexuanquhang( yy,"",bi );
+                zu[i]=new Huanhexuanquhang( yy,bi<=1?"一般情况":bi<=2?"困难情况":"",bi );
                 hangji.Add( zu[i] );
             }
         }
         public double H {
             get => h;
             set {
-                // Values outside 0–125, off the 5 step, or equal to h are ignored. Ratios already
-                // built are not recomputed.
+                // Values outside 0–125, off the 5 step, or equal to h are ignored. A new h
+                // recomputes every row's ratio and case as the constructor builds them.
                 if( value!=h&&value<=125&&value>=0&&value%5==0 ) {
                     h=value;
+                    foreach( var hang in zu ) {
+                        hang.Sunpo=Math.Round( h/hang.L,2 );
+                        hang.Qingkuang=hang.Sunpo<=1?"一般情况":hang.Sunpo<=2?"困难情况":"";
+                    }
                 }
             }
         }

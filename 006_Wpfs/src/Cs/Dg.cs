@@ -217,11 +217,15 @@ namespace Wpfs.Cs
         }
         /// <summary>
         /// The lookup matches on the type's short name, so nullable or other numeric types return
-        /// null and are not pasted.
+        /// null and are not pasted. Text goes into a String property as it is, except an empty
+        /// line, which is skipped as a number that fails conversion is.
         /// </summary>
         private object Tosuzi(string pripertyType,object suzi)
         {
-           
+            if (pripertyType == "String")
+            {
+                return (string)suzi == "" ? null : suzi;
+            }
             if(pripertyType=="Double")
             {
                 try { return Convert.ToDouble(suzi); } catch { return null; }
