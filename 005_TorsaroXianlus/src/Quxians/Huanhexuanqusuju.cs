@@ -12,10 +12,9 @@ namespace Torsaro.Xianlus.Quxians {
             for( int i = 0; i<biao; i++ ) {
                 double yy = i*10;
                 // Row 0 has yy = 0, so its ratio is h/0, which is infinity (NaN if h is 0); row 3
-                // gives Math.Round(50/30, 2) = 1.67. The ratio is the superelevation ramp in ‰:
-                // up to 1‰ is the general case, up to 2‰ the difficult case, steeper is neither.
+                // gives Math.Round(50/30, 2) = 1.67.
                 double bi = Math.Round( h/yy,2 );
-                zu[i]=new Huanhexuanquhang( yy,bi<=1?"一般情况":bi<=2?"困难情况":"",bi );
+                zu[i]=new Huanhexuanquhang( yy,Qingkuang( bi ),bi );
                 hangji.Add( zu[i] );
             }
         }
@@ -28,10 +27,17 @@ namespace Torsaro.Xianlus.Quxians {
                     h=value;
                     foreach( var hang in zu ) {
                         hang.Sunpo=Math.Round( h/hang.L,2 );
-                        hang.Qingkuang=hang.Sunpo<=1?"一般情况":hang.Sunpo<=2?"困难情况":"";
+                        hang.Qingkuang=Qingkuang( hang.Sunpo );
                     }
                 }
             }
+        }
+        /// <summary>
+        /// The ratio is the superelevation ramp in ‰: up to 1‰ is the general case, up to 2‰ the
+        /// difficult case, steeper is neither.
+        /// </summary>
+        static string Qingkuang( double bi ) {
+            return bi<=1?"一般情况":bi<=2?"困难情况":"";
         }
         public ObservableCollection<Huanhexuanquhang> Hangji => hangji;
         /// <summary>
