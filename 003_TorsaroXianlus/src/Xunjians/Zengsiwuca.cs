@@ -344,13 +344,15 @@ namespace Torsaro.Xianlus.Xunjians
         public static Zengsiwuca Cazao(double sudu, double r, int xian, int biaozuen)
         {
             // The first matching row in array order wins, so if rows overlap, moving a row changes
-            // the result.
+            // the result. Bands join at whole numbers, so a fractional value is taken up to the
+            // next whole number: radius 250.5 falls in 251-350 and speed 200.5 in 201-250, the
+            // bands above the ends they pass.
+            sudu = Math.Ceiling(sudu);
+            r = Math.Ceiling(r);
             foreach (Zengsibiaozuen item in queseng)
             {
-                // Both range ends are inclusive. Bands join at whole numbers, so a fractional
-                // value is taken up to the next whole number: radius 250.5 falls in 251-350 and
-                // speed 200.5 in 201-250, the bands above the ends they pass.
-                if (Math.Ceiling(sudu) >= item.SpeedRange.Xiao && Math.Ceiling(sudu) <= item.SpeedRange.Da && Math.Ceiling(r) >= item.Banjingfanwei.Xiao && Math.Ceiling(r) <= item.Banjingfanwei.Da
+                // Both range ends are inclusive.
+                if (sudu >= item.SpeedRange.Xiao && sudu <= item.SpeedRange.Da && r >= item.Banjingfanwei.Xiao && r <= item.Banjingfanwei.Da
                     && xian == item.Xian && biaozuen == item.Standard
                     )
                 {
